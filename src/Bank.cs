@@ -153,16 +153,16 @@ namespace Assets.Scripts
             // Child objects in the bank list are named by the entry's integer value, so reordering
             // or inserting enum members changes which row is found here.
             Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/ButtonBuyIap").GetComponent<GameButton>().SetHighlightedState(state, false, false);
-            Main.MainMenuBankList.Find(((int) highlightedBankItem) + "/Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = state? ColorPalettes.ColorTypes.buttonBorderReversed : ColorPalettes.ColorTypes.buttonBorder;
-            Main.MainMenuBankList.Find(((int) highlightedBankItem) + "/ButtonBuyIap/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = state ? ColorPalettes.ColorTypes.buttonBorderReversed : ColorPalettes.ColorTypes.buttonBorder;
+            Main.MainMenuBankList.Find(((int) highlightedBankItem) + "/Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = state? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
+            Main.MainMenuBankList.Find(((int) highlightedBankItem) + "/ButtonBuyIap/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = state ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
         }
         public static void SetHighlightedStateForBankSpecialOffer(BankItems highlightedBankItem, bool backgroundState, bool hintButtonState, bool buyButtonState)
         {
             Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/ButtonHint").GetComponent<GameButton>().SetHighlightedState(hintButtonState, false, false);
             Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/ButtonBuyIap").GetComponent<GameButton>().SetHighlightedState(buyButtonState, false, false);
-            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.buttonBorderReversed : ColorPalettes.ColorTypes.buttonBorder;
-            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/Timer").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.buttonBorderReversed : ColorPalettes.ColorTypes.buttonBorder;
-            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/ButtonBuyIap/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.buttonBorderReversed : ColorPalettes.ColorTypes.buttonBorder;
+            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
+            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/Timer").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
+            Main.MainMenuBankList.Find(((int)highlightedBankItem) + "/ButtonBuyIap/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = backgroundState ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
         }
 
         public static void ScrollToBankItem(BankItems highlightedBankItem)

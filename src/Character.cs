@@ -331,7 +331,7 @@ namespace Assets.Scripts
                         // In the tutorial, patience only runs down on the RefreshPatience step and
                         // from PreLevel3 onward, so earlier steps can't fail the player by
                         // timeout.
-                        if (!Level.CurrentLevelIsTutorial() || Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.RefreshPatience || Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.PreLevel3)
+                        if (!Level.CurrentLevelIsTutorial() || Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.RefreshPatience || Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.FeedDifferentColors)
                         {
                             SetPatience(Patience - GameTime.CurrentGameSpeed * Time.deltaTime);
                         }
@@ -361,7 +361,7 @@ namespace Assets.Scripts
                     {
                         if (Satisfaction > 0)
                         {
-                            Satisfaction -= (1 - extraOccupySatisfactionLoss) * Level.Features.SatisfactionDecreaseSpeed * SatisfactionDecreaseSpeedConst * Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
+                            Satisfaction -= (1 - extraOccupySatisfactionLoss) * Level.Features.SatisfactionDecreaseSpeed * SatisfactionDecreaseSpeedConst * (float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
                         }
 
                         // A monster with items still flying to it, or one under the feeding aim,
@@ -411,7 +411,7 @@ namespace Assets.Scripts
             // playSounds is true.
             if (StunnedTime > 0f)
             {
-                StunnedTime -= Upgrades.UpgradedNumber(Upgrades.UpgradeType.TreasuryLosingStunSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
+                StunnedTime -= (float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.TreasuryLosingStunSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
                 if (StunnedTime <= 0)
                 {
                     SetStunStatus(0, true);
@@ -623,7 +623,7 @@ namespace Assets.Scripts
                                 Achievements.AchievementType.CollectRainbowSushi25,
                                 Achievements.AchievementType.CollectRainbowSushi50);
 
-                            AddSatisfaction(Upgrades.UpgradedNumber(Upgrades.UpgradeType.RainbowSushiSatisfaction));
+                            AddSatisfaction((float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.RainbowSushiSatisfaction));
                         }
                     }
                     else
@@ -719,7 +719,7 @@ namespace Assets.Scripts
 
         public void SetMaxPatience()
         {
-            SetPatience(MaxPatienceConst * Level.Features.MaxPatience * Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterPatience));
+            SetPatience(MaxPatienceConst * Level.Features.MaxPatience * (float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterPatience));
 
         }
 

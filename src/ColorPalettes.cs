@@ -342,7 +342,7 @@ namespace Assets.Scripts
         /// customMainColor to preview colours for a colour other than the palette's animated one.
         /// All helper colours are built on every call, even though only one is returned.
         /// </summary>
-        public static Color GetColor(ColorTypes colorType, PaletteTypes palette, double foilAnimationSpeedMultiplier, Color? customMainColor = null)
+        public static Color GetColor(ColorTypes colorType, PaletteTypes palette, double foilAnimationSpeedMultiplier = 1, Color? customMainColor = null)
         {
             Color mainColor = (customMainColor.HasValue) ? customMainColor.Value : MainColor(palette, foilAnimationSpeedMultiplier);
             float mainHue;

@@ -480,7 +480,7 @@ namespace Assets.Scripts {
 		public static void SwitchDebugConsoleMode(GameButton button, bool logMode) {
 			// The button's release action always switches to the mode opposite the one being
 			// entered.
-			button.ActionOnButtonRelease = logMode ? GameButton.ButtonActions.SwitchDebugConsoleToButtonsMode : GameButton.ButtonActions.SwitchDebugConsoleToLogMode;
+			button.ActionOnButtonRelease = logMode ? GameButton.ButtonActions.DebugSwitchModeToButtons : GameButton.ButtonActions.DebugSwitchModeToLog;
 			Main.DebugConsole.transform.Find("Window/ButtonsList").gameObject.SetActive(!logMode);
 			Main.DebugConsole.transform.Find("Window/Log").gameObject.SetActive(logMode);
 			Main.DebugConsole.transform.Find("Window/SwitchModeButton/Text").GetComponent<TextMesh>().text = logMode ? "Buttons" : "Log";
@@ -496,7 +496,7 @@ namespace Assets.Scripts {
 				// Before all hearts are removed, a random number of coins is added that stays
 				// below the amount still needed for the coins objective. The integer overload of
 				// Random.Range excludes its maximum, so that objective is not met by this step.
-				GameResources.ChangeCoins(UnityEngine.Random.Range(0, Level.Features.ObjectiveRequirements[(int)Level.Objectives.Coins]-GameResources.Coins));
+				GameResources.ChangeCoins(UnityEngine.Random.Range(0, Level.Features.ObjectiveRequirements[(int)LevelFeatures.Objective.CompleteLevel]-GameResources.Coins));
 				GameResources.ChangeHearts(-GameResources.Hearts);
 			}
 		}
@@ -509,7 +509,7 @@ namespace Assets.Scripts {
 			if (Gameplay.CurrentGameState == Gameplay.GameState.Game) {
 				// This adds exactly the coins still missing for the coins objective. For example,
 				// with a requirement of 50 and 12 coins held, it adds 38.
-				GameResources.ChangeCoins(Level.Features.ObjectiveRequirements[(int)Level.Objectives.Coins]-GameResources.Coins);
+				GameResources.ChangeCoins(Level.Features.ObjectiveRequirements[(int)LevelFeatures.Objective.CompleteLevel]-GameResources.Coins);
 			}
 		}
 
@@ -557,11 +557,11 @@ namespace Assets.Scripts {
 		}
 
 		public static void ResetCurrentPartOfProgress() {
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu) {
 				if (MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
 					ResetAchievements();
 					ResetUpgrades();
-				} else if (MainMenu.CurrentTab == MainMenu.Tabs.LevelMap) {
+				} else if (MainMenu.CurrentTab == MainMenu.Tabs.Levels) {
 					// On the level map this toggles the progress: if the first level has gems, all
 					// levels are reset; otherwise random progress is set.
 					if (Main.PlayerState.Worlds[0].Levels[0].GemsSummary()>0)
@@ -592,7 +592,7 @@ namespace Assets.Scripts {
 			Sounds.ChangeVolume();
 			Music.ChangeVolume();
 			PlayerState.Save("reset progress quite", true);
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu) {
 				MainMenu.ShowMainMenu(Gameplay.GuiAnimationType.None, MainMenu.CurrentTab, false);
 			}
 		}
@@ -655,7 +655,7 @@ namespace Assets.Scripts {
 			Main.PlayerState.AvailableNewTopSkins = new List<MonsterSkins.TopSkinType>();
 			Main.PlayerState.AvailableNewBottomSkins = new List<MonsterSkins.BottomSkinType>();
 			PlayerState.Save("reset skins", true);
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu) {
 				MainMenu.ShowMainMenu(Gameplay.GuiAnimationType.None, MainMenu.CurrentTab, false);
 			}
 		}
@@ -796,7 +796,7 @@ namespace Assets.Scripts {
 			for (int i = 0; i<EnumMethods.CountEnum<Achievements.AchievementType>(); i++) {
 				Main.PlayerState.AchievementsProgress.Add(0);
 			}
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
 				GameGui.RefreshAllUpgradeBars();
 			}
 			PlayerState.Save("reset achievements", true);
@@ -806,7 +806,7 @@ namespace Assets.Scripts {
 			for (int i = 0; i<EnumMethods.CountEnum<Achievements.AchievementType>(); i++) {
 				Achievements.AddProgress(Achievements.MaxProgress((Achievements.AchievementType)i), false, true, (Achievements.AchievementType)i);
 			}
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
 				GameGui.RefreshAllUpgradeBars();
 			}
 			PlayerState.Save("complete achievements", true);
@@ -816,7 +816,7 @@ namespace Assets.Scripts {
 			for (int i = 0; i<EnumMethods.CountEnum<Achievements.AchievementType>(); i++) {
 				Achievements.AddProgress(addProgress, false, true, (Achievements.AchievementType)i);
 			}
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
 				GameGui.RefreshAllUpgradeBars();
 			}
 			PlayerState.Save("add achievements progress", true);
@@ -834,7 +834,7 @@ namespace Assets.Scripts {
 				// toward zero.
 				Achievements.AddProgress((long)UnityEngine.Random.Range(0f, Achievements.MaxProgress((Achievements.AchievementType)i)), false, true, (Achievements.AchievementType)i);
 			}
-			if (Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
+			if (Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab == MainMenu.Tabs.Upgrades) {
 				GameGui.RefreshAllUpgradeBars();
 			}
 			PlayerState.Save("random achievement progress", true);

@@ -215,16 +215,16 @@ namespace Assets.Scripts {
             if (Level.CurrentLevelIsTutorial() && 
                 Tutorial.CurrentTutorialStep != Tutorial.TutorialSteps.GetCoins) {
                 if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.StartTutorial &&
-                   Tutorial.CurrentTutorialStep <= Tutorial.TutorialSteps.WaitSendFood) {
+                   Tutorial.CurrentTutorialStep <= Tutorial.TutorialSteps.RefreshPatience) {
                     PregeneratedItems.Enqueue(new PregeneratedItem(Item.ItemClasses.Food,
                                                                    Item.ItemSubclasses.Single,
                                                                    MonsterColors.Colors.Pink));
-                } else if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.NotNeededSushi &&
-                           Tutorial.CurrentTutorialStep <= Tutorial.TutorialSteps.WaitThrowAway) {
+                } else if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.ThrowAway &&
+                           Tutorial.CurrentTutorialStep <= Tutorial.TutorialSteps.FeedOneOrange) {
                     PregeneratedItems.Enqueue(new PregeneratedItem(Item.ItemClasses.Food,
                                                                    Item.ItemSubclasses.Single,
                                                                    MonsterColors.Colors.Orange));
-                } else if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.CollectTreasures) {
+                } else if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.FeedDifferentColors) {
                     MonsterColors.Colors lastColor = MonsterColors.Colors.Pink;
                     // The tutorial treasure stage alternates colours: a batch of four items all in
                     // the colour other than pink when the last item was pink, otherwise a pink

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Analytics;
-using Upgrades;
-using Tutorial;
+using static Assets.Scripts.Upgrades;
+using static Assets.Scripts.Tutorial;
 
 /// <summary>
 /// Analytics events register

@@ -75,9 +75,9 @@ namespace Assets.Scripts
                     if(Main.StartGameButtonPressed == false)
 
                         Application.Quit();
-                    else if(Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab == MainMenu.Tabs.MainTab && GameGui.CurrentGuiLayer == 0)
+                    else if(Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab == MainMenu.Tabs.Levels && GameGui.CurrentGuiLayer == 0)
                         Application.Quit();
-                    else if(Gameplay.CurrentGameState == Gameplay.GameState.Menu && MainMenu.CurrentTab != MainMenu.Tabs.MainTab && GameGui.CurrentGuiLayer == 0)
+                    else if(Gameplay.CurrentGameState == Gameplay.GameState.MainMenu && MainMenu.CurrentTab != MainMenu.Tabs.Levels && GameGui.CurrentGuiLayer == 0)
                         MainMenu.SelectTab(MainMenu.Tabs.Levels);
                 }
             }
@@ -122,7 +122,7 @@ namespace Assets.Scripts
                 {
                     if(Gameplay.CurrentGameState == Gameplay.GameState.Game)
                         DebugGame.RestartLevel();
-                    else if(Gameplay.CurrentGameState == Gameplay.GameState.Menu)
+                    else if(Gameplay.CurrentGameState == Gameplay.GameState.MainMenu)
                         DebugGame.ResetCurrentPartOfProgress();
                 }
 
@@ -170,7 +170,7 @@ namespace Assets.Scripts
                     {
                         DebugGame.AddLotsOfCoins();
                     }
-                    else if(Gameplay.CurrentGameState == Gameplay.GameState.Menu)
+                    else if(Gameplay.CurrentGameState == Gameplay.GameState.MainMenu)
                     {
                         DebugGame.UnlockNextLevel();
                     }

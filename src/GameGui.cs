@@ -518,9 +518,9 @@ namespace Assets.Scripts
 			}
 			//new available upgrade icon
 			bool isSomethingNewAvailable = Main.PlayerState.AvailableNewUpgrades.Any(upg => upg == (Upgrades.UpgradeType) upgradeType);
-			barTransform.Find("Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.PopupHighlitedBackground : ColorPalettes.ColorTypes.PopupBackground);
-			barTransform.Find("Decrease/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.PopupHighlitedBackground : ColorPalettes.ColorTypes.PopupBackground);
-			barTransform.Find("Increase/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.PopupHighlitedBackground : ColorPalettes.ColorTypes.PopupBackground);
+			barTransform.Find("Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
+			barTransform.Find("Decrease/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
+			barTransform.Find("Increase/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
 			barTransform.Find("Increase/NewItemAvailable").gameObject.SetActive(isSomethingNewAvailable);
 			// The tutorial highlight applies only before the first purchase, when this upgrade is
 			// buyable and has no max progress yet.
@@ -621,7 +621,7 @@ namespace Assets.Scripts
             bool unlockedOnIap = skinPosition == MonsterSkins.SkinPosition.Top ? MonsterSkins.TopUnlockingIap(topSkinType) != null : MonsterSkins.BottomUnlockingIap(bottomSkinType) != null;
             //refresh background
             bool skinSelected = (skinPosition == MonsterSkins.SkinPosition.Top ? MainMenu.SelectedTopSkin == topSkinType : MainMenu.SelectedBottomSkin == bottomSkinType);
-            barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.BarSelected : ColorPalettes.ColorTypes.BarUnselected);
+            barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
             //refresh button behavior
             barTransform.GetComponent<GameButton>().Locked = skinSelected;
             barTransform.Find("Unlocked").GetComponent<GameButton>().Locked = skinSelected;
@@ -634,7 +634,7 @@ namespace Assets.Scripts
                 barTransform.Find("LockedOnGold").gameObject.SetActive(false);
                 barTransform.Find("ButtonBuyIap").gameObject.SetActive(false);
                 barTransform.Find("Unlocked").gameObject.SetActive(true);
-                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.TabActive : ColorPalettes.ColorTypes.BarSelected);
+                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate);
             }
 			else
             {   barTransform.Find("Unlocked").gameObject.SetActive(false);
@@ -682,7 +682,7 @@ namespace Assets.Scripts
 			bool paletteSelected = CurrentPalette == palette;
 			// Palette bars use their own color pair, which differs from the colors used by skin
 			// bars.
-			barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.BarUnselected : ColorPalettes.ColorTypes.Background);
+			barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.MainMenuBarSubstrate : ColorPalettes.ColorTypes.Background);
             //selected text
 			barTransform.GetComponent<GameButton>().Locked = paletteSelected;
 			barTransform.Find("Unlocked").GetComponent<GameButton>().Locked = paletteSelected;
@@ -692,12 +692,12 @@ namespace Assets.Scripts
 			isSomethingNewAvailable = Main.PlayerState.AvailableNewPalettes.Any(item => item == palette);
 			barTransform.Find("NewItemAvailable").gameObject.SetActive(isSomethingNewAvailable);
             //refresh unlocked or buttons
-			if (palette == ColorPalettes.PaletteTypes.None || Main.PlayerState.PalettesUnlocked[paletteTypeInt] != 0)
+			if (palette == ColorPalettes.PaletteTypes.StandardPurple || Main.PlayerState.PalettesUnlocked[paletteTypeInt] != 0)
             {   barTransform.Find("LockedOnAchievement").gameObject.SetActive(false);
                 barTransform.Find("LockedOnGold").gameObject.SetActive(false);
                 barTransform.Find("ButtonBuyIap").gameObject.SetActive(false);
                 barTransform.Find("Unlocked").gameObject.SetActive(true);
-                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.TabActive : ColorPalettes.ColorTypes.BarSelected);
+                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate);
             }
 			else
             {   barTransform.Find("Unlocked").gameObject.SetActive(false);

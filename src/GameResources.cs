@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Global;
 using System;
 
 namespace Assets.Scripts
@@ -70,12 +69,12 @@ namespace Assets.Scripts
                     var completeLevelAfterChanging = false;
                     for (var i = 0; i < Level.ObjectiveStates.Length; i++)
                     {
-                        if (Level.Features.Objectives[i] == LevelFeatures.Objective.GetCoins && Coins >= Level.Features.ObjectiveRequirements[i])
+                        if (Level.Features.Objectives[i] == LevelFeatures.Objective.CompleteLevel && Coins >= Level.Features.ObjectiveRequirements[i])
                         {
                             // Only an objective still in progress is promoted; a completed or
                             // failed one keeps its state, but the level completion below still
                             // fires.
-                            if (Level.ObjectiveStates[i] == ObjectivesProgress.ObjectiveState.Progress) Level.ObjectiveStates[i] = ObjectivesProgress.ObjectiveState.ReadyToComplete;
+                            if (Level.ObjectiveStates[i] == ObjectivesProgress.ObjectiveState.Uncompleted) Level.ObjectiveStates[i] = ObjectivesProgress.ObjectiveState.ReadyToComplete;
                             completeLevelAfterChanging = true;
 
                             if (Level.CurrentLevelIsTutorial())

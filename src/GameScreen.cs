@@ -1,4 +1,3 @@
-using Global;
 using UnityEngine;
 
 namespace Assets.Scripts
@@ -101,7 +100,7 @@ namespace Assets.Scripts
                 if (Height() > Width()) return new Vector2(0, ignoreYGameFieldShift ? 0f : 0.5f * (Height() - Width()));
                 return new Vector2(0, 0);
             }
-            else if(Gameplay.CurrentGameState == Gameplay.GameState.Menu)
+            else if(Gameplay.CurrentGameState == Gameplay.GameState.MainMenu)
             {
                 // In the menu the field is offset along the longer axis by a fixed fraction of the
                 // shorter side.

@@ -937,11 +937,11 @@ namespace Assets.Scripts
                 Gameplay.ShowButtonTapHintRemainingTime = 0f;
                 Gameplay.ShowButtonTapHintCurrentAnimation = 0f;
             } 
-            else if (Level.CurrentLevelIsTutorial() && Tutorial.CurrentTutorialStep < TutorialStep.FirstAnomaly)
+            else if (Level.CurrentLevelIsTutorial() && Tutorial.CurrentTutorialStep < Tutorial.TutorialSteps.RefreshPatience)
             {
                 Gameplay.ShowButtonTapHintRemainingTime = Gameplay.ShowButtonTapHintTimeTutorialFirstStep;
             }
-            else if (Level.CurrentLevelIsTutorial() && Tutorial.CurrentTutorialStep < TutorialStep.Gameplay3)
+            else if (Level.CurrentLevelIsTutorial() && Tutorial.CurrentTutorialStep < Tutorial.TutorialSteps.FeedDifferentColors)
             {
                 Gameplay.ShowButtonTapHintRemainingTime = Gameplay.ShowButtonTapHintTimeTutorial;
             }
@@ -1135,7 +1135,7 @@ namespace Assets.Scripts
                 Character component = characterObject.GetComponent<Character>();
                 // Only appeared DrunkChef characters are restored to full patience and at least
                 // full satisfaction. Other characters keep their state.
-                if (component.CharacterClass == Character.Class.DrunkChef && component.CurrentState == Character.State.Appeared)
+                if (component.CharacterClass == Character.CharacterClasses.Monster && component.CurrentState == Character.State.Appeared)
                 {
                     component.SetMaxPatience();
                     if (component.Satisfaction < 1f)

@@ -43,7 +43,7 @@ namespace Assets.Scripts
 			// The window is reused, so every branch must set both number objects active or
 			// inactive; otherwise a number left from the previous hint would stay visible.
 			// Objectives with no matching branch leave both numbers as they were.
-			if( Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.GatherCoins )
+			if( Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.CompleteLevel )
 			{
 				firstNumberText.text = Level.Features.ObjectiveRequirements[objectiveNumber].ToString();
 				firstNumberText.characterSize = 0.007f;
@@ -222,7 +222,7 @@ namespace Assets.Scripts
 				secondNumberRenderer.YByGameField = -0.153f;
 				secondNumber.gameObject.SetActive( true );
 			}
-			else if( upgradeType == Upgrades.UpgradeType.SatisfactionDecreaseSpeedByMonster )
+			else if( upgradeType == Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed )
 			{
 				firstNumberText.text = ((int)currentNumber).ToString();
 				firstNumberText.characterSize = 0.006f;

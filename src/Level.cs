@@ -53,16 +53,16 @@ namespace Assets.Scripts
                 // The tutorial's first objective mirrors the saved TutorialCompleted flag rather
                 // than stored objective progress.
                 ObjectiveStates[0] = Main.PlayerState.TutorialCompleted
-                    ? ObjectivesProgress.ObjectiveState.Earned
-                    : ObjectivesProgress.ObjectiveState.NotEarned;
+                    ? ObjectivesProgress.ObjectiveState.Completed
+                    : ObjectivesProgress.ObjectiveState.Uncompleted;
             }
 
             ObjectivesProgress.ResetProgress();
 
             InitializeLevel();
 
-            if (guiAnimation == Gameplay.GuiAnimationType.LevelStart)
-                GameGui.CurrentGuiLayer = GameGui.Layers.LevelScene;
+            if (guiAnimation == Gameplay.GuiAnimationType.StartLevelWindowStart)
+                GameGui.CurrentGuiLayer = 0;
 
             Gameplay.StartGuiAnimation(guiAnimation);
         }
@@ -112,7 +112,7 @@ namespace Assets.Scripts
             for (var i = 0; i < ObjectiveStates.Length; i++)
             {
                 if (Features.Objectives[i] == LevelFeatures.Objective.TimeAttack &&
-                    ObjectiveStates[i] == ObjectivesProgress.ObjectiveState.NotEarned)
+                    ObjectiveStates[i] == ObjectivesProgress.ObjectiveState.Uncompleted)
                 {
                     showTimer = true;
                     break;
@@ -179,8 +179,8 @@ namespace Assets.Scripts
             bool isTutorial = CurrentLevelIsTutorial() && !Main.PlayerState.TutorialCompleted;
             Main.VictoryWindow.transform.Find("Buttons/ButtonLevels").GetComponent<GameButton>().ActionOnButtonRelease =
                 isTutorial
-                    ? GameButton.ButtonActions.VictoryWindow_WorldsButton_StartMenu
-                    : GameButton.ButtonActions.VictoryWindow_WorldsButton_LevelsGui;
+                    ? GameButton.ButtonActions.VictoryWindowLevels
+                    : GameButton.ButtonActions.VictoryWindowLevels;
             Main.VictoryWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().Locked = isTutorial;
             Main.VictoryWindow.transform.Find("Buttons/ButtonRestart/Locked").gameObject.SetActive(isTutorial);
 

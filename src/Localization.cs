@@ -81,7 +81,7 @@ namespace Assets.Scripts
 		}
 
 		//─────────────────────────────────────────────────────────────────────────
-		public static string GetLocalizedText(string keyName, int lineBreaksCharLimit)
+		public static string GetLocalizedText(string keyName, int lineBreaksCharLimit = 0)
 		{
 			string value = keyName;
 			if (keyName != string.Empty)
@@ -242,7 +242,7 @@ namespace Assets.Scripts
 		}
 
 		//─────────────────────────────────────────────────────────────────────────
-		public static string GetSeparatedNumberLong(long number, long shortenBigNumbersStartingFrom)
+		public static string GetSeparatedNumberLong(long number, long shortenBigNumbersStartingFrom = -1L)
 		{
 			string separated = "0";
 

@@ -524,7 +524,7 @@ namespace Assets.Scripts
 
             int gemNumber = i + 1;
 
-            levelButton.Find("Substrate/Gems/Gem" + (gemNumber)).GetComponent<SpriteGameRenderer>().ColorTypes[0] = gemCollected ? LevelMapScrollerActive : ColorPalettes.ColorTypes.ButtonPressed;
+            levelButton.Find("Substrate/Gems/Gem" + (gemNumber)).GetComponent<SpriteGameRenderer>().ColorTypes[0] = gemCollected ? LevelMapScrollerActive : ColorPalettes.ColorTypes.TabDarkPressed;
 
             levelButton.Find("Substrate/Gems/Gem" + (gemNumber) + "/GemShining" + (gemNumber)).gameObject.SetActive(gemCollected);
           }

@@ -16,11 +16,11 @@ namespace Assets.Scripts
       // Rebuilt from scratch each call, so colours of monsters that have left stop counting.
       SkinColorsAvailability = new bool[] { false, false, false, false };
 
-      for (int i = 0; i < Character.AllCharactersCount; i++)
+      for (int i = 0; i < Character.AllCharacters.Count; i++)
       {
         Character character = Character.AllCharacters[i].GetComponent<Character>();
 
-        if (character.CharacterClass == Character.Class.NormalMonster)
+        if (character.CharacterClass == Character.CharacterClasses.Monster)
         {
           // Only normal monsters that are appearing or already on the field make their colour
           // available.

@@ -218,7 +218,7 @@ namespace Assets.Scripts {
             // This check runs after the block above may have set Failed, so a failed objective
             // never falls into this branch.
             if (Level.ObjectiveStates[objectiveNumber] == ObjectiveState.ReadyToComplete) {
-                if (Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.None ||
+                if (Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.CompleteLevel ||
                     Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.ThrowInTrashCans ||
                     Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.FeedWrongFood ||
                     Level.Features.Objectives[objectiveNumber] == LevelFeatures.Objective.Overfeed) {
@@ -325,7 +325,7 @@ namespace Assets.Scripts {
                 SpriteGameRenderer objectiveRequirementShadowSprite = objectiveRequirement.Find("NumberShadow").GetComponent<SpriteGameRenderer>();
                 TextMesh objectiveRequirementTextMesh = objectiveRequirement.GetComponent<TextMesh>();
 
-                if (Level.Features.Objectives[i] == LevelFeatures.Objective.None) {
+                if (Level.Features.Objectives[i] == LevelFeatures.Objective.CompleteLevel) {
                     objectiveIconSprite.ColorTypes[0] = ColorPalettes.ColorTypes.White;
                     // Single-digit requirements move the icon a little left so that the icon and
                     // the number stay balanced.
@@ -454,7 +454,7 @@ namespace Assets.Scripts {
                     if (isRewardHint) {
                         // The lock icon marks an objective that the player still has to earn. A
                         // None objective is never shown as locked.
-                        if (Level.ObjectiveStates[i] == ObjectiveState.Uncompleted && Level.Features.Objectives[i] != LevelFeatures.Objective.None) {
+                        if (Level.ObjectiveStates[i] == ObjectiveState.Uncompleted && Level.Features.Objectives[i] != LevelFeatures.Objective.CompleteLevel) {
                             objective.Find("Reward/Uncompleted/Locked").gameObject.SetActive(true);
                         }
                         else {

@@ -4,17 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using System.Linq;
-using Assets.Scripts.Localization;
-using Assets.Scripts.GameFiles;
-using Assets.Scripts.Backend.Leaderboards;
 
 using static Assets.Scripts.Localization.Locales;
 using static Assets.Scripts.ColorPalettes;
 using static Assets.Scripts.MonsterSkins;
-using static Assets.Scripts.GameFiles.GameFilesParser;
 using Assets.Scripts;
-using Assets.Scripts.OtherUI;
-using Assets.Scripts.Backend.Tutorials;
 using UnityEngine.Purchasing;
 
 namespace Scripts
@@ -49,7 +43,7 @@ namespace Scripts
             Main.MouseCursor.SetActive(false);
             GameGui.ShowSystemCursor();
             // English locale, so on-screen text matches across all three recordings.
-            Main.PlayerState.Locale = Locales.en;
+            Main.PlayerState.Locale = Localization.Locales.en;
             Main.PlayerState.SoundsEnabled = true;
             Main.PlayerState.SoundsVolume = 1f;
             // ChangeVolume is called after the sound fields are written, so the new values take
@@ -148,13 +142,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.CompleteLevel },
                                                                     new int[] { 8 },
                                                                     new MonsterColors.Colors[2] { MonsterColors.Colors.Pink, MonsterColors.Colors.Orange },
-                                                                    treasuriesCoinsPrize: 0,
-                                                                    mimicExtraHearts: 0,
-                                                                    extraMaxHearts: 4,
-                                                                    difficultyIncreaseByEating: 1.2f,
-                                                                    criticalMealMultiplier: 2f,
-                                                                    steadyMealMultiplier: 1f,
-                                                                    fullnessDropSpeed: 1f
+                                                                    0, 0, 4, 0.8f, 1f, 1f, 1f
                                                                 );
                 Main.PlayerState.TutorialCompleted = false;
                 
@@ -165,7 +153,7 @@ namespace Scripts
                 // The first level is started with number -1, while every later level uses 0. Each
                 // level is started with the StartGame GUI animation and the custom features built
                 // above.
-                Level.StartNewLevel(-1, 0, Gameplay.GuiAnimationType.StartGame, customFeatures: customFeatures);
+                Level.StartNewLevel(-1, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
 
                 // Waits 1.5 s for the start animation before the first tap.
                 yield return new WaitForSeconds(1.5f);
@@ -201,13 +189,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.NoWrongFood },
                                                                     new int[] { 7, 0, 0 },
                                                                     new MonsterColors.Colors[1],
-                                                                    treasuriesCoinsPrize: 0,
-                                                                    mimicExtraHearts: 0,
-                                                                    extraMaxHearts: 4,
-                                                                    difficultyIncreaseByEating: 1.2f,
-                                                                    criticalMealMultiplier: 1f,
-                                                                    steadyMealMultiplier: 1f,
-                                                                    fullnessDropSpeed: 1f
+                                                                    2, 4, 4, 1f, 1f, 1f, 1f
                                                                 );
                 Main.PlayerState.CurrentPalette = PaletteTypes.StandardPurple;
                 GameGui.CurrentPalette = Main.PlayerState.CurrentPalette;
@@ -236,7 +218,7 @@ namespace Scripts
                 Main.PlayerState.UpgradesCurrentProgress[13] = 0;
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
-                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customFeatures: customFeatures);
+                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
 
                 // Every one of the six character slots is cleared first, so only the monsters
                 // spawned below are on screen. This needs Character.AllCharacters to hold at least
@@ -686,13 +668,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.Overfeed },
                                                                     new int[] { 25, 0, 100 },
                                                                     new MonsterColors.Colors[1],
-                                                                    treasuriesCoinsPrize: 0,
-                                                                    mimicExtraHearts: 0,
-                                                                    extraMaxHearts: 7,
-                                                                    difficultyIncreaseByEating: 1.2f,
-                                                                    criticalMealMultiplier: 1f,
-                                                                    steadyMealMultiplier: 1f,
-                                                                    fullnessDropSpeed: 1f
+                                                                    2, 4, 4, 1f, 1f, 1f, 1f
                                                                 );
                 Main.PlayerState.CurrentPalette = PaletteTypes.SingleDeepBlue;
                 GameGui.CurrentPalette = Main.PlayerState.CurrentPalette;
@@ -725,7 +701,7 @@ namespace Scripts
                 Main.PlayerState.UpgradesCurrentProgress[13] = 0;
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
-                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customFeatures: customFeatures);
+                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
                 for (int i = 0; i < 6; i++)
                 {
                     Character.AllCharacters[i].GetComponent<Character>().SetState(Character.State.Disappeared);
@@ -870,13 +846,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.NoWrongFood },
                                                                     new int[] { 50, 0, 0 },
                                                                     new MonsterColors.Colors[1],
-                                                                    treasuriesCoinsPrize: 0,
-                                                                    mimicExtraHearts: 0,
-                                                                    extraMaxHearts: 6,
-                                                                    difficultyIncreaseByEating: 1.2f,
-                                                                    criticalMealMultiplier: 1f,
-                                                                    steadyMealMultiplier: 2f,
-                                                                    fullnessDropSpeed: 1f
+                                                                    2, 4, 4, 1f, 1f, 1f, 1f
                                                                 );
                 // The palette and all four monsters' skins are set for this level. It starts with
                 // all four colours in slots 1 to 4.
@@ -908,7 +878,7 @@ namespace Scripts
                 Main.PlayerState.UpgradesCurrentProgress[13] = 0;
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
-                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customFeatures: customFeatures);
+                Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
                 for (int i = 0; i < 6; i++)
                 {
                     Character.AllCharacters[i].GetComponent<Character>().SetState(Character.State.Disappeared);

@@ -1,0 +1,54 @@
+using System;
+using System.Globalization;
+using Assets.Scripts;
+using Host;
+using UnityEngine;
+
+// The start: boots the game on the stand-in engine, then reads commands from standard input, one a line.
+var editor = false;
+var platform = RuntimePlatform.Android;
+int width = 1080, height = 1920;
+var data = "data";
+for (int i = 0; i < args.Length; i++)
+{
+    switch (args[i])
+    {
+        case "--editor": editor = true; platform = RuntimePlatform.LinuxEditor; break;
+        case "--platform": platform = Enum.Parse<RuntimePlatform>(args[++i]); break;
+        case "--size":
+            var size = args[++i].Split('x');
+            width = int.Parse(size[0]);
+            height = int.Parse(size[1]);
+            break;
+        case "--data": data = args[++i]; break;
+    }
+}
+
+GameHost.Boot(editor, platform, width, height, data);
+GameHost.Wait(0.1f);
+string line;
+while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
+{
+    var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+    if (words.Length == 0) continue;
+    float F(int n) => float.Parse(words[n], CultureInfo.InvariantCulture);
+    try
+    {
+        switch (words[0])
+        {
+            case "wait": GameHost.Wait(F(1)); break;
+            case "tap": GameHost.Tap(F(1), F(2)); break;
+            case "hold": GameHost.Tap(F(1), F(2), (int)Math.Ceiling(F(3) / GameHost.FrameTime)); break;
+            case "key": GameHost.Key(Enum.Parse<KeyCode>(words[1])); break;
+            case "do": GameHost.Do(Enum.Parse<GameButton.ButtonActions>(words[1]), words[2]); break;
+            case "screen": foreach (var shown in GameHost.ScreenContents()) Console.WriteLine(shown); break;
+            case "quit": return 0;
+            default: Console.WriteLine("Unknown command: " + line); break;
+        }
+    }
+    catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+    {
+        Console.WriteLine("Bad command: " + line + " (" + e.Message + ")");
+    }
+}
+return 0;

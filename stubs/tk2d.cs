@@ -1,0 +1,44 @@
+// Stand-in for 2D Toolkit (tk2d) sprites: blank sprites that keep their sprite name, colour, scale, clip
+// rect, dimensions and playing clip; nothing is drawn.
+using UnityEngine;
+
+public class tk2dSpriteDefinition
+{
+    public string name;
+    public Bounds GetBounds() => new Bounds(Vector3.zero, new Vector3(1, 1, 0));
+}
+
+public class tk2dBaseSprite : MonoBehaviour
+{
+    public Color color = Color.white;
+    public Vector3 scale = Vector3.one;
+    readonly tk2dSpriteDefinition _definition = new tk2dSpriteDefinition { name = "" };
+    public tk2dSpriteDefinition CurrentSprite => _definition;
+    public void SetSprite(string spriteName) => _definition.name = spriteName;
+}
+
+public class tk2dSprite : tk2dBaseSprite { }
+
+public class tk2dClippedSprite : tk2dBaseSprite
+{
+    public Rect ClipRect = new Rect(0, 0, 1, 1);
+}
+
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+    public Vector2 dimensions;
+}
+
+public class tk2dTiledSprite : tk2dBaseSprite
+{
+    public Vector2 dimensions;
+}
+
+public class tk2dSpriteAnimator : MonoBehaviour
+{
+    /// <summary>The clip playing now; the animation itself is not run.</summary>
+    public string CurrentClipName;
+    public void Play(string clipName) => CurrentClipName = clipName;
+    public bool IsPlaying(string clipName) => CurrentClipName == clipName;
+    public void StopAndResetFrame() => CurrentClipName = null;
+}
