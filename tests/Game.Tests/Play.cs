@@ -15,6 +15,13 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Debug.Errors.Clear();
+            // A real player starts each run in a new process; these statics outlive a reboot in one.
+            Main.GameLoaded = false;
+            Character.AllCharacters.Clear();
+            GameButton.AllGameButtons.Clear();
+            Scroller.AllScrollers.Clear();
+            Gameplay.CurrentGameState = Gameplay.GameState.MainMenu;
+            GameGui.CurrentGuiLayer = GameGui.LoadingScreenGuiLayer;
             if (!keepData || DataFolder == null)
                 DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             GameHost.Boot(editor, editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android, dataFolder: DataFolder);
