@@ -45,11 +45,18 @@ namespace Host
                 typeof(TextMesh), typeof(GameButton), typeof(Scroller)
             });
             Placeholder.IsOptionalChild = name => name.EndsWith("Shadow");
-            // A renderer's idle and pressed colours.
+            // A renderer's idle and pressed colours; a price text's text; a list's first and last scroll stops.
             Placeholder.Setup = c =>
             {
                 if (c is SpriteGameRenderer renderer)
                     renderer.ColorTypes = new[] { ColorPalettes.ColorTypes.White, ColorPalettes.ColorTypes.White };
+                if (c is IapTextRefresh && c.gameObject.GetComponents<TextMesh>().Length == 0)
+                    c.gameObject.AddComponent<TextMesh>();
+                if (c is Scroller list && list.gameObject.name.EndsWith("List"))
+                {
+                    list.ScrollStepsX = new float[2];
+                    list.ScrollStepsY = new float[2];
+                }
             };
             Resources.RegisterAudioFolder("Music");
             Resources.RegisterPrefab("MainObjects/Main", p => p.AddComponent<Main>());
@@ -60,6 +67,26 @@ namespace Host
                 foreach (var field in typeof(Sounds).GetFields().Where(f => f.FieldType == typeof(AudioClip[])))
                     field.SetValue(sounds, new[] { new AudioClip { name = field.Name } });
             });
+            // The menu's tab buttons, in both screen layouts (the one not in use is hidden).
+            Resources.RegisterPrefab("MainMenu/MainMenuScene", p =>
+            {
+                foreach (var layout in new[] { "Landscape", "Portrait" })
+                    foreach (var tab in Enum.GetNames(typeof(MainMenu.Tabs)))
+                    {
+                        var button = p.transform.Find("Overlay/Tabs/" + layout + "/Tabs/" + tab).gameObject;
+                        button.AddComponent<SpriteGameRenderer>();
+                        button.AddComponent<GameButton>();
+                    }
+            });
+            // Bank rows: a gold pack's row holds no hint button or timer and the restore row only its button;
+            // their buy buttons show the store's state.
+            Resources.RegisterPrefab("MainMenu/Bank/BankItem", p =>
+                BankRow(p, "ButtonBuyIap", GameButton.SpecialButtonTypes.IapCommon, "Icon", "DescriptionBar", "Background"));
+            Resources.RegisterPrefab("MainMenu/Bank/BankRestorePurchases", p =>
+                BankRow(p, "Button", GameButton.SpecialButtonTypes.IapRestorePurchases));
+            foreach (var offer in new[] { "SpecialOfferUpgradesPack", "SpecialOfferRevivePack" })
+                Resources.RegisterPrefab("MainMenu/Bank/" + offer, p =>
+                    p.transform.Find("ButtonBuyIap").gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.IapCommon);
             // The level's objects wait hidden until a level starts.
             Resources.RegisterPrefab("MainObjects/LevelScene", p => p.SetActive(false));
             Resources.RegisterPrefab("MainObjects/FoodSnake", p =>
@@ -92,6 +119,15 @@ namespace Host
                 p.AddComponent<SpriteGameRenderer>();
                 p.AddComponent<Character>().CharacterClass = Character.CharacterClasses.Trash;
             });
+        }
+
+        /// <summary>A row that holds only the children named (a placeholder would make any child asked for).</summary>
+        static void BankRow(GameObject row, string button, GameButton.SpecialButtonTypes buttonType, params string[] children)
+        {
+            row.AddComponent<SpriteGameRenderer>();
+            row.transform.Find(button).gameObject.AddComponent<GameButton>().SpecialButton = buttonType;
+            foreach (var child in children) row.transform.Find(child);
+            row.IsPlaceholder = false;
         }
 
         static bool _loadedReported;

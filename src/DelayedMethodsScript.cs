@@ -117,6 +117,7 @@ namespace Assets.Scripts
             if (gameElement == LoadingGameElements.InitializeAds)
             {
                 UnityAdsInitializer.InitizalizeAds();
+                if (Platform.SupportsIapPurchases() && !DebugGame.DontInitializeIapPurchases) Main.IapPurchaser = new IapPurchaser();
             }
 
             else if (gameElement == LoadingGameElements.DebugConsole)

@@ -119,6 +119,7 @@ namespace Assets.Scripts
             }
             else if (iap == IapPurchaseType.revive1a)
             {
+                GameGui.LockIapButtonAppearance[(int)iap] = true;
                 Achievements.AddProgress(1, true, true, Achievements.AchievementType.ReviveByIap1);
                 Main.DelayedMethods.ExecuteMethod(DelayedMethodsScript.MethodTypes.DefeatWindowReviveWithIap);
             }

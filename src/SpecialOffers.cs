@@ -22,7 +22,11 @@ namespace Assets.Scripts
         // After an offer is activated, no gold star drops for this long.
         public static readonly TimeSpan SpawnCooldown = TimeSpan.FromHours(6);
 
-        private static int _lastAvailableOffersCount = -1;
+        //NOTE DebugGame.VeryShortSpecialOffers makes each hour of these times a second.
+        private static TimeSpan Lasting(TimeSpan time)
+        {
+            return DebugGame.VeryShortSpecialOffers ? TimeSpan.FromSeconds(time.TotalHours) : time;
+        }
 
         /// <summary>
         /// The gold star may drop in a normal level once, when its cooldown is over and an offer
@@ -64,9 +68,9 @@ namespace Assets.Scripts
         public static void ActivateSpecialOffer(SpecialOfferType offer, bool saveProgress)
         {
             var now = DateTime.UtcNow;
-            Main.PlayerState.SpecialOffersUntilDate[(int)offer] = (now + OfferDuration).Ticks;
-            Main.PlayerState.SpecialOffersCooldownEndDate[(int)offer] = (now + OfferCooldown).Ticks;
-            Main.PlayerState.SpecialOfferSpawnCooldownEndDate = (now + SpawnCooldown).Ticks;
+            Main.PlayerState.SpecialOffersUntilDate[(int)offer] = (now + Lasting(OfferDuration)).Ticks;
+            Main.PlayerState.SpecialOffersCooldownEndDate[(int)offer] = (now + Lasting(OfferCooldown)).Ticks;
+            Main.PlayerState.SpecialOfferSpawnCooldownEndDate = (now + Lasting(SpawnCooldown)).Ticks;
             if (!Main.PlayerState.AvailableSpecialOffers.Contains(offer))
             {
                 Main.PlayerState.AvailableSpecialOffers.Add(offer);
@@ -93,8 +97,8 @@ namespace Assets.Scripts
         }
 
         /// <summary>
-        /// Each frame: expires offers whose time is out, and keeps the bank's offer rows, their
-        /// timers and the tab stars in step with PlayerState.
+        /// Each frame: expires offers whose time is out, hiding their bank rows and tab stars, and
+        /// keeps the timers of the bank's offer rows running.
         /// </summary>
         public static void TickingSpecialOfferTimers()
         {
@@ -110,14 +114,9 @@ namespace Assets.Scripts
                     DeactivateSpecialOffer(offer);
                     DebugGame.Log("Special offer expired: " + offer, false);
                     PlayerState.Save("special offer expired: " + offer, false);
+                    GameGui.RefreshBank();
+                    GameGui.RefreshMainMenuTabsAvailableNewItems();
                 }
-            }
-
-            if (_lastAvailableOffersCount != Main.PlayerState.AvailableSpecialOffers.Count)
-            {
-                _lastAvailableOffersCount = Main.PlayerState.AvailableSpecialOffers.Count;
-                GameGui.RefreshBank();
-                GameGui.RefreshMainMenuTabsAvailableNewItems();
             }
 
             foreach (SpecialOfferType offer in Main.PlayerState.AvailableSpecialOffers)
