@@ -50,6 +50,20 @@ namespace Host
             {
                 if (c is SpriteGameRenderer renderer)
                     renderer.ColorTypes = new[] { ColorPalettes.ColorTypes.White, ColorPalettes.ColorTypes.White };
+                // The animations the prefabs give: the loading overlay shown while an ad plays, and its spinner,
+                // fade in; the victory reward's doubling sign springs up.
+                if (c is SpriteGameRenderer overlay && (overlay.name == "LoadingOverlay" || overlay.name == "Spinner"))
+                {
+                    overlay.AnimationType = SpriteGameRenderer.AnimationTypes.FadeIn;
+                    overlay.AnimationSteps = new[] { 0.25f };
+                    overlay.AnimationTransparency = new[] { 0f, 1f };
+                }
+                if (c is SpriteGameRenderer sign && sign.name == "DoubleSign")
+                {
+                    sign.AnimationType = SpriteGameRenderer.AnimationTypes.SpikeResizeFromNothing;
+                    sign.AnimationSteps = new[] { 0.15f, 0.3f };
+                    sign.AnimationSize = new[] { 0f, 1.3f, 1f };
+                }
             };
             Resources.RegisterAudioFolder("Music");
             Resources.RegisterPrefab("MainObjects/Main", p => p.AddComponent<Main>());
@@ -151,7 +165,7 @@ namespace Host
         }
 
         /// <summary>The renderer's stand-in: each active object that would draw a text or a sprite, by path, with its
-        /// button and the music or sound it plays.</summary>
+        /// button and the music or sound it plays, with its volume.</summary>
         public static IEnumerable<string> ScreenContents()
         {
             foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
@@ -170,7 +184,7 @@ namespace Host
             if (text != null && text.text != "") shown.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
             if (sprite != null && sprite.CurrentSprite.name != "") shown.Add("[" + sprite.CurrentSprite.name + "]");
             if (button != null) shown.Add("(button" + (button.Locked ? ", locked" : "") + (button.IsHighlighted ? ", highlighted" : "") + ")");
-            if (audio != null && audio.isPlaying) shown.Add("playing " + audio.clip.name);
+            if (audio != null && audio.isPlaying) shown.Add("playing " + audio.clip.name + " at volume " + audio.volume);
             if (shown.Count > 0) yield return path + ": " + string.Join(" ", shown);
             foreach (Transform child in t)
                 foreach (var line in Describe(child, path + "/" + child.name))

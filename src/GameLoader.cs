@@ -45,6 +45,8 @@ namespace Assets.Scripts
             Main.DelayedMethods = GetComponent<DelayedMethodsScript>();
             Main.DelayedMethods.ExecuteMethod(DelayedMethodsScript.MethodTypes.LoadGameStart);
             GameScreen.ToggleAutoRotation(true);
+            //NOTE Local notifications are scheduled where the platform supports them, unless the debug setting forbids it.
+            Notifications.NotificationsSchedulingIsAllowed = Platform.SupportsNotifications() && !DebugGame.DontSupportNotifications;
             Notifications.ClearIconBadgeNumber();
         }
 

@@ -115,8 +115,8 @@ namespace Assets.Scripts
         public static bool AutoRotationOn = false;
         public static void ToggleAutoRotation(bool enableIfNeeded)
         {
-            // Auto-rotation is enabled only when requested and the Android system rotation setting
-            // is on; otherwise all four orientations are locked off.
+            // Auto-rotation is enabled only when requested and, on Android, the system rotation
+            // setting is on; otherwise all four orientations are locked off.
             AutoRotationOn = enableIfNeeded ? DeviceAutoRotationIsOn() : false;
             Screen.autorotateToPortrait = AutoRotationOn;
             Screen.autorotateToPortraitUpsideDown = AutoRotationOn;
@@ -129,13 +129,15 @@ namespace Assets.Scripts
 
         public static bool DeviceAutoRotationIsOn()
         {
+            //NOTE The system rotation setting is read on Android only; elsewhere the OS decides.
+            if (Application.platform != RuntimePlatform.Android) return true;
             using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
             {
                 AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
                 AndroidJavaClass SystemSettings = new AndroidJavaClass("android.provider.Settings$System");
                 // This reads the Android system setting for accelerometer rotation, where 1 means
-                // on. The call only works on an Android device.
+                // on.
                 int rotation_On = SystemSettings.CallStatic<int>("getInt", currentActivity.Call<AndroidJavaObject>("getContentResolver"), "accelerometer_rotation");
                 return rotation_On == 1 ? true : false;
             }

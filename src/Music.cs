@@ -52,6 +52,12 @@ namespace Assets.Scripts
 
         private void LoopMusic()
         {
+            //NOTE Looped music that stopped (the audio output was reset) starts again on the other channel.
+            if (_audioSource[_leadingChannel].loop && !_audioSource[_leadingChannel].isPlaying)
+            {
+                ChangeLeadingChannel();
+                PlayMusic(_currentMusic, true);
+            }
         }
 
         private void ChangeLeadingChannel()

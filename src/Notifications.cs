@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.iOS;
 
 using static Assets.Scripts.MonsterSkins;
 
@@ -27,18 +28,29 @@ namespace Assets.Scripts
             // The test flag makes the gift due 20 seconds from now instead of about three days
             // ahead.
             Main.PlayerState.NotificationGiftDateTime = DebugGame.ShowTestNotifications ? DateTime.Now.AddSeconds(20d).Ticks : GetSuitableGiftDateTime().Ticks;
+
+            //NOTE The phone tells of the gift at its time, in the player's language, while notifications are on and a gift is left.
+            if (NotificationsSchedulingIsAllowed)
+            {
+                NotificationServices.CancelAllLocalNotifications();
+                if (Main.PlayerState.NotificationsEnabled && AtLeastOneRetentionGiftIsAvailable())
+                    CreateLocalNotification(Localization.GetLocalizedText("#game_name"), Localization.GetLocalizedText("#notification_gift"), new DateTime(Main.PlayerState.NotificationGiftDateTime));
+            }
         }
 
         public static void CreateLocalNotification(string titleText, string messageText, DateTime setFireDate)
         {
+            NotificationServices.ScheduleLocalNotification(new LocalNotification { alertTitle = titleText, alertBody = messageText, fireDate = setFireDate, applicationIconBadgeNumber = 1 });
         }
 
         public static void ClearIconBadgeNumber()
         {
+            NotificationServices.PresentLocalNotificationNow(new LocalNotification { applicationIconBadgeNumber = -1 });
         }
 
         public static void AskForLocalNotificationPermission()
         {
+            NotificationServices.RegisterForNotifications(NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 // Stand-ins for the Unity plug-ins the game calls, not rebuilt here:
-// - Unity Ads (UnityEngine.Advertisements): ready, and reports each ad as Finished unless a test sets NextResult or State.
+// - Unity Ads (UnityEngine.Advertisements): ready, and reports each ad as Finished unless a test sets NextResult or State;
+//   the result comes back at the start of the next frame, after the ad's own screen would close.
 // - Unity Analytics (UnityEngine.Analytics): prints each call as one line.
 // - Unity IAP (UnityEngine.Purchasing): a billing stand-in that initialises, lists the products with a price,
 //   answers every purchase as unpaid (declined) and restores nothing; only a test's own call to PayNextPurchase
@@ -32,8 +33,9 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions options)
         {
-            Debug.Log("Ad shown: " + placementId + ", " + NextResult);
-            options?.resultCallback?.Invoke(NextResult);
+            var result = NextResult;
+            Debug.Log("Ad shown: " + placementId + ", " + result);
+            EngineLoop.NextFrame.Add(() => options?.resultCallback?.Invoke(result));
         }
     }
 }
