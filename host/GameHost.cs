@@ -45,11 +45,16 @@ namespace Host
                 typeof(TextMesh), typeof(GameButton), typeof(Scroller)
             });
             Placeholder.IsOptionalChild = name => name.EndsWith("Shadow");
-            // A renderer's idle and pressed colours.
+            // A renderer's idle and pressed colours; a list scroller's two scroll stops.
             Placeholder.Setup = c =>
             {
                 if (c is SpriteGameRenderer renderer)
                     renderer.ColorTypes = new[] { ColorPalettes.ColorTypes.White, ColorPalettes.ColorTypes.White };
+                if (c is Scroller scroller)
+                {
+                    scroller.ScrollStepsX = new float[2];
+                    scroller.ScrollStepsY = new float[2];
+                }
             };
             Resources.RegisterAudioFolder("Music");
             Resources.RegisterPrefab("MainObjects/Main", p => p.AddComponent<Main>());
@@ -91,6 +96,100 @@ namespace Host
             {
                 p.AddComponent<SpriteGameRenderer>();
                 p.AddComponent<Character>().CharacterClass = Character.CharacterClasses.Trash;
+            });
+            RegisterMenu();
+        }
+
+        /// <summary>
+        /// The main menu's prefab data: a screen and a tab button per MainMenu.Tabs, the world map snapping
+        /// from world to world, a world's levels with their numbers and earned gems, the skins and settings
+        /// buttons with their actions and GUI layers (a window's cancel button is its Escape button), the
+        /// about window's texts (named by their keys), a tab per language, the settings' ticks and mute
+        /// marks, and the volume bars a finger drags (music 0.3 and sound 0.4 of the height up, centred,
+        /// half a game field wide).
+        /// </summary>
+        static void RegisterMenu()
+        {
+            const string skins = "MenuScreens/Skins/", settings = "MenuScreens/Settings/SettingsWindow/", about = settings + "AboutWindow/";
+            const string reset = about + "ResetProgressWindow/Window/";
+            var buttons = new List<(string, GameButton.ButtonActions, int, bool)>
+            {
+                (skins + "Block2/ButtonPalettes", GameButton.ButtonActions.SkinsOpenChangePalettesWindow, 0, false),
+                (skins + "ChangeSkinsWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangeSkinsWindowYes, 1, false),
+                (skins + "ChangeSkinsWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangeSkinsWindowNo, 1, true),
+                (skins + "ChangePalettesWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangePalettesWindowYes, 1, false),
+                (skins + "ChangePalettesWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangePalettesWindowNo, 1, true),
+                (settings + "SettingsControls/HintsCheckbox", GameButton.ButtonActions.SettingsCheckboxHints, 0, false),
+                (settings + "SettingsControls/NotificationsCheckbox", GameButton.ButtonActions.SettingsCheckboxNotifications, 0, false),
+                (settings + "SettingsControls/SoundAndMusic/Sound/Button", GameButton.ButtonActions.SettingsSoundMute, 0, false),
+                (settings + "SettingsControls/SoundAndMusic/Music/Button", GameButton.ButtonActions.SettingsMusicMute, 0, false),
+                (settings + "SettingsControls/Buttons/ButtonLanguage", GameButton.ButtonActions.SettingsChangeLocale, 0, false),
+                (settings + "SettingsControls/Buttons/ButtonAbout", GameButton.ButtonActions.SettingsAbout, 0, false),
+                (settings + "SettingsControls/Buttons/ButtonRate", GameButton.ButtonActions.SettingsRate, 0, false),
+                (settings + "ChangeLocaleWindow/ButtonOk", GameButton.ButtonActions.SettingsChangeLocaleOk, 3, true),
+                (about + "ButtonBack", GameButton.ButtonActions.SettingsAboutBack, 3, true),
+                (about + "CreditsList/GameLogo", GameButton.ButtonActions.SettingsAboutResetWindowOpen, 3, false),
+                (about + "CreditsList/ButtonSite", GameButton.ButtonActions.SettingsAboutVisitSite, 3, false),
+                (about + "CreditsList/ButtonOtherGames", GameButton.ButtonActions.SettingsAboutOtherGames, 3, false),
+                (about + "CreditsList/PrivacyPolicy/Link", GameButton.ButtonActions.SettingsAboutPrivacyPolicyLink, 3, false),
+                (reset + "Buttons/ButtonResetSoft", GameButton.ButtonActions.SettingsAboutResetSoft, 4, false),
+                (reset + "Buttons/ButtonResetHard", GameButton.ButtonActions.SettingsAboutResetHard, 4, false),
+                (reset + "Buttons/ButtonBack", GameButton.ButtonActions.SettingsAboutResetBack, 4, true),
+                (reset + "ConfirmWindow/Background/Buttons/ButtonYes", GameButton.ButtonActions.DoNothing, 5, false),
+                (reset + "ConfirmWindow/Background/Buttons/ButtonNo", GameButton.ButtonActions.SettingsAboutResetConfirmNo, 5, true),
+            };
+            for (var color = MonsterColors.Colors.Pink; color <= MonsterColors.Colors.Yellow; color++)
+                buttons.Add((skins + "Block1/" + color + "/Button", GameButton.ButtonActions.SkinsOpenChangeSkinsWindow, 0, false));
+            foreach (var locale in Enum.GetNames(typeof(Localization.Locales)))
+                buttons.Add((settings + "ChangeLocaleWindow/Tabs/" + locale, GameButton.ButtonActions.SettingsChangeLocaleTab, 3, false));
+            Resources.RegisterPrefab("MainMenu/MainMenuScene", p =>
+            {
+                GameObject At(string path) => p.transform.Find(path).gameObject;
+                foreach (var tab in Enum.GetNames(typeof(MainMenu.Tabs)))
+                    foreach (var path in new[] { "MenuScreens/", "Overlay/Tabs/Landscape/Tabs/", "Overlay/Tabs/Portrait/Tabs/" })
+                        At(path + tab);
+                var worlds = At("MenuScreens/Levels/Worlds").AddComponent<Scroller>();
+                worlds.ScrollerType = Scroller.TypeOfScroller.LevelWorlds;
+                worlds.FreeScroll = false;
+                foreach (var (path, action, layer, esc) in buttons)
+                {
+                    var button = At(path).AddComponent<GameButton>();
+                    button.ActionOnButtonRelease = action;
+                    button.GuiLayer = layer;
+                    button.IsEscButton = esc;
+                }
+                At(reset + "ConfirmWindow").SetActive(false);
+                At(about + "ResetProgressWindow").SetActive(false);
+                foreach (var key in new[] { "about_version", "about_title_special_thanks", "about_credits_special_thanks" })
+                    At(about + "CreditsList/LocalizationKeys/" + key).AddComponent<TextMesh>();
+                foreach (var mark in new[] { "HintsCheckbox/Checkbox/Enabled", "NotificationsCheckbox/Checkbox/Enabled", "SoundAndMusic/Sound/Button/Disabled", "SoundAndMusic/Music/Button/Disabled" })
+                    At(settings + "SettingsControls/" + mark).AddComponent<tk2dSprite>().SetSprite(mark.EndsWith("Enabled") ? "CheckboxTick" : "MuteCross");
+                foreach (var (channel, y) in new[] { ("Sound", 0.4f), ("Music", 0.3f) })
+                {
+                    var bar = At(settings + "SettingsControls/SoundAndMusic/" + channel + "/Volume");
+                    var renderer = bar.AddComponent<SpriteGameRenderer>();
+                    renderer.RealSizedTexture = false;
+                    renderer.GameFieldShift = false;
+                    renderer.XByWidth = 0.5f;
+                    renderer.YByHeight = y;
+                    renderer.XSizeByGameField = 0.5f;
+                    renderer.YSizeByGameField = 0.05f;
+                    var button = bar.AddComponent<GameButton>();
+                    button.ActionOnButtonPress = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StartChangingVolume");
+                    button.ActionOnButtonHold = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "ChangingVolume");
+                    button.ActionOnButtonRelease = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StopChangingVolume");
+                    At(settings + "SettingsControls/SoundAndMusic/" + channel + "/Volume/Fill").AddComponent<tk2dClippedSprite>().SetSprite("VolumeFill");
+                }
+            });
+            Resources.RegisterPrefab("MainMenu/Levels/World", p =>
+            {
+                foreach (var level in new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "Bonus1", "Bonus2", "Bonus3" })
+                {
+                    p.transform.Find(level).gameObject.AddComponent<GameButton>().ActionOnButtonRelease = GameButton.ButtonActions.OpenStartLevelWindow;
+                    p.transform.Find(level + "/LevelNumber").gameObject.AddComponent<TextMesh>().text = level.Length == 1 ? level : "";
+                    for (int gem = 1; gem <= 3; gem++)
+                        p.transform.Find(level + "/Substrate/Gems/Gem" + gem + "/GemShining" + gem).gameObject.AddComponent<tk2dSprite>().SetSprite("GemShining");
+                }
             });
         }
 
@@ -143,6 +242,12 @@ namespace Host
         {
             var target = Find(path) ?? throw new ArgumentException("No object at " + path);
             var button = target.GetComponent<GameButton>();
+            // As for a finger: a locked or hidden button takes no press.
+            if (button.Locked || !target.gameObject.activeInHierarchy)
+            {
+                Console.WriteLine("The button at " + path + " is " + (button.Locked ? "locked." : "not on the screen."));
+                return;
+            }
             button.ActionOnButtonRelease = action;
             button.PressThisButton();
             RunFrames(1);
@@ -168,7 +273,8 @@ namespace Host
             var button = t.gameObject.GetComponents<GameButton>().FirstOrDefault();
             var audio = t.gameObject.GetComponents<AudioSource>().FirstOrDefault();
             if (text != null && text.text != "") shown.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
-            if (sprite != null && sprite.CurrentSprite.name != "") shown.Add("[" + sprite.CurrentSprite.name + "]");
+            if (sprite != null && sprite.CurrentSprite.name != "")
+                shown.Add("[" + sprite.CurrentSprite.name + (sprite is tk2dClippedSprite clipped && clipped.ClipRect.width < 1 ? " clipped to " + clipped.ClipRect.width.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : "") + "]");
             if (button != null) shown.Add("(button" + (button.Locked ? ", locked" : "") + (button.IsHighlighted ? ", highlighted" : "") + ")");
             if (audio != null && audio.isPlaying) shown.Add("playing " + audio.clip.name);
             if (shown.Count > 0) yield return path + ": " + string.Join(" ", shown);

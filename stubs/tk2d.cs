@@ -12,9 +12,11 @@ public class tk2dBaseSprite : MonoBehaviour
 {
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
-    readonly tk2dSpriteDefinition _definition = new tk2dSpriteDefinition { name = "" };
-    public tk2dSpriteDefinition CurrentSprite => _definition;
-    public void SetSprite(string spriteName) => _definition.name = spriteName;
+    // Serialised, as in tk2d, so a prefab's sprite stays with its copies.
+    [SerializeField] string _spriteName = "";
+    readonly tk2dSpriteDefinition _definition = new tk2dSpriteDefinition();
+    public tk2dSpriteDefinition CurrentSprite { get { _definition.name = _spriteName; return _definition; } }
+    public void SetSprite(string spriteName) => _spriteName = spriteName;
 }
 
 public class tk2dSprite : tk2dBaseSprite { }
