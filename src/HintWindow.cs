@@ -222,7 +222,7 @@ namespace Assets.Scripts
 				secondNumberRenderer.YByGameField = -0.153f;
 				secondNumber.gameObject.SetActive( true );
 			}
-			else if( upgradeType == Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed )
+			else if( upgradeType == Upgrades.UpgradeType.SnakeLength )
 			{
 				firstNumberText.text = ((int)currentNumber).ToString();
 				firstNumberText.characterSize = 0.006f;
