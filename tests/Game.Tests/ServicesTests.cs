@@ -97,7 +97,9 @@ namespace Game.Tests
                 GameHost.Wait(4);
                 GameHost.Do(GameButton.ButtonActions.VictoryWindowLevels, "AnimatedGuiScene(Clone)/VictoryWindow/Buttons/ButtonLevels");
                 GameHost.Wait(2);
+                GameHost.Do(GameButton.ButtonActions.MainMenuTabUpgrades, "MainMenuScene(Clone)/Overlay/Tabs/Portrait/Tabs/Upgrades");
                 GameHost.Do(GameButton.ButtonActions.UpgradesIncrease, "MainMenuScene(Clone)/MenuScreens/Upgrades/UpgradesList/0/Increase");
+                GameHost.Do(GameButton.ButtonActions.MainMenuTabLevels, "MainMenuScene(Clone)/Overlay/Tabs/Portrait/Tabs/Levels");
                 GameHost.Do(GameButton.ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
                 GameHost.Do(GameButton.ButtonActions.StartLevelWindowYes, "AnimatedGuiScene(Clone)/StartLevelWindow/Buttons/ButtonYes");
                 Achievements.AddProgress(1, false, true, Achievements.AchievementType.CollectTreasures1);
@@ -140,6 +142,7 @@ namespace Game.Tests
             var music = Main.MusicObject.transform.Find("0").GetComponent<AudioSource>();
             Assert.Equal(0.5f, music.volume);
 
+            GameHost.Do(GameButton.ButtonActions.MainMenuTabSettings, "MainMenuScene(Clone)/Overlay/Tabs/Portrait/Tabs/Settings");
             GameHost.Do(GameButton.ButtonActions.SettingsMusicMute, "MainMenuScene(Clone)/MenuScreens/Settings/SettingsWindow/SettingsControls/SoundAndMusic/Music/Button");
             GameHost.Do(GameButton.ButtonActions.SettingsSoundMute, "MainMenuScene(Clone)/MenuScreens/Settings/SettingsWindow/SettingsControls/SoundAndMusic/Sound/Button");
 

@@ -80,6 +80,7 @@ namespace Game.Tests
             BankTests.BootToBank();
             ActivateSpecialOffer(SpecialOfferType.UpgradesPack, false);
             ActivateSpecialOffer(SpecialOfferType.RevivesPack, false);
+            GameGui.RefreshBank();
             var upgrades = Main.PlayerState.UpgradesMaxProgress.ToArray();
 
             GameHost.Do(ButtonActions.BankHintSpecialOfferUpgradesPack, UpgradesPackRow + "/ButtonHint");
