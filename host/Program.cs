@@ -21,6 +21,7 @@ for (int i = 0; i < args.Length; i++)
             height = int.Parse(size[1]);
             break;
         case "--data": data = args[++i]; break;
+        case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
     }
 }
 

@@ -145,5 +145,7 @@ namespace UnityEngine
         /// <summary>Float range: min and max both included; int range: max excluded, as in Unity.</summary>
         public static float Range(float min, float max) => min + (float)_random.NextDouble() * (max - min);
         public static int Range(int min, int max) => max <= min ? min : _random.Next(min, max);
+        /// <summary>Unity's seeding call; only the host uses it (--seed), so that a run can be replayed.</summary>
+        public static void InitState(int seed) => _random = new System.Random(seed);
     }
 }

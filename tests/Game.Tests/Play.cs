@@ -15,6 +15,12 @@ namespace Game.Tests
         {
             EngineLoop.Reset();
             Debug.Errors.Clear();
+            // The game's statics outlive a boot (one process plays many): as at a first start no level runs, and the
+            // load chain runs again and lists the characters and the strip's items anew.
+            Gameplay.CurrentGameState = Gameplay.GameState.MainMenu;
+            Main.GameLoaded = false;
+            Character.AllCharacters.Clear();
+            FoodSnakeScript.Items = null;
             if (!keepData || DataFolder == null)
                 DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             GameHost.Boot(editor, editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android, dataFolder: DataFolder);

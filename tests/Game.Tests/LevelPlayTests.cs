@@ -1,0 +1,126 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts;
+using Host;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Plays levels the way a player does: a tap on the play field throws the front item of the strip at the
+    /// character the strip's head is passing, so the player taps when that character wants the item.</summary>
+    public class LevelPlayTests
+    {
+        static bool WorthThrowing()
+        {
+            var aimed = FoodSnakeScript.AimedReadyCharacter()?.GetComponent<Character>();
+            if (aimed == null || FoodSnakeScript.Items.Count == 0) return false;
+            var item = FoodSnakeScript.Items.Peek().GetComponent<Item>();
+            bool Wants(Character c) => c.CharacterClass == Character.CharacterClasses.Monster && c.Appeared()
+                && (item.SkinColor == c.SkinColor || item.SkinColor == MonsterColors.Colors.Universal);
+            if (item.ItemClass == Item.ItemClasses.Treasure) return aimed.CharacterClass == Character.CharacterClasses.Treasury;
+            if (aimed.CharacterClass == Character.CharacterClasses.Trash) return !Character.AllCharacters.Any(c => Wants(c.GetComponent<Character>()));
+            return Wants(aimed) && aimed.Satisfaction + aimed.NotUsedItemsAttachedNumber < aimed.MaxSatisfaction;
+        }
+
+        /// <summary>Plays until the victory window is up or the time runs out; returns each tutorial step seen.</summary>
+        static List<Tutorial.TutorialSteps> PlayToVictory(float seconds)
+        {
+            var steps = new List<Tutorial.TutorialSteps>();
+            for (int frame = 0; frame < seconds * 60 && !Main.VictoryWindow.gameObject.activeSelf; frame++)
+            {
+                if (steps.LastOrDefault() != Tutorial.CurrentTutorialStep) steps.Add(Tutorial.CurrentTutorialStep);
+                if (WorthThrowing()) GameHost.Tap(540, 960);
+                else GameHost.RunFrames(1);
+            }
+            return steps;
+        }
+
+        static string Text(string path) => GameHost.Find(path).GetComponent<TextMesh>().text;
+
+        [Fact]
+        public void TappingTheRightFoodWinsTheLevelForGemsAndGold()
+        {
+            Play.Boot();
+            // Three hearts bought on top of the two a new save starts with, so a monster that leaves hungry loses no run.
+            Main.PlayerState.UpgradesCurrentProgress[(int)Upgrades.UpgradeType.StartHearts] = 3;
+            Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
+            GameHost.Wait(1);
+            Assert.Equal(2, Character.AllCharacters.Count(c => c.GetComponent<Character>().CharacterClass == Character.CharacterClasses.Trash && c.GetComponent<Character>().Exists()));
+
+            PlayToVictory(120);
+
+            Assert.True(Main.VictoryWindow.gameObject.activeSelf);
+            Assert.Equal(1, Main.PlayerState.Worlds[0].Levels[0].Gems[0]);
+            Assert.Equal(Level.LastVictoryReward, Main.PlayerState.Gold);
+            Assert.Equal("+" + Level.LastVictoryReward, Text("AnimatedGuiScene(Clone)/VictoryWindow/VictoryReward/Gold/Number"));
+            PlayerState.Load("test");
+            Assert.Equal(Level.LastVictoryReward, Main.PlayerState.Gold);
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        [Fact]
+        public void MonstersLeftHungryCostHeartsUntilDefeatAndAFreeReviveGoesOn()
+        {
+            Play.Boot();
+            Main.PlayerState.FreeRevives = 1;
+            Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
+            for (int i = 0; i < 120 && !Gameplay.GamePaused; i++) GameHost.Wait(1);
+
+            Assert.True(Main.DefeatWindow.gameObject.activeSelf);
+            Assert.Equal("0", Text("AnimatedGuiScene(Clone)/AnimatedResources/Hearts/Number"));
+            Assert.Equal(ObjectivesProgress.ObjectiveState.Failed, Level.ObjectiveStates[1]);
+
+            GameHost.Do(GameButton.ButtonActions.DefeatWindowBuyIap, "AnimatedGuiScene(Clone)/DefeatWindow/Buttons/ButtonBuyIap");
+            GameHost.Wait(2);
+
+            Assert.Equal(0, Main.PlayerState.FreeRevives);
+            Assert.False(Gameplay.GamePaused);
+            Assert.False(Main.DefeatWindow.gameObject.activeSelf);
+            Assert.Equal(Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForBuyingIap, 0).ToString(), Text("LevelScene(Clone)/Resources/Hearts/Number"));
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        [Fact]
+        public void TheTimeAttackTimerRunsUntilTheAppLosesFocusAndARestartIsConfirmed()
+        {
+            Play.Boot();
+            Level.StartNewLevel(0, 9, Gameplay.GuiAnimationType.StartLevelWindowStart);
+            GameHost.Wait(5);
+            var timer = Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text");
+            Assert.NotEqual("1:30", timer);
+
+            EngineLoop.SendToAll("OnApplicationFocus", false);
+            GameHost.Wait(3);
+            Assert.True(Main.PauseWindow.gameObject.activeSelf);
+            Assert.Equal(timer, Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text"));
+
+            GameHost.Do(GameButton.ButtonActions.PauseWindowRestart, "AnimatedGuiScene(Clone)/PauseWindow/Buttons/ButtonRestart");
+            Assert.True(GameHost.Find("AnimatedGuiScene(Clone)/PauseWindow/ConfirmWindow").gameObject.activeSelf);
+            GameHost.Do(GameButton.ButtonActions.PauseWindowConfirmYesRestart, "AnimatedGuiScene(Clone)/PauseWindow/ConfirmWindow/Background/Buttons/ButtonYes");
+            GameHost.Wait(1);
+            Assert.False(Main.PauseWindow.gameObject.activeSelf);
+            Assert.False(Gameplay.GamePaused);
+            Assert.Equal("1:30", Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text"));
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        [Fact]
+        public void TheFirstPlayWalksTheTutorialToTheMenu()
+        {
+            Play.Boot();
+            GameHost.Do(GameButton.ButtonActions.StartGame, "GameLoader/LoadingScreen/BottomPart/Part/PlayButton");
+
+            var steps = PlayToVictory(120);
+
+            // GetCoins may pass within the frame that pays the eighth coin.
+            Assert.Equal(Enumerable.Range(1, 8).Select(s => (Tutorial.TutorialSteps)s), steps.Take(8));
+            Assert.Equal(Tutorial.TutorialSteps.CompleteTutorial, Tutorial.CurrentTutorialStep);
+            Assert.True(Main.PlayerState.TutorialCompleted);
+            GameHost.Do(GameButton.ButtonActions.VictoryWindowLevels, "AnimatedGuiScene(Clone)/VictoryWindow/Buttons/ButtonLevels");
+            GameHost.Wait(2);
+            Assert.Equal(Gameplay.GameState.MainMenu, Gameplay.CurrentGameState);
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+    }
+}
