@@ -45,11 +45,16 @@ namespace Host
                 typeof(TextMesh), typeof(GameButton), typeof(Scroller)
             });
             Placeholder.IsOptionalChild = name => name.EndsWith("Shadow");
-            // A renderer's idle and pressed colours.
+            // A renderer's idle and pressed colours; a scroller's two stops on each axis.
             Placeholder.Setup = c =>
             {
                 if (c is SpriteGameRenderer renderer)
                     renderer.ColorTypes = new[] { ColorPalettes.ColorTypes.White, ColorPalettes.ColorTypes.White };
+                if (c is Scroller scroller)
+                {
+                    scroller.ScrollStepsX = new float[2];
+                    scroller.ScrollStepsY = new float[2];
+                }
             };
             Resources.RegisterAudioFolder("Music");
             Resources.RegisterPrefab("MainObjects/Main", p => p.AddComponent<Main>());
@@ -66,6 +71,49 @@ namespace Host
             {
                 p.AddComponent<FoodSnakeScript>();
                 p.SetActive(false);
+            });
+            // The menu's tab buttons, one per MainMenu.Tabs in both layouts (the one for the other
+            // orientation waits hidden).
+            Resources.RegisterPrefab("MainMenu/MainMenuScene", p =>
+            {
+                foreach (var layout in new[] { "Landscape", "Portrait" })
+                    foreach (var tab in new[] { "Levels", "Upgrades", "Skins", "Bank", "Settings" })
+                    {
+                        var button = p.transform.Find("Overlay/Tabs/" + layout + "/Tabs/" + tab).gameObject;
+                        button.AddComponent<SpriteGameRenderer>();
+                        button.AddComponent<GameButton>().IsTab = true;
+                    }
+            });
+            // The menu lists' buttons: an upgrade's increase, a palette, a top or bottom skin. They act
+            // on release wherever the finger lifts (a drag that scrolls the list releases them by force).
+            void ListButton(GameObject button, GameButton.ButtonActions action)
+            {
+                button.AddComponent<SpriteGameRenderer>();
+                var gameButton = button.AddComponent<GameButton>();
+                gameButton.ActionOnButtonRelease = action;
+                gameButton.IgnoreSizeOnRelease = true;
+            }
+            Resources.RegisterPrefab("MainMenu/Upgrades/UpgradeBar", p => ListButton(p.transform.Find("Increase").gameObject, GameButton.ButtonActions.UpgradesIncrease));
+            for (int colors = 1; colors <= 10; colors++)
+                Resources.RegisterPrefab("MainMenu/Skins/PaletteBar" + colors, p => ListButton(p, GameButton.ButtonActions.SkinsSelectPalettes));
+            Resources.RegisterPrefab("MainMenu/Skins/TopSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectTopSkin));
+            Resources.RegisterPrefab("MainMenu/Skins/BottomSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectBottomSkin));
+            // The debug console starts closed (its open button shown) in buttons mode.
+            Resources.RegisterPrefab("Debug/DebugConsole", p =>
+            {
+                p.transform.Find("Window").gameObject.SetActive(false);
+                p.transform.Find("Window/Log").gameObject.SetActive(false);
+            });
+            // The loading overlay (shown while an ad plays) and its spinner fade in.
+            Resources.RegisterPrefab("MainObjects/AnimatedGuiScene", p =>
+            {
+                foreach (var path in new[] { "LoadingOverlay", "LoadingOverlay/Spinner" })
+                {
+                    var overlay = p.transform.Find(path).gameObject.AddComponent<SpriteGameRenderer>();
+                    overlay.AnimationType = SpriteGameRenderer.AnimationTypes.FadeIn;
+                    overlay.AnimationSteps = new[] { 0.25f };
+                    overlay.AnimationTransparency = new[] { 0f, 1f };
+                }
             });
             Resources.RegisterPrefab("MainObjects/Cursor", p => p.AddComponent<CursorScript>());
             Resources.RegisterPrefab("MainObjects/Trash", p => p.AddComponent<TrashClean>());
@@ -123,11 +171,12 @@ namespace Host
             RunFrames(1);
         }
 
-        public static void Key(KeyCode key)
+        /// <summary>The keys held down together for one frame (e.g. LeftControl and C), then released.</summary>
+        public static void Key(params KeyCode[] keys)
         {
-            Input.PressKey(key);
+            foreach (var key in keys) Input.PressKey(key);
             RunFrames(1);
-            Input.ReleaseKey(key);
+            foreach (var key in keys) Input.ReleaseKey(key);
         }
 
         public static Transform Find(string path)

@@ -39,7 +39,7 @@ while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
             case "wait": GameHost.Wait(F(1)); break;
             case "tap": GameHost.Tap(F(1), F(2)); break;
             case "hold": GameHost.Tap(F(1), F(2), (int)Math.Ceiling(F(3) / GameHost.FrameTime)); break;
-            case "key": GameHost.Key(Enum.Parse<KeyCode>(words[1])); break;
+            case "key": GameHost.Key(Array.ConvertAll(words[1].Split('+'), Enum.Parse<KeyCode>)); break;
             case "do": GameHost.Do(Enum.Parse<GameButton.ButtonActions>(words[1]), words[2]); break;
             case "screen": foreach (var shown in GameHost.ScreenContents()) Console.WriteLine(shown); break;
             case "quit": return 0;

@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit (tk2d) sprites: blank sprites that keep their sprite name, colour, scale, clip
-// rect, dimensions and playing clip; nothing is drawn.
+// rect, dimensions and playing clip (its sprite takes the clip's name); nothing is drawn.
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -36,9 +36,15 @@ public class tk2dTiledSprite : tk2dBaseSprite
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    /// <summary>The clip playing now; the animation itself is not run.</summary>
+    /// <summary>The clip playing now; the animation itself is not run: the sprite shows one frame, named after the clip.</summary>
     public string CurrentClipName;
-    public void Play(string clipName) => CurrentClipName = clipName;
+
+    public void Play(string clipName)
+    {
+        CurrentClipName = clipName;
+        foreach (var sprite in gameObject.GetComponents<tk2dBaseSprite>()) sprite.SetSprite(clipName);
+    }
+
     public bool IsPlaying(string clipName) => CurrentClipName == clipName;
     public void StopAndResetFrame() => CurrentClipName = null;
 }
