@@ -938,6 +938,8 @@ namespace Assets.Scripts {
 						lines[97]+'\n'+lines[98]+'\n'+lines[99]+'\n'+
 						"\n\n<...log is too long...>";
 				Main.DebugConsoleLogText.text = debugLog;
+			} else if (Main.DebugConsole == null) {
+				BufferedConsoleMessages.Add(message);
 			}
 		}
 

@@ -121,7 +121,8 @@ namespace Assets.Scripts
 
             else if (gameElement == LoadingGameElements.DebugConsole)
             {
-
+                Main.DebugText = Instantiate(Resources.Load("Debug/DebugText")) as GameObject;
+                DebugGame.RealTimeText = Main.DebugText.GetComponent<TextMesh>();
             }
 
             else if (gameElement == LoadingGameElements.MusicAndSounds)

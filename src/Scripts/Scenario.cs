@@ -28,11 +28,11 @@ namespace Scripts
         {
             // The debug console and the custom cursor are hidden so neither shows in the
             // recording. The system cursor is used instead.
-            DebugGame.ChangeDebugConsoleState(false);
-            // DebugConsole may be absent, so it is only deactivated when present. MouseCursor
-            // below has no such check and must exist.
+            // DebugConsole may be absent, so it is only closed and deactivated when present.
+            // MouseCursor below has no such check and must exist.
             if (Main.DebugConsole != null)
             {
+                DebugGame.ChangeDebugConsoleState(false);
                 Main.DebugConsole.SetActive(false);
             }
             // Treasuries must not appear on their own, because the script spawns them itself at
@@ -134,7 +134,7 @@ namespace Scripts
                 Main.PlayerState.UpgradesCurrentProgress[12] = 0;
                 Main.PlayerState.UpgradesCurrentProgress[13] = 0;
                 // First level: three CompleteLevel goals with a single goal value of 8. Only Pink
-                // and Orange monsters are listed, with criticalMealMultiplier 2. The goal-value
+                // and Orange monsters are listed. The goal-value
                 // array has one entry while the objective array has three. The later levels pass
                 // three.
                 LevelFeatures customFeatures = new LevelFeatures(
@@ -661,8 +661,7 @@ namespace Scripts
                 // The level's first gem is marked as earned, so the level opens with one goal
                 // already met.
                 Main.PlayerState.Worlds[0].Levels[0].Gems = new int[] { 1, 0, 0 };
-                // Third level, with an Overfeed goal of 100 and extraMaxHearts raised to 7. The
-                // first goal's value is 25.
+                // Third level, with an Overfeed goal of 100. The first goal's value is 25.
                 customFeatures = new LevelFeatures(
                                                                     new long[] { 10, 10, 10 },
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.Overfeed },
@@ -839,8 +838,7 @@ namespace Scripts
                 yield return new WaitForSeconds(4f);
                 GameGui.CurrentFoilPaletteColorAnimation = 0;
                 Main.PlayerState.Worlds[0].Levels[0].Gems = new int[] { 0, 0, 0 };
-                // Fourth level, with goals CompleteLevel at 50, NoLosingHearts and NoWrongFood,
-                // steadyMealMultiplier 2 and six extra max hearts.
+                // Fourth level, with goals CompleteLevel at 50, NoLosingHearts and NoWrongFood.
                 customFeatures = new LevelFeatures(
                                                                     new long[] { 10, 10, 10 },
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.NoWrongFood },
