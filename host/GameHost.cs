@@ -97,6 +97,26 @@ namespace Host
                 p.AddComponent<FoodSnakeScript>();
                 p.SetActive(false);
             });
+            // The menu lists' buttons: an upgrade's increase, a palette, a top or bottom skin. They act
+            // on release wherever the finger lifts (a drag that scrolls the list releases them by force).
+            void ListButton(GameObject button, GameButton.ButtonActions action)
+            {
+                button.AddComponent<SpriteGameRenderer>();
+                var gameButton = button.AddComponent<GameButton>();
+                gameButton.ActionOnButtonRelease = action;
+                gameButton.IgnoreSizeOnRelease = true;
+            }
+            Resources.RegisterPrefab("MainMenu/Upgrades/UpgradeBar", p => ListButton(p.transform.Find("Increase").gameObject, GameButton.ButtonActions.UpgradesIncrease));
+            for (int colors = 1; colors <= 10; colors++)
+                Resources.RegisterPrefab("MainMenu/Skins/PaletteBar" + colors, p => ListButton(p, GameButton.ButtonActions.SkinsSelectPalettes));
+            Resources.RegisterPrefab("MainMenu/Skins/TopSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectTopSkin));
+            Resources.RegisterPrefab("MainMenu/Skins/BottomSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectBottomSkin));
+            // The debug console starts closed (its open button shown) in buttons mode.
+            Resources.RegisterPrefab("Debug/DebugConsole", p =>
+            {
+                p.transform.Find("Window").gameObject.SetActive(false);
+                p.transform.Find("Window/Log").gameObject.SetActive(false);
+            });
             Resources.RegisterPrefab("MainObjects/Cursor", p => p.AddComponent<CursorScript>());
             Resources.RegisterPrefab("MainObjects/Trash", p => p.AddComponent<TrashClean>());
             Resources.RegisterPrefab("Items/Item", p =>
@@ -263,11 +283,12 @@ namespace Host
             RunFrames(1);
         }
 
-        public static void Key(KeyCode key)
+        /// <summary>The keys held down together for one frame (e.g. LeftControl and C), then released.</summary>
+        public static void Key(params KeyCode[] keys)
         {
-            Input.PressKey(key);
+            foreach (var key in keys) Input.PressKey(key);
             RunFrames(1);
-            Input.ReleaseKey(key);
+            foreach (var key in keys) Input.ReleaseKey(key);
         }
 
         public static Transform Find(string path)
