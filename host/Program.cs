@@ -51,5 +51,10 @@ while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
     {
         Console.WriteLine("Bad command: " + line + " (" + e.Message + ")");
     }
+    catch (Exception e)
+    {
+        // As in the player, a script's exception is logged and the game goes on.
+        Debug.LogException(e);
+    }
 }
 return 0;

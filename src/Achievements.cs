@@ -271,7 +271,7 @@ namespace Assets.Scripts
         /// </summary>
         public static void AddGemsProgress(long addProgress)
         {
-            AddProgress(1L, false, true,
+            AddProgress(addProgress, false, true,
                 AchievementType.CollectProgressGems5,
                 AchievementType.CollectProgressGems10,
                 AchievementType.CollectProgressGems15,

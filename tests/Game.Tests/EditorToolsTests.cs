@@ -187,5 +187,21 @@ namespace Game.Tests
                 Time.timeScale = 1f;
             }
         }
+
+        [Fact]
+        public void UncompletingAnObjectiveTakesItsGemProgressBack()
+        {
+            BootToMenu();
+            GameHost.Do(GameButton.ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+            const string objective = "AnimatedGuiScene(Clone)/StartLevelWindow/Objectives/Objective1/";
+            var gems = (int)Achievements.AchievementType.CollectProgressGems5;
+
+            GameHost.Do(GameButton.ButtonActions.DebugCompleteObjectiveInLevelStartWindow, objective + "Reward/Uncompleted/Complete");
+            Assert.Equal(1, Main.PlayerState.AchievementsProgress[gems]);
+            GameHost.Do(GameButton.ButtonActions.DebugUncompleteObjectiveInLevelStartWindow, objective + "Reward/Uncomplete");
+
+            Assert.Equal(0, Main.PlayerState.AchievementsProgress[gems]);
+            Assert.Equal(0, Main.PlayerState.Worlds[0].Levels[0].GemsSummary());
+        }
     }
 }
