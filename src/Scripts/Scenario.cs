@@ -189,7 +189,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.NoWrongFood },
                                                                     new int[] { 7, 0, 0 },
                                                                     new MonsterColors.Colors[1],
-                                                                    2, 4, 4, 1f, 1f, 1f, 1f
+                                                                    0, 0, 4, 1f, 1f, 1f, 1f
                                                                 );
                 Main.PlayerState.CurrentPalette = PaletteTypes.StandardPurple;
                 GameGui.CurrentPalette = Main.PlayerState.CurrentPalette;
@@ -667,7 +667,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.Overfeed },
                                                                     new int[] { 25, 0, 100 },
                                                                     new MonsterColors.Colors[1],
-                                                                    2, 4, 4, 1f, 1f, 1f, 1f
+                                                                    0, 0, 4, 1f, 1f, 1f, 1f
                                                                 );
                 Main.PlayerState.CurrentPalette = PaletteTypes.SingleDeepBlue;
                 GameGui.CurrentPalette = Main.PlayerState.CurrentPalette;
@@ -844,7 +844,7 @@ namespace Scripts
                                                                     new LevelFeatures.Objective[] { LevelFeatures.Objective.CompleteLevel, LevelFeatures.Objective.NoLosingHearts, LevelFeatures.Objective.NoWrongFood },
                                                                     new int[] { 50, 0, 0 },
                                                                     new MonsterColors.Colors[1],
-                                                                    2, 4, 4, 1f, 1f, 1f, 1f
+                                                                    0, 0, 4, 1f, 1f, 1f, 1f
                                                                 );
                 // The palette and all four monsters' skins are set for this level. It starts with
                 // all four colours in slots 1 to 4.
