@@ -11,7 +11,7 @@ namespace Game.Tests
     /// character the strip's head is passing, so the player taps when that character wants the item.</summary>
     public class LevelPlayTests
     {
-        static bool WorthThrowing()
+        internal static bool WorthThrowing()
         {
             var aimed = FoodSnakeScript.AimedReadyCharacter()?.GetComponent<Character>();
             if (aimed == null || FoodSnakeScript.Items.Count == 0) return false;
@@ -24,7 +24,7 @@ namespace Game.Tests
         }
 
         /// <summary>Plays until the victory window is up or the time runs out; returns each tutorial step seen.</summary>
-        static List<Tutorial.TutorialSteps> PlayToVictory(float seconds)
+        internal static List<Tutorial.TutorialSteps> PlayToVictory(float seconds)
         {
             var steps = new List<Tutorial.TutorialSteps>();
             for (int frame = 0; frame < seconds * 60 && !Main.VictoryWindow.gameObject.activeSelf; frame++)

@@ -41,6 +41,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGoldStarFromTheStripFedToTheTreasuryGivesAnOfferWhenTheLevelIsWon()
+        {
+            Play.Boot();
+            // A seed that puts the star among the strip's first items.
+            UnityEngine.Random.InitState(1);
+            Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
+
+            LevelPlayTests.PlayToVictory(120);
+
+            Assert.True(Main.VictoryWindow.gameObject.activeSelf);
+            Assert.Equal(SpecialOfferDropStateInLevel.Collected, Level.SpecialOfferDropState);
+            Assert.Equal(new[] { SpecialOfferType.UpgradesPack }, Main.PlayerState.AvailableSpecialOffers);
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        [Fact]
         public void AnOfferLeavesTheBankWhenItsTimeRunsOut()
         {
             BankTests.BootToBank();
