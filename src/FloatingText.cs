@@ -14,6 +14,7 @@ namespace Assets.Scripts
         private const float RiseSpeed = 0.15f;
 
         private float _timeLeft;
+        private bool _rising;
         private SpriteGameRenderer _spriteGameRenderer;
         private TextMesh _textMesh;
 
@@ -24,8 +25,8 @@ namespace Assets.Scripts
         }
 
         /// <summary>
-        /// Shows amount with its sign beside anchor, shifted by shift in game field units; a
-        /// rising text floats up while it fades.
+        /// Shows amount with its sign beside anchor, shifted by shift in game field units; it
+        /// fades out, floating up when rising.
         /// </summary>
         public static void CreateFloatingText(bool rising, int amount, FloatingTextResource resource, SpriteGameRenderer anchor, Vector2 shift)
         {
@@ -45,8 +46,8 @@ namespace Assets.Scripts
             _spriteGameRenderer.ChangeParent(Main.FloatingTexts.transform);
             _spriteGameRenderer.XByGameField = anchor.XByGameField + anchor.ParentsXByGameField() + shift.x;
             _spriteGameRenderer.YByGameField = anchor.YByGameField + anchor.ParentsYByGameField() + shift.y;
-            _timeLeft = rising ? LifeTime : 0.5f * LifeTime;
-            enabled = rising;
+            _timeLeft = LifeTime;
+            _rising = rising;
             gameObject.SetActive(true);
             _spriteGameRenderer.ChangeEverything(true);
         }
@@ -54,7 +55,10 @@ namespace Assets.Scripts
         private void Update()
         {
             _timeLeft -= Time.deltaTime;
-            _spriteGameRenderer.YByGameField += RiseSpeed * Time.deltaTime;
+            if (_rising)
+            {
+                _spriteGameRenderer.YByGameField += RiseSpeed * Time.deltaTime;
+            }
             _spriteGameRenderer.UpdateSpriteTransparency(Mathf.Abs(_timeLeft / LifeTime));
             _spriteGameRenderer.ChangeSizeAndPosition();
             if (_timeLeft <= 0)
