@@ -56,9 +56,7 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float zAngle;
-        public static Quaternion identity => new Quaternion();
         public static Quaternion Euler(float x, float y, float z) => new Quaternion { zAngle = z };
-        public Vector3 eulerAngles => new Vector3(0, 0, zAngle);
     }
 
     public struct Color
