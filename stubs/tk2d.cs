@@ -1,5 +1,6 @@
 // Stand-in for 2D Toolkit (tk2d) sprites: blank sprites that keep their sprite name, colour, scale, clip
-// rect, dimensions and playing clip (its sprite takes the clip's name); nothing is drawn.
+// rect, dimensions and playing clip (its sprite takes the clip's name); nothing is drawn. Each clip is a blank
+// clip that plays for 0.5 s of the game's scaled time (Time.time), then stops; the sprite keeps its name.
 using UnityEngine;
 
 public class tk2dSpriteDefinition
@@ -38,15 +39,19 @@ public class tk2dTiledSprite : tk2dBaseSprite
 
 public class tk2dSpriteAnimator : MonoBehaviour
 {
-    /// <summary>The clip playing now; the animation itself is not run: the sprite shows one frame, named after the clip.</summary>
+    /// <summary>How long every clip plays, in seconds of scaled time.</summary>
+    public const float ClipLength = 0.5f;
+    /// <summary>The clip played last; the animation itself is not run: the sprite shows one frame, named after the clip.</summary>
     public string CurrentClipName;
+    float _clipStarted;
 
     public void Play(string clipName)
     {
         CurrentClipName = clipName;
+        _clipStarted = Time.time;
         foreach (var sprite in gameObject.GetComponents<tk2dBaseSprite>()) sprite.SetSprite(clipName);
     }
 
-    public bool IsPlaying(string clipName) => CurrentClipName == clipName;
+    public bool IsPlaying(string clipName) => CurrentClipName == clipName && Time.time - _clipStarted < ClipLength;
     public void StopAndResetFrame() => CurrentClipName = null;
 }

@@ -23,13 +23,26 @@ namespace Game.Tests
             return Wants(aimed) && aimed.Satisfaction + aimed.NotUsedItemsAttachedNumber < aimed.MaxSatisfaction;
         }
 
+        /// <summary>Each change of a character's animation seen since the last call, by the character's class.</summary>
+        static void RecordAnimationChanges(Dictionary<Character, Character.Animation> last, HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)> changes)
+        {
+            foreach (var character in Character.AllCharacters.Select(c => c.GetComponent<Character>()))
+            {
+                if (last.TryGetValue(character, out var was) && was != character.LastAnimation)
+                    changes.Add((character.CharacterClass, was, character.LastAnimation));
+                last[character] = character.LastAnimation;
+            }
+        }
+
         /// <summary>Plays until the victory window is up or the time runs out; returns each tutorial step seen.</summary>
-        internal static List<Tutorial.TutorialSteps> PlayToVictory(float seconds)
+        internal static List<Tutorial.TutorialSteps> PlayToVictory(float seconds, HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)> animationChanges = null)
         {
             var steps = new List<Tutorial.TutorialSteps>();
+            var lastAnimations = new Dictionary<Character, Character.Animation>();
             for (int frame = 0; frame < seconds * 60 && !Main.VictoryWindow.gameObject.activeSelf; frame++)
             {
                 if (steps.LastOrDefault() != Tutorial.CurrentTutorialStep) steps.Add(Tutorial.CurrentTutorialStep);
+                if (animationChanges != null) RecordAnimationChanges(lastAnimations, animationChanges);
                 if (WorthThrowing()) GameHost.Tap(540, 960);
                 else GameHost.RunFrames(1);
             }
@@ -48,9 +61,16 @@ namespace Game.Tests
             GameHost.Wait(1);
             Assert.Equal(2, Character.AllCharacters.Count(c => c.GetComponent<Character>().CharacterClass == Character.CharacterClasses.Trash && c.GetComponent<Character>().Exists()));
 
-            PlayToVictory(120);
+            var animationChanges = new HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)>();
+            PlayToVictory(120, animationChanges);
 
             Assert.True(Main.VictoryWindow.gameObject.activeSelf);
+            // Each clip comes to its end: a fed monster opens, closes, chews and idles again, and a full one leaves with joy.
+            const Character.CharacterClasses monster = Character.CharacterClasses.Monster;
+            Assert.Contains((monster, Character.Animation.Opening, Character.Animation.Open), animationChanges);
+            Assert.Contains((monster, Character.Animation.Closing, Character.Animation.Chewing), animationChanges);
+            Assert.Contains((monster, Character.Animation.Chewing, Character.Animation.Idle), animationChanges);
+            Assert.Contains((monster, Character.Animation.JoyClosing, Character.Animation.JoyLeave), animationChanges);
             Assert.Equal(1, Main.PlayerState.Worlds[0].Levels[0].Gems[0]);
             Assert.Equal(Level.LastVictoryReward, Main.PlayerState.Gold);
             Assert.Equal("+" + Level.LastVictoryReward, Text("AnimatedGuiScene(Clone)/VictoryWindow/VictoryReward/Gold/Number"));
@@ -60,14 +80,28 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MonstersLeftHungryCostHeartsUntilDefeatAndAFreeReviveGoesOn()
+        public void MonstersFedTheWrongColourCostHeartsUntilDefeatAndAFreeReviveGoesOn()
         {
             Play.Boot();
             Main.PlayerState.FreeRevives = 1;
             Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
-            for (int i = 0; i < 120 && !Gameplay.GamePaused; i++) GameHost.Wait(1);
+            var lastAnimations = new Dictionary<Character, Character.Animation>();
+            var animationChanges = new HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)>();
+            // Every item the strip brings is thrown at a monster of another colour.
+            for (int i = 0; i < 120 * 60 && !Gameplay.GamePaused; i++)
+            {
+                var aimed = FoodSnakeScript.AimedReadyCharacter()?.GetComponent<Character>();
+                if (aimed != null && aimed.CharacterClass == Character.CharacterClasses.Monster && aimed.Appeared() && FoodSnakeScript.Items.Count > 0
+                    && FoodSnakeScript.Items.Peek().GetComponent<Item>().SkinColor is var color && color != aimed.SkinColor && color != MonsterColors.Colors.Universal)
+                    GameHost.Tap(540, 960);
+                else GameHost.RunFrames(1);
+                RecordAnimationChanges(lastAnimations, animationChanges);
+            }
 
             Assert.True(Main.DefeatWindow.gameObject.activeSelf);
+            // A monster that closed its mouth on the wrong food is sad, then leaves sadly.
+            Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Closing, Character.Animation.Sad), animationChanges);
+            Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Sad, Character.Animation.SadLeave), animationChanges);
             Assert.Equal("0", Text("AnimatedGuiScene(Clone)/AnimatedResources/Hearts/Number"));
             Assert.Equal(ObjectivesProgress.ObjectiveState.Failed, Level.ObjectiveStates[1]);
 
