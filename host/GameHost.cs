@@ -17,10 +17,16 @@ namespace Host
     {
         public const float FrameTime = 1f / 60f;
 
-        public static void Boot(bool editor = false, RuntimePlatform platform = RuntimePlatform.Android, int width = 1080, int height = 1920, string dataFolder = "data")
+        public static void Boot(bool editor = false, RuntimePlatform platform = RuntimePlatform.Android, int width = 1080, int height = 1920, string dataFolder = "data", string language = "en-US")
         {
             Application.isEditor = editor;
             Application.platform = platform;
+            // The device's language (e.g. ru, pt-BR): the Android locale's language and country, and the system
+            // language as Unity names it (Unknown where it names none).
+            var locale = language.Split('-');
+            AndroidDevice.Settings["language"] = locale[0];
+            AndroidDevice.Settings["country"] = locale.Length > 1 ? locale[1] : "";
+            Application.systemLanguage = Enum.TryParse<SystemLanguage>(new System.Globalization.CultureInfo(locale[0]).EnglishName, out var named) ? named : SystemLanguage.Unknown;
             Application.persistentDataPath = Path.GetFullPath(dataFolder);
             UnityEngine.Screen.SetResolution(width, height, FullScreenMode.FullScreenWindow);
             RegisterPrefabs();
@@ -31,6 +37,19 @@ namespace Host
             loader.AddComponent<DelayedMethodsScript>();
             loader.AddComponent<GameLoader>();
         }
+
+        /// <summary>
+        /// A button's GUI layer: that of the deepest window it stands in, as GameGui and Gameplay set the current layer
+        /// when the window shows (the loading screen's, a level's windows, the pause window's confirm and settings
+        /// windows, the skins' windows and the settings' own windows); the debug console's buttons lie over all that it can open over.
+        /// </summary>
+        static readonly (string Window, int Layer)[] GuiLayers =
+        {
+            ("LoadingScreen", GameGui.LoadingScreenGuiLayer), ("StartLevelWindow", 1), ("RateInStoreWindow", 1), ("DefeatWindow", 1),
+            ("VictoryWindow", 1), ("PauseWindow", 1), ("ChangeSkinsWindow", 1), ("ChangePalettesWindow", 1), ("PauseWindow/ConfirmWindow", 2), ("PauseWindow/SettingsWindow", 2),
+            ("ChangeLocaleWindow", 3), ("AboutWindow", 3), ("ResetProgressWindow", 4), ("ResetProgressWindow/Window/ConfirmWindow", 5),
+            ("DebugConsole", GameGui.AddGuiLayerForDebugConsole + GameGui.LoadingScreenGuiLayer)
+        };
 
         /// <summary>
         /// The prefab data this project does not have: which of the game's components each prefab carries.
@@ -65,6 +84,12 @@ namespace Host
                     overlay.AnimationSteps = new[] { 0.25f };
                     overlay.AnimationTransparency = new[] { 0f, 1f };
                 }
+                if (c is GameButton button)
+                {
+                    var path = "/";
+                    for (var t = button.transform; t != null; t = t.parent) path = "/" + t.name.Replace("(Clone)", "") + path;
+                    button.GuiLayer = GuiLayers.Where(w => path.Contains("/" + w.Window + "/")).Select(w => w.Layer).DefaultIfEmpty(0).Max();
+                }
                 if (c is SpriteGameRenderer sign && sign.name == "DoubleSign")
                 {
                     sign.AnimationType = SpriteGameRenderer.AnimationTypes.SpikeResizeFromNothing;
@@ -97,27 +122,43 @@ namespace Host
                 p.AddComponent<FoodSnakeScript>();
                 p.SetActive(false);
             });
-            // The menu lists' buttons: an upgrade's increase, a palette, a top or bottom skin. They act
+            // The menu lists' buttons: an upgrade's increase, a palette, a top or bottom skin (in the skins' windows). They act
             // on release wherever the finger lifts (a drag that scrolls the list releases them by force).
-            void ListButton(GameObject button, GameButton.ButtonActions action)
+            void ListButton(GameObject button, GameButton.ButtonActions action, int guiLayer = 0)
             {
                 button.AddComponent<SpriteGameRenderer>();
                 var gameButton = button.AddComponent<GameButton>();
                 gameButton.ActionOnButtonRelease = action;
+                gameButton.GuiLayer = guiLayer;
                 gameButton.IgnoreSizeOnRelease = true;
             }
             Resources.RegisterPrefab("MainMenu/Upgrades/UpgradeBar", p => ListButton(p.transform.Find("Increase").gameObject, GameButton.ButtonActions.UpgradesIncrease));
             for (int colors = 1; colors <= 10; colors++)
-                Resources.RegisterPrefab("MainMenu/Skins/PaletteBar" + colors, p => ListButton(p, GameButton.ButtonActions.SkinsSelectPalettes));
-            Resources.RegisterPrefab("MainMenu/Skins/TopSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectTopSkin));
-            Resources.RegisterPrefab("MainMenu/Skins/BottomSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectBottomSkin));
+                Resources.RegisterPrefab("MainMenu/Skins/PaletteBar" + colors, p => ListButton(p, GameButton.ButtonActions.SkinsSelectPalettes, 1));
+            Resources.RegisterPrefab("MainMenu/Skins/TopSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectTopSkin, 1));
+            Resources.RegisterPrefab("MainMenu/Skins/BottomSkinBar", p => ListButton(p.transform.Find("Unlocked").gameObject, GameButton.ButtonActions.SkinsSelectBottomSkin, 1));
             // The debug console starts closed (its open button shown) in buttons mode.
             Resources.RegisterPrefab("Debug/DebugConsole", p =>
             {
                 p.transform.Find("Window").gameObject.SetActive(false);
                 p.transform.Find("Window/Log").gameObject.SetActive(false);
             });
-            Resources.RegisterPrefab("MainObjects/Cursor", p => p.AddComponent<CursorScript>());
+            // The level windows' special buttons show the ad's and the store's state; the IAP revive shows its price.
+            Resources.RegisterPrefab("MainObjects/AnimatedGuiScene", p =>
+            {
+                p.transform.Find("DefeatWindow/Buttons/ButtonWatchAd").gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.WatchAdRevive;
+                p.transform.Find("DefeatWindow/Buttons/ButtonBuyIap").gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.IapRevive;
+                p.transform.Find("DefeatWindow/Buttons/ButtonBuyIap/IapPrice").gameObject.AddComponent<IapTextRefresh>().Iap = IapPurchaser.IapPurchaseType.revive1a;
+                var doubleGold = p.transform.Find("VictoryWindow/Buttons/ButtonWatchAd");
+                doubleGold.gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.WatchAdDoubleGold;
+                foreach (var shadow in new[] { "GoldShadow", "Icon/IconShadow", "Gold/DoubleSign/Shadow" }) doubleGold.Find(shadow);
+            });
+            Resources.RegisterPrefab("MainObjects/Cursor", p =>
+            {
+                p.AddComponent<tk2dSprite>();
+                p.AddComponent<tk2dSpriteAnimator>();
+                p.AddComponent<CursorScript>();
+            });
             Resources.RegisterPrefab("MainObjects/Trash", p => p.AddComponent<TrashClean>());
             Resources.RegisterPrefab("Items/Item", p =>
             {
@@ -283,6 +324,15 @@ namespace Host
             RunFrames(1);
         }
 
+        /// <summary>The app goes to the background (focus off) or comes back (focus on), as the player sends it.</summary>
+        public static void Focus(bool on)
+        {
+            if (on) EngineLoop.SendToAll("OnApplicationPause", false);
+            EngineLoop.SendToAll("OnApplicationFocus", on);
+            if (!on) EngineLoop.SendToAll("OnApplicationPause", true);
+            RunFrames(1);
+        }
+
         /// <summary>The keys held down together for one frame (e.g. LeftControl and C), then released.</summary>
         public static void Key(params KeyCode[] keys)
         {
@@ -299,26 +349,37 @@ namespace Host
             return root.transform.Find(parts[1]);
         }
 
-        /// <summary>Gives the button at path the action, then presses and releases it through GameButton itself.</summary>
+        /// <summary>Presses and releases the button at path through GameButton itself, with the action given where it has none.</summary>
         public static void Do(GameButton.ButtonActions action, string path)
         {
             var target = Find(path) ?? throw new ArgumentException("No object at " + path);
             var button = target.GetComponent<GameButton>();
-            // As for a finger: a locked or hidden button takes no press.
-            if (button.Locked || !target.gameObject.activeInHierarchy)
+            // As for a finger (GameControls, GameButton.CheckForCollision): no press is read before the game has
+            // loaded or while controls are disabled; a locked or hidden button, or one below the GUI layer on top, takes none.
+            var refused = !Main.GameLoaded ? "not taking presses: the game is loading"
+                : Gameplay.ControlsTemporaryDisabled ? "not taking presses: controls are disabled"
+                : button.Locked ? "locked"
+                : !target.gameObject.activeInHierarchy ? "not on the screen"
+                : button.GuiLayer < GameGui.CurrentGuiLayer ? "under a window (GUI layer " + button.GuiLayer + " below " + GameGui.CurrentGuiLayer + ")" : null;
+            if (refused != null)
             {
-                Console.WriteLine("The button at " + path + " is " + (button.Locked ? "locked." : "not on the screen."));
+                Console.WriteLine("The button at " + path + " is " + refused + ".");
                 return;
             }
-            button.ActionOnButtonRelease = action;
+            // The action is lent for this press only to a button that has none (its prefab datum is missing); one it has is kept.
+            var lent = button.ActionOnButtonRelease == GameButton.ButtonActions.DoNothing;
+            if (lent) button.ActionOnButtonRelease = action;
+            else if (button.ActionOnButtonRelease != action)
+                Console.WriteLine("The button at " + path + " does " + button.ActionOnButtonRelease + ", not " + action + "; pressed with its own.");
             button.PressThisButton();
             RunFrames(1);
             button.ReleaseThisButton(false, true);
+            if (lent && button.ActionOnButtonRelease == action) button.ActionOnButtonRelease = GameButton.ButtonActions.DoNothing;
             RunFrames(1);
         }
 
         /// <summary>The renderer's stand-in: each active object that would draw a text or a sprite, by path, with its
-        /// button and the music or sound it plays, with its volume.</summary>
+        /// button, the cursor's place, the music it plays and the sound it played last, with their volumes.</summary>
         public static IEnumerable<string> ScreenContents()
         {
             foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects())
@@ -335,10 +396,22 @@ namespace Host
             var button = t.gameObject.GetComponents<GameButton>().FirstOrDefault();
             var audio = t.gameObject.GetComponents<AudioSource>().FirstOrDefault();
             if (text != null && text.text != "") shown.Add("\"" + text.text.Replace("\n", "\\n") + "\"");
+            string Part(float part) => part.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
             if (sprite != null && sprite.CurrentSprite.name != "")
-                shown.Add("[" + sprite.CurrentSprite.name + (sprite is tk2dClippedSprite clipped && clipped.ClipRect.width < 1 ? " clipped to " + clipped.ClipRect.width.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture) : "") + "]");
+            {
+                var clip = sprite is tk2dClippedSprite clipped ? clipped.ClipRect : new Rect(0, 0, 1, 1);
+                shown.Add("[" + sprite.CurrentSprite.name + (clip.width < 1 ? " clipped to " + Part(clip.width) : "") + (clip.height < 1 ? " clipped in height to " + Part(clip.height) : "") + "]");
+            }
+            // The cursor is seen where it stands, in screen pixels.
+            if (t.gameObject.GetComponents<CursorScript>().Length > 0)
+            {
+                var origin = Camera.main.ScreenToWorldPoint(Vector3.zero);
+                var pixel = (Vector2)(Camera.main.ScreenToWorldPoint(new Vector3(1, 1, 0)) - origin);
+                shown.Add("at " + Math.Round((t.position.x - origin.x) / pixel.x) + "," + Math.Round((t.position.y - origin.y) / pixel.y));
+            }
             if (button != null) shown.Add("(button" + (button.Locked ? ", locked" : "") + (button.IsHighlighted ? ", highlighted" : "") + ")");
             if (audio != null && audio.isPlaying) shown.Add("playing " + audio.clip.name + " at volume " + audio.volume);
+            if (audio != null && audio.LastOneShot != null) shown.Add("played " + audio.LastOneShot.name + " at volume " + audio.LastOneShotVolume);
             if (shown.Count > 0) yield return path + ": " + string.Join(" ", shown);
             foreach (Transform child in t)
                 foreach (var line in Describe(child, path + "/" + child.name))

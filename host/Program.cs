@@ -9,6 +9,7 @@ var editor = false;
 var platform = RuntimePlatform.Android;
 int width = 1080, height = 1920;
 var data = "data";
+var language = "en-US";
 for (int i = 0; i < args.Length; i++)
 {
     switch (args[i])
@@ -21,11 +22,12 @@ for (int i = 0; i < args.Length; i++)
             height = int.Parse(size[1]);
             break;
         case "--data": data = args[++i]; break;
+        case "--language": language = args[++i]; break;
         case "--seed": UnityEngine.Random.InitState(int.Parse(args[++i])); break;
     }
 }
 
-GameHost.Boot(editor, platform, width, height, data);
+GameHost.Boot(editor, platform, width, height, data, language);
 GameHost.Wait(0.1f);
 string line;
 while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
@@ -42,6 +44,7 @@ while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
             case "hold": GameHost.Tap(F(1), F(2), (int)Math.Ceiling(F(3) / GameHost.FrameTime)); break;
             case "key": GameHost.Key(Array.ConvertAll(words[1].Split('+'), Enum.Parse<KeyCode>)); break;
             case "do": GameHost.Do(Enum.Parse<GameButton.ButtonActions>(words[1]), words[2]); break;
+            case "focus": GameHost.Focus(words[1] == "on" || (words[1] == "off" ? false : throw new ArgumentException("focus takes on or off"))); break;
             case "screen": foreach (var shown in GameHost.ScreenContents()) Console.WriteLine(shown); break;
             case "quit": return 0;
             default: Console.WriteLine("Unknown command: " + line); break;

@@ -60,12 +60,17 @@ namespace UnityEngine
         public bool loop;
         public bool mute;
         public bool isPlaying { get; private set; }
-        /// <summary>Stand-in record of the clip last played one-shot.</summary>
+        /// <summary>Stand-in record of the clip last played one-shot, and the volume it played at.</summary>
         public AudioClip LastOneShot;
+        public float LastOneShotVolume;
 
         public void Play() => isPlaying = clip != null;
         public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) => LastOneShot = oneShot;
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
+        {
+            LastOneShot = oneShot;
+            LastOneShotVolume = volume * volumeScale;
+        }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

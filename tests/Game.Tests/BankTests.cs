@@ -79,6 +79,7 @@ namespace Game.Tests
             BootToBank();
             GameHost.Do(ButtonActions.MainMenuTabLevels, Tabs + "Levels");
             GameHost.Do(ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+            Play.WaitForControls();
             GameHost.Do(ButtonActions.StartLevelWindowYes, "AnimatedGuiScene(Clone)/StartLevelWindow/Buttons/Yes");
             GameHost.Wait(1);
             DebugGame.LoseAllHearts();

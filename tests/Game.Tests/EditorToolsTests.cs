@@ -132,7 +132,8 @@ namespace Game.Tests
             Keys("C");
             foreach (DebugGame.ConsoleButtonType type in Enum.GetValues(typeof(DebugGame.ConsoleButtonType)))
             {
-                // As a user would: bring the console back, open it and show its buttons.
+                // As a user would: wait for the controls, bring the console back, open it and show its buttons.
+                Play.WaitForControls();
                 if (!Main.DebugConsole.activeSelf) Keys("C");
                 if (!GameHost.Find(Console + "/Window").gameObject.activeSelf)
                     GameHost.Do(GameButton.ButtonActions.DebugOpenConsole, Console + "/OpenButton");
@@ -193,6 +194,7 @@ namespace Game.Tests
         {
             BootToMenu();
             GameHost.Do(GameButton.ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+            Play.WaitForControls();
             const string objective = "AnimatedGuiScene(Clone)/StartLevelWindow/Objectives/Objective1/";
             var gems = (int)Achievements.AchievementType.CollectProgressGems5;
 

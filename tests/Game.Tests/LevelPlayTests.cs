@@ -151,6 +151,7 @@ namespace Game.Tests
             Assert.Equal(Enumerable.Range(1, 8).Select(s => (Tutorial.TutorialSteps)s), steps.Take(8));
             Assert.Equal(Tutorial.TutorialSteps.CompleteTutorial, Tutorial.CurrentTutorialStep);
             Assert.True(Main.PlayerState.TutorialCompleted);
+            Play.WaitForControls();
             GameHost.Do(GameButton.ButtonActions.VictoryWindowLevels, "AnimatedGuiScene(Clone)/VictoryWindow/Buttons/ButtonLevels");
             GameHost.Wait(2);
             Assert.Equal(Gameplay.GameState.MainMenu, Gameplay.CurrentGameState);

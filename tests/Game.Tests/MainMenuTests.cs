@@ -30,6 +30,7 @@ namespace Game.Tests
 
         static void Do(A action, string path)
         {
+            Play.WaitForControls();
             GameHost.Do(action, path);
             GameHost.Wait(0.5f);
         }

@@ -33,5 +33,11 @@ namespace Game.Tests
             GameHost.Boot(editor, editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android, dataFolder: DataFolder);
             for (int i = 0; i < 600 && !Main.GameLoaded; i++) GameHost.RunFrames(1);
         }
+
+        /// <summary>Runs frames until the controls take presses again (a window's animation is over), as a player waits.</summary>
+        public static void WaitForControls()
+        {
+            for (int i = 0; i < 600 && Gameplay.ControlsTemporaryDisabled; i++) GameHost.RunFrames(1);
+        }
     }
 }

@@ -26,6 +26,7 @@ namespace Game.Tests
             GameHost.Do(GameButton.ButtonActions.StartGame, Play1);
             GameHost.Wait(2);
             GameHost.Do(GameButton.ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+            GameHost.Wait(1);
             GameHost.Do(GameButton.ButtonActions.StartLevelWindowYes, "AnimatedGuiScene(Clone)/StartLevelWindow/Buttons/ButtonYes");
             GameHost.Wait(2);
         }
@@ -91,6 +92,8 @@ namespace Game.Tests
             try
             {
                 Play.Boot();
+                // A seed whose first strip brings no gold star.
+                UnityEngine.Random.InitState(0);
                 GameHost.Do(GameButton.ButtonActions.StartGame, Play1);
                 Tutorial.SkipTutorialStep();
                 DebugGame.AddLotsOfCoins();
@@ -101,6 +104,7 @@ namespace Game.Tests
                 GameHost.Do(GameButton.ButtonActions.UpgradesIncrease, "MainMenuScene(Clone)/MenuScreens/Upgrades/UpgradesList/0/Increase");
                 GameHost.Do(GameButton.ButtonActions.MainMenuTabLevels, "MainMenuScene(Clone)/Overlay/Tabs/Portrait/Tabs/Levels");
                 GameHost.Do(GameButton.ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+                GameHost.Wait(1);
                 GameHost.Do(GameButton.ButtonActions.StartLevelWindowYes, "AnimatedGuiScene(Clone)/StartLevelWindow/Buttons/ButtonYes");
                 Achievements.AddProgress(1, false, true, Achievements.AchievementType.CollectTreasures1);
             }
@@ -142,6 +146,10 @@ namespace Game.Tests
             var music = Main.MusicObject.transform.Find("0").GetComponent<AudioSource>();
             Assert.Equal(0.5f, music.volume);
 
+            Main.PlayerState.TutorialCompleted = true;
+            PlayerState.Save("test");
+            GameHost.Do(GameButton.ButtonActions.StartGame, Play1);
+            GameHost.Wait(2);
             GameHost.Do(GameButton.ButtonActions.MainMenuTabSettings, "MainMenuScene(Clone)/Overlay/Tabs/Portrait/Tabs/Settings");
             GameHost.Do(GameButton.ButtonActions.SettingsMusicMute, "MainMenuScene(Clone)/MenuScreens/Settings/SettingsWindow/SettingsControls/SoundAndMusic/Music/Button");
             GameHost.Do(GameButton.ButtonActions.SettingsSoundMute, "MainMenuScene(Clone)/MenuScreens/Settings/SettingsWindow/SettingsControls/SoundAndMusic/Sound/Button");

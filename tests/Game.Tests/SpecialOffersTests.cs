@@ -14,6 +14,7 @@ namespace Game.Tests
         static void WinLevelWithStar(SpecialOfferDropStateInLevel star, ButtonActions leaveBy, string button)
         {
             GameHost.Do(ButtonActions.OpenStartLevelWindow, "MainMenuScene(Clone)/MenuScreens/Levels/Worlds/1/1");
+            Play.WaitForControls();
             GameHost.Do(ButtonActions.StartLevelWindowYes, "AnimatedGuiScene(Clone)/StartLevelWindow/Buttons/Yes");
             GameHost.Wait(1);
             Level.SpecialOfferDropState = star;
