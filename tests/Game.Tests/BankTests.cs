@@ -85,6 +85,7 @@ namespace Game.Tests
             DebugGame.LoseAllHearts();
             GameHost.Wait(2);
             const string buyIap = "AnimatedGuiScene(Clone)/DefeatWindow/Buttons/ButtonBuyIap";
+            Assert.Equal("$8.99", GameHost.Find(buyIap + "/IapPrice").GetComponent<UnityEngine.TextMesh>().text);
 
             GameHost.Do(ButtonActions.DefeatWindowBuyIap, buyIap);
             GameHost.Wait(1);
@@ -95,7 +96,7 @@ namespace Game.Tests
             GameHost.Do(ButtonActions.DefeatWindowBuyIap, buyIap);
             GameHost.Wait(1);
             Assert.Equal((int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForBuyingIap, 0), GameResources.Hearts);
-            Assert.True(GameGui.LockIapButtonAppearance[(int)Iap.revive1a]);
+            Assert.True(GameHost.Find(buyIap).GetComponent<GameButton>().Locked);
             Assert.Equal(new[] { Iap.revive1a }, Main.PlayerState.PurchasedIaps);
             Assert.Empty(UnityEngine.Debug.Errors);
         }

@@ -60,6 +60,8 @@ namespace Game.Tests
             Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
             GameHost.Wait(1);
             Assert.Equal(2, Character.AllCharacters.Count(c => c.GetComponent<Character>().CharacterClass == Character.CharacterClasses.Trash && c.GetComponent<Character>().Exists()));
+            // A monster's food bar is clipped in height to what it has eaten.
+            Assert.Contains(GameHost.ScreenContents(), line => line.Contains("/StatusBars/FoodBar/Fill: [MonsterFoodBarFillIdle clipped in height to "));
 
             var animationChanges = new HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)>();
             PlayToVictory(120, animationChanges);
@@ -124,7 +126,7 @@ namespace Game.Tests
             var timer = Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text");
             Assert.NotEqual("1:30", timer);
 
-            EngineLoop.SendToAll("OnApplicationFocus", false);
+            GameHost.Focus(false);
             GameHost.Wait(3);
             Assert.True(Main.PauseWindow.gameObject.activeSelf);
             Assert.Equal(timer, Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text"));

@@ -109,6 +109,9 @@ namespace Game.Tests
 
             Do(A.MainMenuTabLevels, Tab + "Levels");
             Do(A.OpenStartLevelWindow, Map + "1/1");
+            // The tabs lie under the window's GUI layer.
+            Do(A.MainMenuTabBank, Tab + "Bank");
+            Assert.Equal(MainMenu.Tabs.Levels, MainMenu.CurrentTab);
             Do(A.StartLevelWindowYes, Gui + "StartLevelWindow/Buttons/ButtonYes");
             Assert.Equal(3, GameResources.Hearts);
         }
@@ -202,7 +205,8 @@ namespace Game.Tests
             Do(A.SettingsAboutResetWindowOpen, logo);
             Assert.Equal("Reset progress", Text(reset + "Buttons/ButtonResetSoft/Text"));
             Do(A.SettingsAboutResetSoft, reset + "Buttons/ButtonResetSoft");
-            Do(A.SettingsAboutResetConfirmYesSoft, yes);
+            // The Yes that the game set up for a soft reset keeps its action whatever a command names.
+            Do(A.SettingsAboutResetConfirmYesHard, yes);
             Assert.Equal((0L, false, 1), (Saved().Gold, Main.PlayerState.TutorialCompleted, Main.PlayerState.TopSkinsUnlocked[(int)MonsterSkins.TopSkinType.CyborgPlate]));
             Assert.False(Shown(Set + "AboutWindow"));
 

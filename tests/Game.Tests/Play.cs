@@ -23,15 +23,15 @@ namespace Game.Tests
         static object Copy(object value) => value is Array array ? array.Clone()
             : value is System.Collections.ICollection && value.GetType().IsGenericType ? Activator.CreateInstance(value.GetType(), value) : value;
 
-        public static void Boot(bool editor = false, bool keepData = false)
+        public static void Boot(bool editor = false, bool keepData = false, string language = "en-US", bool waitForLoad = true)
         {
             EngineLoop.Reset();
             Debug.Errors.Clear();
             if (!keepData || DataFolder == null)
                 DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
             foreach (var fresh in FreshStatics) fresh.Key.SetValue(null, Copy(fresh.Value));
-            GameHost.Boot(editor, editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android, dataFolder: DataFolder);
-            for (int i = 0; i < 600 && !Main.GameLoaded; i++) GameHost.RunFrames(1);
+            GameHost.Boot(editor, editor ? RuntimePlatform.LinuxEditor : RuntimePlatform.Android, dataFolder: DataFolder, language: language);
+            for (int i = 0; i < 600 && waitForLoad && !Main.GameLoaded; i++) GameHost.RunFrames(1);
         }
 
         /// <summary>Runs frames until the controls take presses again (a window's animation is over), as a player waits.</summary>

@@ -51,6 +51,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APrefsFileThatIsNotJsonBootsANewGame()
+        {
+            Play.DataFolder = Path.Combine(Path.GetTempPath(), "game-tests-" + System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Play.DataFolder);
+            File.WriteAllText(Path.Combine(Play.DataFolder, "PlayerPrefs.json"), "{\"PlayerState\": oops");
+
+            Play.Boot(keepData: true);
+
+            Assert.True(Main.GameLoaded);
+            Assert.False(Main.PlayerState.TutorialCompleted);
+            Assert.Empty(UnityEngine.Debug.Errors);
+        }
+
+        [Fact]
         public void SoftResetKeepsPurchasesAndHardResetClearsThem()
         {
             Play.Boot();

@@ -41,6 +41,9 @@ namespace Game.Tests
             GameHost.Wait(2);
 
             GameHost.Do(GameButton.ButtonActions.DefeatWindowWatchAd, "AnimatedGuiScene(Clone)/DefeatWindow/Buttons/ButtonWatchAd");
+            // A second press at once: the ad's button is locked and the controls are off until the revive is over.
+            Assert.True(GameHost.Find("AnimatedGuiScene(Clone)/DefeatWindow/Buttons/ButtonWatchAd").GetComponent<GameButton>().Locked);
+            GameHost.Do(GameButton.ButtonActions.DefeatWindowWatchAd, "AnimatedGuiScene(Clone)/DefeatWindow/Buttons/ButtonWatchAd");
             GameHost.Wait(3);
 
             Assert.Equal(((int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForWatchingAd)).ToString(), Hearts());
@@ -157,7 +160,7 @@ namespace Game.Tests
             Assert.Equal(0f, music.volume);
             Assert.True(music.isPlaying);
             Assert.Equal(0f, Main.SoundSourceCritical.volume);
-            Assert.Equal("MonsterHappyCloseMouth", Main.SoundSourceCritical.LastOneShot.name);
+            Assert.Contains("Sounds(Clone)/Critical: played MonsterHappyCloseMouth at volume 0", GameHost.ScreenContents());
             Assert.False(Main.PlayerState.MusicEnabled);
 
             music.Stop();
@@ -194,11 +197,11 @@ namespace Game.Tests
         public void ThePcCursorFollowsTheMouse()
         {
             Play.Boot(editor: true);
-            Input.mousePosition = new Vector3(300, 400, 0);
-            GameHost.RunFrames(1);
+            GameHost.Tap(300, 400);
 
             var expected = Camera.main.ScreenToWorldPoint(new Vector3(300, 400, 0));
             Assert.Equal(new Vector3(expected.x, expected.y, -9500), Main.MouseCursor.transform.position);
+            Assert.Contains("Cursor(Clone): [CursorDefault] at 300,400", GameHost.ScreenContents());
             Assert.Empty(UnityEngine.Debug.Errors);
         }
     }
