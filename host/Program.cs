@@ -44,7 +44,7 @@ while ((line = Console.ReadLine()) != null && !Application.QuitRequested)
             case "hold": GameHost.Tap(F(1), F(2), (int)Math.Ceiling(F(3) / GameHost.FrameTime)); break;
             case "key": GameHost.Key(Array.ConvertAll(words[1].Split('+'), Enum.Parse<KeyCode>)); break;
             case "do": GameHost.Do(Enum.Parse<GameButton.ButtonActions>(words[1]), words[2]); break;
-            case "focus": GameHost.Focus(words[1] == "on" || (words[1] == "off" ? false : throw new ArgumentException("focus takes on or off"))); break;
+            case "focus": GameHost.Focus(words[1] switch { "on" => true, "off" => false, _ => throw new ArgumentException("focus takes on or off") }); break;
             case "screen": foreach (var shown in GameHost.ScreenContents()) Console.WriteLine(shown); break;
             case "quit": return 0;
             default: Console.WriteLine("Unknown command: " + line); break;

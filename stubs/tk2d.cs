@@ -40,7 +40,7 @@ public class tk2dTiledSprite : tk2dBaseSprite
 public class tk2dSpriteAnimator : MonoBehaviour
 {
     /// <summary>How long every clip plays, in seconds of scaled time.</summary>
-    public const float ClipLength = 0.5f;
+    const float ClipLength = 0.5f;
     /// <summary>The clip played last; the animation itself is not run: the sprite shows one frame, named after the clip.</summary>
     public string CurrentClipName;
     float _clipStarted;
