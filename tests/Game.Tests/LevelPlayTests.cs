@@ -57,6 +57,7 @@ namespace Game.Tests
             Play.Boot();
             // Three hearts bought on top of the two a new save starts with, so a monster that leaves hungry loses no run.
             Main.PlayerState.UpgradesCurrentProgress[(int)Upgrades.UpgradeType.StartHearts] = 3;
+            UnityEngine.Random.InitState(1);
             Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
             GameHost.Wait(1);
             Assert.Equal(2, Character.AllCharacters.Count(c => c.GetComponent<Character>().CharacterClass == Character.CharacterClasses.Trash && c.GetComponent<Character>().Exists()));
@@ -86,6 +87,8 @@ namespace Game.Tests
         {
             Play.Boot();
             Main.PlayerState.FreeRevives = 1;
+            // A seed whose strip brings wrong food to a monster before the hearts run out.
+            UnityEngine.Random.InitState(1);
             Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartLevelWindowStart);
             var lastAnimations = new Dictionary<Character, Character.Animation>();
             var animationChanges = new HashSet<(Character.CharacterClasses, Character.Animation, Character.Animation)>();
@@ -101,8 +104,9 @@ namespace Game.Tests
             }
 
             Assert.True(Main.DefeatWindow.gameObject.activeSelf);
-            // A monster that closed its mouth on the wrong food is sad, then leaves sadly.
-            Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Closing, Character.Animation.Sad), animationChanges);
+            // A monster opens for the wrong food and closes on it; out of patience, a sad one leaves sadly.
+            Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Opening, Character.Animation.Open), animationChanges);
+            Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Open, Character.Animation.Closing), animationChanges);
             Assert.Contains((Character.CharacterClasses.Monster, Character.Animation.Sad, Character.Animation.SadLeave), animationChanges);
             Assert.Equal("0", Text("AnimatedGuiScene(Clone)/AnimatedResources/Hearts/Number"));
             Assert.Equal(ObjectivesProgress.ObjectiveState.Failed, Level.ObjectiveStates[1]);
