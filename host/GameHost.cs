@@ -115,8 +115,12 @@ namespace Host
             foreach (var offer in new[] { "SpecialOfferUpgradesPack", "SpecialOfferRevivePack" })
                 Resources.RegisterPrefab("MainMenu/Bank/" + offer, p =>
                     p.transform.Find("ButtonBuyIap").gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.IapCommon);
-            // The level's objects wait hidden until a level starts.
-            Resources.RegisterPrefab("MainObjects/LevelScene", p => p.SetActive(false));
+            // The level's objects wait hidden until a level starts; the phone's back button pauses.
+            Resources.RegisterPrefab("MainObjects/LevelScene", p =>
+            {
+                p.SetActive(false);
+                Buttons(p.transform, ("GuiButtons/Pause", GameButton.ButtonActions.GameGuiPause, true));
+            });
             Resources.RegisterPrefab("MainObjects/FoodSnake", p =>
             {
                 p.AddComponent<FoodSnakeScript>();
@@ -144,6 +148,7 @@ namespace Host
                 p.transform.Find("Window/Log").gameObject.SetActive(false);
             });
             // The level windows' special buttons show the ad's and the store's state; the IAP revive shows its price.
+            // Their cancel buttons are Escape buttons, and the pause window's settings are the menu's.
             Resources.RegisterPrefab("MainObjects/AnimatedGuiScene", p =>
             {
                 p.transform.Find("DefeatWindow/Buttons/ButtonWatchAd").gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.WatchAdRevive;
@@ -152,6 +157,12 @@ namespace Host
                 var doubleGold = p.transform.Find("VictoryWindow/Buttons/ButtonWatchAd");
                 doubleGold.gameObject.AddComponent<GameButton>().SpecialButton = GameButton.SpecialButtonTypes.WatchAdDoubleGold;
                 foreach (var shadow in new[] { "GoldShadow", "Icon/IconShadow", "Gold/DoubleSign/Shadow" }) doubleGold.Find(shadow);
+                Buttons(p.transform, ("StartLevelWindow/Buttons/ButtonNo", GameButton.ButtonActions.StartLevelWindowNo, true),
+                    ("PauseWindow/Buttons/ButtonContinue", GameButton.ButtonActions.PauseWindowContinue, true),
+                    ("PauseWindow/ConfirmWindow/Background/Buttons/ButtonNo", GameButton.ButtonActions.PauseWindowConfirmNo, true),
+                    ("PauseWindow/SettingsWindow/ButtonOk", GameButton.ButtonActions.SettingsPauseOk, true),
+                    ("RateInStoreWindow/Window/Buttons/ButtonAskMeLater", GameButton.ButtonActions.RateInStoreWindowAskMeLater, true));
+                RegisterSettings(p.transform.Find("PauseWindow/SettingsWindow"));
             });
             Resources.RegisterPrefab("MainObjects/Cursor", p =>
             {
@@ -188,46 +199,22 @@ namespace Host
 
         /// <summary>
         /// The main menu's prefab data: a screen and a tab button per MainMenu.Tabs, the world map snapping
-        /// from world to world, a world's levels with their numbers and earned gems, the skins and settings
-        /// buttons with their actions and GUI layers (a window's cancel button is its Escape button), the
-        /// about window's texts (named by their keys), a tab per language, the settings' ticks and mute
-        /// marks, and the volume bars a finger drags (music 0.3 and sound 0.4 of the height up, centred,
-        /// half a game field wide).
+        /// from world to world, a world's levels with their numbers and earned gems, the skins buttons with
+        /// their actions, and the settings window.
         /// </summary>
         static void RegisterMenu()
         {
-            const string skins = "MenuScreens/Skins/", settings = "MenuScreens/Settings/SettingsWindow/", about = settings + "AboutWindow/";
-            const string reset = about + "ResetProgressWindow/Window/";
-            var buttons = new List<(string, GameButton.ButtonActions, int, bool)>
+            const string skins = "MenuScreens/Skins/";
+            var buttons = new List<(string, GameButton.ButtonActions, bool)>
             {
-                (skins + "Block2/ButtonPalettes", GameButton.ButtonActions.SkinsOpenChangePalettesWindow, 0, false),
-                (skins + "ChangeSkinsWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangeSkinsWindowYes, 1, false),
-                (skins + "ChangeSkinsWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangeSkinsWindowNo, 1, true),
-                (skins + "ChangePalettesWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangePalettesWindowYes, 1, false),
-                (skins + "ChangePalettesWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangePalettesWindowNo, 1, true),
-                (settings + "SettingsControls/HintsCheckbox", GameButton.ButtonActions.SettingsCheckboxHints, 0, false),
-                (settings + "SettingsControls/NotificationsCheckbox", GameButton.ButtonActions.SettingsCheckboxNotifications, 0, false),
-                (settings + "SettingsControls/SoundAndMusic/Sound/Button", GameButton.ButtonActions.SettingsSoundMute, 0, false),
-                (settings + "SettingsControls/SoundAndMusic/Music/Button", GameButton.ButtonActions.SettingsMusicMute, 0, false),
-                (settings + "SettingsControls/Buttons/ButtonLanguage", GameButton.ButtonActions.SettingsChangeLocale, 0, false),
-                (settings + "SettingsControls/Buttons/ButtonAbout", GameButton.ButtonActions.SettingsAbout, 0, false),
-                (settings + "SettingsControls/Buttons/ButtonRate", GameButton.ButtonActions.SettingsRate, 0, false),
-                (settings + "ChangeLocaleWindow/ButtonOk", GameButton.ButtonActions.SettingsChangeLocaleOk, 3, true),
-                (about + "ButtonBack", GameButton.ButtonActions.SettingsAboutBack, 3, true),
-                (about + "CreditsList/GameLogo", GameButton.ButtonActions.SettingsAboutResetWindowOpen, 3, false),
-                (about + "CreditsList/ButtonSite", GameButton.ButtonActions.SettingsAboutVisitSite, 3, false),
-                (about + "CreditsList/ButtonOtherGames", GameButton.ButtonActions.SettingsAboutOtherGames, 3, false),
-                (about + "CreditsList/PrivacyPolicy/Link", GameButton.ButtonActions.SettingsAboutPrivacyPolicyLink, 3, false),
-                (reset + "Buttons/ButtonResetSoft", GameButton.ButtonActions.SettingsAboutResetSoft, 4, false),
-                (reset + "Buttons/ButtonResetHard", GameButton.ButtonActions.SettingsAboutResetHard, 4, false),
-                (reset + "Buttons/ButtonBack", GameButton.ButtonActions.SettingsAboutResetBack, 4, true),
-                (reset + "ConfirmWindow/Background/Buttons/ButtonYes", GameButton.ButtonActions.DoNothing, 5, false),
-                (reset + "ConfirmWindow/Background/Buttons/ButtonNo", GameButton.ButtonActions.SettingsAboutResetConfirmNo, 5, true),
+                (skins + "Block2/ButtonPalettes", GameButton.ButtonActions.SkinsOpenChangePalettesWindow, false),
+                (skins + "ChangeSkinsWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangeSkinsWindowYes, false),
+                (skins + "ChangeSkinsWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangeSkinsWindowNo, true),
+                (skins + "ChangePalettesWindow/Buttons/ButtonYes", GameButton.ButtonActions.SkinsChangePalettesWindowYes, false),
+                (skins + "ChangePalettesWindow/Buttons/ButtonNo", GameButton.ButtonActions.SkinsChangePalettesWindowNo, true),
             };
             for (var color = MonsterColors.Colors.Pink; color <= MonsterColors.Colors.Yellow; color++)
-                buttons.Add((skins + "Block1/" + color + "/Button", GameButton.ButtonActions.SkinsOpenChangeSkinsWindow, 0, false));
-            foreach (var locale in Enum.GetNames(typeof(Localization.Locales)))
-                buttons.Add((settings + "ChangeLocaleWindow/Tabs/" + locale, GameButton.ButtonActions.SettingsChangeLocaleTab, 3, false));
+                buttons.Add((skins + "Block1/" + color + "/Button", GameButton.ButtonActions.SkinsOpenChangeSkinsWindow, false));
             Resources.RegisterPrefab("MainMenu/MainMenuScene", p =>
             {
                 GameObject At(string path) => p.transform.Find(path).gameObject;
@@ -244,35 +231,8 @@ namespace Host
                 var worlds = At("MenuScreens/Levels/Worlds").AddComponent<Scroller>();
                 worlds.ScrollerType = Scroller.TypeOfScroller.LevelWorlds;
                 worlds.FreeScroll = false;
-                foreach (var (path, action, layer, esc) in buttons)
-                {
-                    var button = At(path).AddComponent<GameButton>();
-                    button.ActionOnButtonRelease = action;
-                    button.GuiLayer = layer;
-                    button.IsEscButton = esc;
-                }
-                At(reset + "ConfirmWindow").SetActive(false);
-                At(about + "ResetProgressWindow").SetActive(false);
-                foreach (var key in new[] { "about_version", "about_title_special_thanks", "about_credits_special_thanks" })
-                    At(about + "CreditsList/LocalizationKeys/" + key).AddComponent<TextMesh>();
-                foreach (var mark in new[] { "HintsCheckbox/Checkbox/Enabled", "NotificationsCheckbox/Checkbox/Enabled", "SoundAndMusic/Sound/Button/Disabled", "SoundAndMusic/Music/Button/Disabled" })
-                    At(settings + "SettingsControls/" + mark).AddComponent<tk2dSprite>().SetSprite(mark.EndsWith("Enabled") ? "CheckboxTick" : "MuteCross");
-                foreach (var (channel, y) in new[] { ("Sound", 0.4f), ("Music", 0.3f) })
-                {
-                    var bar = At(settings + "SettingsControls/SoundAndMusic/" + channel + "/Volume");
-                    var renderer = bar.AddComponent<SpriteGameRenderer>();
-                    renderer.RealSizedTexture = false;
-                    renderer.GameFieldShift = false;
-                    renderer.XByWidth = 0.5f;
-                    renderer.YByHeight = y;
-                    renderer.XSizeByGameField = 0.5f;
-                    renderer.YSizeByGameField = 0.05f;
-                    var button = bar.AddComponent<GameButton>();
-                    button.ActionOnButtonPress = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StartChangingVolume");
-                    button.ActionOnButtonHold = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "ChangingVolume");
-                    button.ActionOnButtonRelease = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StopChangingVolume");
-                    At(settings + "SettingsControls/SoundAndMusic/" + channel + "/Volume/Fill").AddComponent<tk2dClippedSprite>().SetSprite("VolumeFill");
-                }
+                Buttons(p.transform, buttons.ToArray());
+                RegisterSettings(p.transform.Find("MenuScreens/Settings/SettingsWindow"));
             });
             Resources.RegisterPrefab("MainMenu/Levels/World", p =>
             {
@@ -284,6 +244,74 @@ namespace Host
                         p.transform.Find(level + "/Substrate/Gems/Gem" + gem + "/GemShining" + gem).gameObject.AddComponent<tk2dSprite>().SetSprite("GemShining");
                 }
             });
+        }
+
+        /// <summary>
+        /// A settings window's prefab data, the menu's and the pause window's alike: its buttons with their actions,
+        /// the about window's texts (named by their keys), a tab per language, the ticks and mute marks, and the
+        /// volume bars a finger drags (music 0.3 and sound 0.4 of the height up, centred, half a game field wide).
+        /// </summary>
+        static void RegisterSettings(Transform window)
+        {
+            const string about = "AboutWindow/", reset = about + "ResetProgressWindow/Window/";
+            var buttons = new List<(string, GameButton.ButtonActions, bool)>
+            {
+                ("SettingsControls/HintsCheckbox", GameButton.ButtonActions.SettingsCheckboxHints, false),
+                ("SettingsControls/NotificationsCheckbox", GameButton.ButtonActions.SettingsCheckboxNotifications, false),
+                ("SettingsControls/SoundAndMusic/Sound/Button", GameButton.ButtonActions.SettingsSoundMute, false),
+                ("SettingsControls/SoundAndMusic/Music/Button", GameButton.ButtonActions.SettingsMusicMute, false),
+                ("SettingsControls/Buttons/ButtonLanguage", GameButton.ButtonActions.SettingsChangeLocale, false),
+                ("SettingsControls/Buttons/ButtonAbout", GameButton.ButtonActions.SettingsAbout, false),
+                ("SettingsControls/Buttons/ButtonRate", GameButton.ButtonActions.SettingsRate, false),
+                ("ChangeLocaleWindow/ButtonOk", GameButton.ButtonActions.SettingsChangeLocaleOk, true),
+                (about + "ButtonBack", GameButton.ButtonActions.SettingsAboutBack, true),
+                (about + "CreditsList/GameLogo", GameButton.ButtonActions.SettingsAboutResetWindowOpen, false),
+                (about + "CreditsList/ButtonSite", GameButton.ButtonActions.SettingsAboutVisitSite, false),
+                (about + "CreditsList/ButtonOtherGames", GameButton.ButtonActions.SettingsAboutOtherGames, false),
+                (about + "CreditsList/PrivacyPolicy/Link", GameButton.ButtonActions.SettingsAboutPrivacyPolicyLink, false),
+                (reset + "Buttons/ButtonResetSoft", GameButton.ButtonActions.SettingsAboutResetSoft, false),
+                (reset + "Buttons/ButtonResetHard", GameButton.ButtonActions.SettingsAboutResetHard, false),
+                (reset + "Buttons/ButtonBack", GameButton.ButtonActions.SettingsAboutResetBack, true),
+                (reset + "ConfirmWindow/Background/Buttons/ButtonYes", GameButton.ButtonActions.DoNothing, false),
+                (reset + "ConfirmWindow/Background/Buttons/ButtonNo", GameButton.ButtonActions.SettingsAboutResetConfirmNo, true),
+            };
+            foreach (var locale in Enum.GetNames(typeof(Localization.Locales)))
+                buttons.Add(("ChangeLocaleWindow/Tabs/" + locale, GameButton.ButtonActions.SettingsChangeLocaleTab, false));
+            Buttons(window, buttons.ToArray());
+            GameObject At(string path) => window.Find(path).gameObject;
+            At(reset + "ConfirmWindow").SetActive(false);
+            At(about + "ResetProgressWindow").SetActive(false);
+            foreach (var key in new[] { "about_version", "about_title_special_thanks", "about_credits_special_thanks" })
+                At(about + "CreditsList/LocalizationKeys/" + key).AddComponent<TextMesh>();
+            foreach (var mark in new[] { "HintsCheckbox/Checkbox/Enabled", "NotificationsCheckbox/Checkbox/Enabled", "SoundAndMusic/Sound/Button/Disabled", "SoundAndMusic/Music/Button/Disabled" })
+                At("SettingsControls/" + mark).AddComponent<tk2dSprite>().SetSprite(mark.EndsWith("Enabled") ? "CheckboxTick" : "MuteCross");
+            foreach (var (channel, y) in new[] { ("Sound", 0.4f), ("Music", 0.3f) })
+            {
+                var bar = At("SettingsControls/SoundAndMusic/" + channel + "/Volume");
+                var renderer = bar.AddComponent<SpriteGameRenderer>();
+                renderer.RealSizedTexture = false;
+                renderer.GameFieldShift = false;
+                renderer.XByWidth = 0.5f;
+                renderer.YByHeight = y;
+                renderer.XSizeByGameField = 0.5f;
+                renderer.YSizeByGameField = 0.05f;
+                var button = bar.AddComponent<GameButton>();
+                button.ActionOnButtonPress = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StartChangingVolume");
+                button.ActionOnButtonHold = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "ChangingVolume");
+                button.ActionOnButtonRelease = Enum.Parse<GameButton.ButtonActions>("Settings" + channel + "StopChangingVolume");
+                At("SettingsControls/SoundAndMusic/" + channel + "/Volume/Fill").AddComponent<tk2dClippedSprite>().SetSprite("VolumeFill");
+            }
+        }
+
+        /// <summary>Buttons under root with their release actions, at the GUI layers of their windows; a window's cancel button is its Escape button.</summary>
+        static void Buttons(Transform root, params (string Path, GameButton.ButtonActions Action, bool Esc)[] buttons)
+        {
+            foreach (var (path, action, esc) in buttons)
+            {
+                var button = root.Find(path).gameObject.AddComponent<GameButton>();
+                button.ActionOnButtonRelease = action;
+                button.IsEscButton = esc;
+            }
         }
 
         /// <summary>A row that holds only the children named (a placeholder would make any child asked for).</summary>

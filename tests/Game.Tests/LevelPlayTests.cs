@@ -125,6 +125,7 @@ namespace Game.Tests
         public void TheTimeAttackTimerRunsUntilTheAppLosesFocusAndARestartIsConfirmed()
         {
             Play.Boot();
+            UnityEngine.Random.InitState(1);
             Level.StartNewLevel(0, 9, Gameplay.GuiAnimationType.StartLevelWindowStart);
             GameHost.Wait(5);
             var timer = Text("LevelScene(Clone)/GuiButtons/Timer/Button/Text");
@@ -149,6 +150,7 @@ namespace Game.Tests
         public void TheFirstPlayWalksTheTutorialToTheMenu()
         {
             Play.Boot();
+            UnityEngine.Random.InitState(1);
             GameHost.Do(GameButton.ButtonActions.StartGame, "GameLoader/LoadingScreen/BottomPart/Part/PlayButton");
 
             var steps = PlayToVictory(120);

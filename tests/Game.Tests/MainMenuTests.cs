@@ -61,6 +61,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EscapeInALevelClosesTheStartWindowPausesClosesTheQuitConfirmAndResumes()
+        {
+            OpenMenu(s => { });
+            Do(A.OpenStartLevelWindow, Map + "1/1");
+            GameHost.Key(KeyCode.Escape);
+            GameHost.Wait(1);
+            Assert.Equal((false, Gameplay.GameState.MainMenu), (Shown(Gui + "StartLevelWindow"), Gameplay.CurrentGameState));
+
+            UnityEngine.Random.InitState(1);
+            Do(A.OpenStartLevelWindow, Map + "1/1");
+            Do(A.StartLevelWindowYes, Gui + "StartLevelWindow/Buttons/ButtonYes");
+            Play.WaitForControls();
+            GameHost.Key(KeyCode.Escape);
+            Do(A.PauseWindowQuit, Gui + "PauseWindow/Buttons/ButtonQuit");
+            GameHost.Key(KeyCode.Escape);
+            GameHost.Wait(1);
+            Assert.Equal((false, true, Gameplay.GameState.Game), (Shown(Gui + "PauseWindow/ConfirmWindow"), Gameplay.GamePaused, Gameplay.CurrentGameState));
+            GameHost.Key(KeyCode.Escape);
+            GameHost.Wait(1);
+            Assert.Equal((false, false), (Shown(Gui + "PauseWindow"), Gameplay.GamePaused));
+        }
+
+        [Fact]
         public void LevelMapUnlocksLevelsByGemsShowsThemAndScrollsToTheNextWorld()
         {
             OpenMenu(s =>
@@ -149,6 +172,7 @@ namespace Game.Tests
         public void CoinsFromPlayCompleteAchievementsThatUnlockAnUpgradeAndASkinMarkedNew()
         {
             OpenMenu(s => { });
+            UnityEngine.Random.InitState(1);
             Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.None);
             GameResources.ChangeCoins(1500);
             GameHost.Wait(2);
@@ -183,6 +207,27 @@ namespace Game.Tests
             Do(A.SettingsChangeLocaleOk, Set + "ChangeLocaleWindow/ButtonOk");
             Do(A.SettingsAbout, Set + "SettingsControls/Buttons/ButtonAbout");
             Assert.Equal((Localization.Locales.ru, "Особая благодарность"), (Saved().Locale, Text(Set + "AboutWindow/CreditsList/LocalizationKeys/about_title_special_thanks")));
+        }
+
+        [Fact]
+        public void ThePauseWindowsSettingsShowTheirMarksTakeAVolumeShowAboutAndEscapeBackToThePause()
+        {
+            const string set = Gui + "PauseWindow/SettingsWindow/";
+            OpenMenu(s => { });
+            UnityEngine.Random.InitState(1);
+            Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.None);
+            Do(A.GameGuiPause, "LevelScene(Clone)/GuiButtons/Pause");
+            Do(A.PauseWindowSettings, Gui + "PauseWindow/Buttons/ButtonSettings");
+            Assert.Equal((true, false), (Shown(set + "SettingsControls/HintsCheckbox/Checkbox/Enabled"), Shown(set + "SettingsControls/SoundAndMusic/Music/Button/Disabled")));
+            GameHost.Tap(405, 1920 * 0.3f);
+            Assert.Equal((0.25f, 0.5f * 0.25f), (Saved().MusicVolume, Main.MusicObject.transform.Find("0").GetComponent<AudioSource>().volume));
+            Assert.Equal(0.25f, GameHost.Find(set + "SettingsControls/SoundAndMusic/Music/Volume/Fill").GetComponent<tk2dClippedSprite>().ClipRect.width);
+
+            Do(A.SettingsAbout, set + "SettingsControls/Buttons/ButtonAbout");
+            Assert.Equal("Special thanks", Text(set + "AboutWindow/CreditsList/LocalizationKeys/about_title_special_thanks"));
+            GameHost.Key(KeyCode.Escape);
+            GameHost.Key(KeyCode.Escape);
+            Assert.Equal((false, true, true), (Shown(set.TrimEnd('/')), Shown(Gui + "PauseWindow/Buttons"), Gameplay.GamePaused));
         }
 
         [Fact]
@@ -234,7 +279,11 @@ namespace Game.Tests
             OpenMenu(s => { });
             Win(0, 4);
             Assert.Equal(("Do you like the game?", 1), (Text(window + "Title"), Saved().AskedPlayerToRateGameTimes));
-            Do(A.RateInStoreWindowAskMeLater, window + "Buttons/ButtonAskMeLater");
+            // The phone's back button answers Later.
+            Play.WaitForControls();
+            GameHost.Key(KeyCode.Escape);
+            GameHost.Wait(1);
+            Assert.False(Shown(Gui + "RateInStoreWindow"));
             Win(2, 8);
             Assert.Equal(2, Saved().AskedPlayerToRateGameTimes);
             Do(A.RateInStoreWindowRate, window + "Buttons/ButtonRate");
