@@ -532,10 +532,11 @@ namespace Assets.Scripts {
 
                 meanShift = (minShift + maxShift) / 2f;
                 halfCharacterLinkZone = meanShift - minShift;
-                // Alpha is 1 at the middle of the zone and 0 at its edges. The square root keeps
-                // the link bright for longer near the edges.
+                // Alpha is 1 at the middle of the zone and 0 at its edges and beyond them (the
+                // visual shift can lag outside the zone). The square root keeps the link bright
+                // for longer near the edges.
                 alpha = 1f - Mathf.Abs(shift - meanShift) / halfCharacterLinkZone;
-                alpha = Mathf.Sqrt(alpha);
+                alpha = Mathf.Sqrt(alpha < 0f ? 0f : alpha);
                 _characterFoodLinkSprite.color = new Color(1, 1, 1, alpha * MaxCharacterFoodLinkTransparency);
             } else {
                 _characterIndicatorSprite.color = new Color(1, 1, 1, 0);

@@ -216,7 +216,7 @@ namespace Assets.Scripts
                     Color.RGBToHSV(DebugGame.ClipboardColor, out hue, out sat, out val);
                     // Components are rounded to three decimals, e.g. hue 0.58333 becomes 0.583.
                     GUIUtility.systemCopyBuffer = "HsvColor.FromHsv("
-                        + Mathf.Round(hue * 1000f) / 1000f + "f, " + Mathf.Round(sat * 1000f) / 1000f + "f, " + Mathf.Round(val * 1000f) / 1000f + "f)";
+                        + (Mathf.Round(hue * 1000f) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "f, " + (Mathf.Round(sat * 1000f) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "f, " + (Mathf.Round(val * 1000f) / 1000f).ToString(System.Globalization.CultureInfo.InvariantCulture) + "f)";
                     DebugGame.Log("Color copied in clipboard:\n" + GUIUtility.systemCopyBuffer);
                 }
 

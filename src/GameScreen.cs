@@ -132,13 +132,13 @@ namespace Assets.Scripts
             //NOTE The system rotation setting is read on Android only; elsewhere the OS decides.
             if (Application.platform != RuntimePlatform.Android) return true;
             using (AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (AndroidJavaClass SystemSettings = new AndroidJavaClass("android.provider.Settings$System"))
+            using (AndroidJavaObject contentResolver = currentActivity.Call<AndroidJavaObject>("getContentResolver"))
             {
-                AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-
-                AndroidJavaClass SystemSettings = new AndroidJavaClass("android.provider.Settings$System");
                 // This reads the Android system setting for accelerometer rotation, where 1 means
                 // on.
-                int rotation_On = SystemSettings.CallStatic<int>("getInt", currentActivity.Call<AndroidJavaObject>("getContentResolver"), "accelerometer_rotation");
+                int rotation_On = SystemSettings.CallStatic<int>("getInt", contentResolver, "accelerometer_rotation");
                 return rotation_On == 1 ? true : false;
             }
         }

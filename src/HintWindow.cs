@@ -439,8 +439,8 @@ namespace Assets.Scripts
 			Main.RewardHintWindow.Find( "TreasuresReward/Text" ).GetComponent<TextMesh>().text =  treasuresText + "    = " + goldCoinsText;
 
 			var treasuresTextLength = GameGui.GetTextLength( Main.RewardHintWindow.Find( "TreasuresReward/Text" ).GetComponent<TextMesh>(), treasuresText );
-			// The gold icon is placed using the measured width of "#default" rather than the full
-			// string. Its X therefore depends on that measurement, not on the treasure count.
+			// "#default" measures the mesh's own text, the full string set above, so the gold icon
+			// sits after the second number.
 			var goldCoinsTextLength = GameGui.GetTextLength( Main.RewardHintWindow.Find( "TreasuresReward/Text" ).GetComponent<TextMesh>(), "#default" );
 
 			Main.RewardHintWindow.Find( "TreasuresReward/TreasuresIcon" ).GetComponent<SpriteGameRenderer>().XByGameField = 0.085f + treasuresTextLength;

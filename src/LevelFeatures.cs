@@ -493,23 +493,6 @@ namespace Assets.Scripts
             break;
         }
 
-        // Speed rises 0.05 per world; world 3 gives 1.10 before the adjustments below.
-        gameSpeed = 0.95f + worldNumber * 0.05f;
-        if (foodNumberForSatisfaction <= 2)
-        {
-          gameSpeed += 0.05f;
-        }
-        if (availableMonsterColors.Length == 2)
-        {
-          gameSpeed += 0.05f;
-        }
-        else if (availableMonsterColors.Length <= 1)
-        {
-          gameSpeed += 0.1f;
-        }
-        // Speed is capped at 1.5, so from world 11 on the base alone hits the cap.
-        if (gameSpeed > 1.5f)
-          gameSpeed = 1.5f;
         // There are 24 colour sets in a fixed cycle, and the trailing numbers mark their position
         // in it. World 1, level 0 gets index 0, the pink and green pair.
         if (levelNumber < 9)
@@ -591,7 +574,7 @@ namespace Assets.Scripts
             #endregion
           }
         else
-          switch ((worldNumber * 3 + (levelNumber - 9)) % 24)
+          switch (((worldNumber - 1) * 3 + (levelNumber - 9)) % 24)
           {
             #region monstercolors
             case 0:
@@ -763,6 +746,24 @@ namespace Assets.Scripts
               foodNumberForSatisfaction = 2;
               break;
           }
+
+        // Speed rises 0.05 per world; world 3 gives 1.10 before the adjustments below.
+        gameSpeed = 0.95f + worldNumber * 0.05f;
+        if (foodNumberForSatisfaction <= 2)
+        {
+          gameSpeed += 0.05f;
+        }
+        if (availableMonsterColors.Length == 2)
+        {
+          gameSpeed += 0.05f;
+        }
+        else if (availableMonsterColors.Length <= 1)
+        {
+          gameSpeed += 0.1f;
+        }
+        // Speed is capped at 1.5, so from world 11 on the base alone hits the cap.
+        if (gameSpeed > 1.5f)
+          gameSpeed = 1.5f;
 
         // The main target range widens with the world. World 1 spans 10 to 60, and world 3 spans
         // 14 to 74.

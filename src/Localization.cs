@@ -191,9 +191,9 @@ namespace Assets.Scripts
 					if (count > maxLength + 1)
 					{
 						str += ("\n" + spl[n]);
-						// Counting restarts at the moved word's length without its space; the next
-						// word adds its own +1.
-						count = ch.Length;
+						// Counting restarts at the moved word's length with its trailing space, as
+						// every word is counted.
+						count = ch.Length + 1;
 					}
 					else
 					{
@@ -358,13 +358,13 @@ namespace Assets.Scripts
 
 					foreach (Locales l in Enum.GetValues(typeof(Locales)))
 					{
-						// Locale is matched by enum name against the two-letter language. When a
-						// language matches, country MX or BR maps to esMX or ptBR.
+						// Locale is matched by enum name against the two-letter language. Spanish in
+						// MX maps to esMX and Portuguese in BR to ptBR.
 						if (language == l.ToString())
 						{
-							if (country == "MX")
+							if (l == Locales.es && country == "MX")
 								locale = Locales.esMX;
-							else if (country == "BR")
+							else if (l == Locales.pt && country == "BR")
 								locale = Locales.ptBR;
 							else
 								locale = l;

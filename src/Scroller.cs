@@ -132,15 +132,19 @@ namespace Assets.Scripts
 					// frame.
 					float newChange = (maxStep - CurrentScrollPosition.x) * AutoScrollSpeed * Time.deltaTime;
 					float newPosition = CurrentScrollPosition.x + newChange;
-					// If the next position would cross or land on the target, the signs differ or
-					// one is zero, so it snaps exactly onto the step instead of overshooting.
-					if (Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.x - maxStep) > 0)
+					// If the next position would cross the target or no longer move (Sign of zero
+					// is 1), it snaps exactly onto the step instead of overshooting; once there,
+					// the move stops.
+					if (newPosition != CurrentScrollPosition.x && Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.x - maxStep) > 0)
 					{
 						CurrentScrollPosition = new Vector2(newPosition, CurrentScrollPosition.y);
 						autoMove = true;
 					}
 					else
+					{
+						stopMove = CurrentScrollPosition.x == maxStep;
 						CurrentScrollPosition = new Vector2(maxStep, CurrentScrollPosition.y);
+					}
 				}
 				else if ((!FreeScroll && ScrollStepsY.Length > 0) || (FreeScroll && ScrollStepsY.Length == 2 && (CurrentScrollPosition.y < ScrollStepsY[0] || CurrentScrollPosition.y > ScrollStepsY[1])))
 				{
@@ -151,13 +155,16 @@ namespace Assets.Scripts
 					float maxStep = ScrollStepsY[CurrentBestStep];
 					float newChange = (maxStep - CurrentScrollPosition.y) * AutoScrollSpeed * Time.deltaTime;
 					float newPosition = CurrentScrollPosition.y + newChange;
-					if (Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.y - maxStep) > 0)
+					if (newPosition != CurrentScrollPosition.y && Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.y - maxStep) > 0)
 					{
 						CurrentScrollPosition = new Vector2(CurrentScrollPosition.x, newPosition);
 						autoMove = true;
 					}
 					else
+					{
+						stopMove = CurrentScrollPosition.y == maxStep;
 						CurrentScrollPosition = new Vector2(CurrentScrollPosition.x, maxStep);
+					}
 				}
 				else if (FreeScroll == true)
 				{

@@ -108,6 +108,9 @@ namespace Game.Tests
             worlds.ReleaseThisScroller();
             GameHost.Wait(2);
             Assert.Equal((1, true, false, false), (Main.PlayerState.CurrentWorld, Shown(Map + "2"), Shown(Map + "1"), Locked(Map + "2/1")));
+            // The ease onto the step ends once it lands there.
+            GameHost.Wait(3);
+            Assert.False(worlds.Moving);
         }
 
         [Fact]
