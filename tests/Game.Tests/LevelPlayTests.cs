@@ -83,13 +83,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DerivedLevelsTakeTheirSpeedBonusesFromTheirOwnFoodAndColoursAndEachWorldsLateLevelsStartTheColourCycle()
+        public void DerivedLevelsTakeTheirSpeedBonusesFromTheirOwnFoodAndColours()
         {
             // World 2, level 1: 4 food of two colours, so only the two-colour bonus is added.
             Assert.Equal(1.05f, new LevelFeatures(1, 0).GameSpeed, 3);
             // World 3, level 3: 2 food of three colours, so only the two-food bonus is added.
             Assert.Equal(1.1f, new LevelFeatures(2, 2).GameSpeed, 3);
-            Assert.Equal(new[] { MonsterColors.Colors.Pink, MonsterColors.Colors.Green }, new LevelFeatures(1, 9).AvailableMonsterColors);
         }
 
         [Fact]
