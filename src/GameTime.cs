@@ -26,7 +26,7 @@ namespace Assets.Scripts
         /// <summary>
         /// Изменение скорости по умолчанию
         /// </summary>
-        public static float ChangingGameSpeed = 40;
+        public static float ChangingGameSpeed = StandardGameSpeedChangingSpeed;
 
         /// <summary>
         /// Игровая скорость на уровне
@@ -69,7 +69,7 @@ namespace Assets.Scripts
         /// </summary>
         /// <param name="speed">Новая скорость</param>
         /// <param name="changeSpeed">Стандартное скорость изменения</param>
-        public static void SetLevelTimeSpeed(float speed, float changeSpeed = 40)
+        public static void SetLevelTimeSpeed(float speed, float changeSpeed = StandardGameSpeedChangingSpeed)
         {
             LevelGameSpeed = speed;
             // The current speed starts at zero, so the level accelerates from a stop toward its
@@ -82,18 +82,18 @@ namespace Assets.Scripts
         /// <param name="normalSpeed">Обычная скорость игры</param>
         /// <param name="currentSpeed">Изменяющаяся скорость игры</param>
         /// <param name="changeSpeed">Стандартное скорость изменения</param>
-        public static void SetTimeSpeed(float normalSpeed, float currentSpeed, float changeSpeed = 40)
+        public static void SetTimeSpeed(float normalSpeed, float currentSpeed, float changeSpeed = StandardGameSpeedChangingSpeed)
         {
             ChangingGameSpeed = changeSpeed;
 
             NormalGameSpeed = normalSpeed;
-            if (NormalGameSpeed < 0) NormalGameSpeed = 0;
+            if (NormalGameSpeed < GameSpeedMin) NormalGameSpeed = GameSpeedMin;
             else if (NormalGameSpeed > GameSpeedMax) NormalGameSpeed = GameSpeedMax;
 
             CurrentGameSpeed = currentSpeed;
             // The clamp reads through the getter, which is zero while paused, so this clamp
             // behaves differently while the game is paused.
-            if (CurrentGameSpeed < 0) CurrentGameSpeed = 0;
+            if (CurrentGameSpeed < GameSpeedMin) CurrentGameSpeed = GameSpeedMin;
             else if (CurrentGameSpeed > GameSpeedMax) CurrentGameSpeed = GameSpeedMax;
         }
         /// <summary>
@@ -110,9 +110,9 @@ namespace Assets.Scripts
                 NormalGameSpeed = GameSpeedMax;
                 DebugGame.Log("Max game speed achieved!");
             }
-            else if (NormalGameSpeed <= 0)
+            else if (NormalGameSpeed <= GameSpeedMin)
             {
-                NormalGameSpeed = 0;
+                NormalGameSpeed = GameSpeedMin;
                 DebugGame.Log("Min game speed achieved!");
             }
         }
