@@ -40,28 +40,24 @@ namespace Assets.Scripts
         /// </summary>
         public static long UpgradeCostFormula(int progress, int maxProgress, int minLevelOfCost, int maxLevelOfCost)
         {
-            long cost = 0;
-
-            long floatCost;
+            long cost;
             if (maxProgress == -1)
             {
-                floatCost = progress * minLevelOfCost;
+                cost = progress * minLevelOfCost;
             }
             else
             {
-                floatCost = minLevelOfCost + (int)((maxLevelOfCost - minLevelOfCost)
-                                                   * Mathf.Pow((float)(progress - 1) / (maxProgress - 1), CostFormulaPowDegree));
+                cost = minLevelOfCost + (int)((maxLevelOfCost - minLevelOfCost)
+                                              * Mathf.Pow((float)(progress - 1) / (maxProgress - 1), CostFormulaPowDegree));
             }
 
-
-            cost = floatCost;
 
             // Rounding always goes down, and each threshold is exclusive: 500 stays 500, while 501
             // becomes 500 and 599 becomes 500.
             if (cost > UpgradesRoundVeryLongNumbersStartingFrom)
             {
-                cost /= GoldForCurrencyConstant; // Above 500 round to 100
-                cost *= GoldForCurrencyConstant;
+                cost /= UpgradesRoundVeryLongNumbersRoundTo; // Above 500 round to 100
+                cost *= UpgradesRoundVeryLongNumbersRoundTo;
             }
             else if (cost > UpgradesRoundLongNumbersStartingFrom)
             {
