@@ -126,24 +126,24 @@ namespace Assets.Scripts
 						CurrentBestStep = CurrentScrollPosition.x < ScrollStepsX[0] ? 0 : 1;
 
 					//move to the closest position
-					float maxStep = ScrollStepsX[CurrentBestStep];
+					float targetStep = ScrollStepsX[CurrentBestStep];
 					// Moves a fixed fraction of the remaining distance each frame, so it eases
 					// out. With AutoScrollSpeed 5 at 60 fps, about 8% of the gap is covered per
 					// frame.
-					float newChange = (maxStep - CurrentScrollPosition.x) * AutoScrollSpeed * Time.deltaTime;
+					float newChange = (targetStep - CurrentScrollPosition.x) * AutoScrollSpeed * Time.deltaTime;
 					float newPosition = CurrentScrollPosition.x + newChange;
 					// If the next position would cross the target or no longer move (Sign of zero
 					// is 1), it snaps exactly onto the step instead of overshooting; once there,
 					// the move stops.
-					if (newPosition != CurrentScrollPosition.x && Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.x - maxStep) > 0)
+					if (newPosition != CurrentScrollPosition.x && Mathf.Sign(newPosition - targetStep) * Mathf.Sign(CurrentScrollPosition.x - targetStep) > 0)
 					{
 						CurrentScrollPosition = new Vector2(newPosition, CurrentScrollPosition.y);
 						autoMove = true;
 					}
 					else
 					{
-						stopMove = CurrentScrollPosition.x == maxStep;
-						CurrentScrollPosition = new Vector2(maxStep, CurrentScrollPosition.y);
+						stopMove = CurrentScrollPosition.x == targetStep;
+						CurrentScrollPosition = new Vector2(targetStep, CurrentScrollPosition.y);
 					}
 				}
 				else if ((!FreeScroll && ScrollStepsY.Length > 0) || (FreeScroll && ScrollStepsY.Length == 2 && (CurrentScrollPosition.y < ScrollStepsY[0] || CurrentScrollPosition.y > ScrollStepsY[1])))
@@ -152,18 +152,18 @@ namespace Assets.Scripts
 						CurrentBestStep = CurrentScrollPosition.y < ScrollStepsY[0] ? 0 : 1;
 
 					//move to the closest position
-					float maxStep = ScrollStepsY[CurrentBestStep];
-					float newChange = (maxStep - CurrentScrollPosition.y) * AutoScrollSpeed * Time.deltaTime;
+					float targetStep = ScrollStepsY[CurrentBestStep];
+					float newChange = (targetStep - CurrentScrollPosition.y) * AutoScrollSpeed * Time.deltaTime;
 					float newPosition = CurrentScrollPosition.y + newChange;
-					if (newPosition != CurrentScrollPosition.y && Mathf.Sign(newPosition - maxStep) * Mathf.Sign(CurrentScrollPosition.y - maxStep) > 0)
+					if (newPosition != CurrentScrollPosition.y && Mathf.Sign(newPosition - targetStep) * Mathf.Sign(CurrentScrollPosition.y - targetStep) > 0)
 					{
 						CurrentScrollPosition = new Vector2(CurrentScrollPosition.x, newPosition);
 						autoMove = true;
 					}
 					else
 					{
-						stopMove = CurrentScrollPosition.y == maxStep;
-						CurrentScrollPosition = new Vector2(CurrentScrollPosition.x, maxStep);
+						stopMove = CurrentScrollPosition.y == targetStep;
+						CurrentScrollPosition = new Vector2(CurrentScrollPosition.x, targetStep);
 					}
 				}
 				else if (FreeScroll == true)
@@ -279,7 +279,7 @@ namespace Assets.Scripts
 				if (LastScrollTapPositionChange.x != 0)
 				{
 					//move forward or backward depending on the movement of tap
-					float maxStep = LastScrollTapPositionChange.x < 0 ? float.NegativeInfinity : float.PositiveInfinity;
+					float bestStep = LastScrollTapPositionChange.x < 0 ? float.NegativeInfinity : float.PositiveInfinity;
 					// Drags shorter than MinChangeForScrollStepByGameField keep CurrentBestStep,
 					// so the panel eases back to the current step.
 					if (Mathf.Abs(LastScrollTapPositionChange.x / GameScreen.GameFieldSize()) >= MinChangeForScrollStepByGameField)
@@ -293,44 +293,44 @@ namespace Assets.Scripts
 								float thisStep = ScrollStepsX[i];
 								if (LastScrollTapPositionChange.x < 0) //If moving left
 								{
-									if (thisStep < CurrentScrollPosition.x && thisStep > maxStep)
+									if (thisStep < CurrentScrollPosition.x && thisStep > bestStep)
 									{
-										maxStep = thisStep;
+										bestStep = thisStep;
 										CurrentBestStep = i;
 									}
 								}
 								else //if moving right
 								{
-									if (thisStep > CurrentScrollPosition.x && thisStep < maxStep)
+									if (thisStep > CurrentScrollPosition.x && thisStep < bestStep)
 									{
-										maxStep = thisStep;
+										bestStep = thisStep;
 										CurrentBestStep = i;
 									}
 								}
 							}
 							// No step lies ahead (already past the last one), so take the nearest
 							// step on the other side instead.
-							if (float.IsInfinity(maxStep)) //if we didn't find anything, that means that we need to find the closest position
+							if (float.IsInfinity(bestStep)) //if we didn't find anything, that means that we need to find the closest position
 							{
 								// Seed is flipped to the opposite infinity so the search looks
 								// backward.
-								maxStep = LastScrollTapPositionChange.x >= 0 ? float.NegativeInfinity : float.PositiveInfinity;
+								bestStep = LastScrollTapPositionChange.x >= 0 ? float.NegativeInfinity : float.PositiveInfinity;
 								for (int i = 0; i < ScrollStepsX.Length; i++)
 								{
 									float thisStep = ScrollStepsX[i];
 									if (LastScrollTapPositionChange.x < 0) //If moving left
 									{
-										if (thisStep >= CurrentScrollPosition.x && thisStep < maxStep)
+										if (thisStep >= CurrentScrollPosition.x && thisStep < bestStep)
 										{
-											maxStep = thisStep;
+											bestStep = thisStep;
 											CurrentBestStep = i;
 										}
 									}
 									else //if moving right
 									{
-										if (thisStep <= CurrentScrollPosition.x && thisStep > maxStep)
+										if (thisStep <= CurrentScrollPosition.x && thisStep > bestStep)
 										{
-											maxStep = thisStep;
+											bestStep = thisStep;
 											CurrentBestStep = i;
 										}
 									}
@@ -349,7 +349,7 @@ namespace Assets.Scripts
 				if (LastScrollTapPositionChange.y != 0)
 				{
 					//move forward or backward depending on the movement of tap
-					float maxStep = LastScrollTapPositionChange.y < 0 ? float.NegativeInfinity : float.PositiveInfinity;
+					float bestStep = LastScrollTapPositionChange.y < 0 ? float.NegativeInfinity : float.PositiveInfinity;
 					if (Mathf.Abs(LastScrollTapPositionChange.y / GameScreen.GameFieldSize()) >= MinChangeForScrollStepByGameField)
 					{
 						if (!FreeScroll) //find the closest small step
@@ -359,40 +359,40 @@ namespace Assets.Scripts
 								float thisStep = ScrollStepsY[i];
 								if (LastScrollTapPositionChange.y < 0) //If moving bottom
 								{
-									if (thisStep < CurrentScrollPosition.y && thisStep > maxStep)
+									if (thisStep < CurrentScrollPosition.y && thisStep > bestStep)
 									{
-										maxStep = thisStep;
+										bestStep = thisStep;
 										CurrentBestStep = i;
 									}
 								}
 								else //if moving top
 								{
-									if (thisStep > CurrentScrollPosition.y && thisStep < maxStep)
+									if (thisStep > CurrentScrollPosition.y && thisStep < bestStep)
 									{
-										maxStep = thisStep;
+										bestStep = thisStep;
 										CurrentBestStep = i;
 									}
 								}
 							}
-							if (float.IsInfinity(maxStep)) //if we didn't find anything, that means that we need to find the closest position
+							if (float.IsInfinity(bestStep)) //if we didn't find anything, that means that we need to find the closest position
 							{
-								maxStep = LastScrollTapPositionChange.y >= 0 ? float.NegativeInfinity : float.PositiveInfinity;
+								bestStep = LastScrollTapPositionChange.y >= 0 ? float.NegativeInfinity : float.PositiveInfinity;
 								for (int i = 0; i < ScrollStepsY.Length; i++)
 								{
 									float thisStep = ScrollStepsY[i];
 									if (LastScrollTapPositionChange.y < 0) //If moving bottom
 									{
-										if (thisStep >= CurrentScrollPosition.y && thisStep < maxStep)
+										if (thisStep >= CurrentScrollPosition.y && thisStep < bestStep)
 										{
-											maxStep = thisStep;
+											bestStep = thisStep;
 											CurrentBestStep = i;
 										}
 									}
 									else //if moving top
 									{
-										if (thisStep <= CurrentScrollPosition.y && thisStep > maxStep)
+										if (thisStep <= CurrentScrollPosition.y && thisStep > bestStep)
 										{
-											maxStep = thisStep;
+											bestStep = thisStep;
 											CurrentBestStep = i;
 										}
 									}
@@ -428,14 +428,14 @@ namespace Assets.Scripts
 				float xByGameField = XByGameField + (UseSpritePosition == true ? ScriptSpriteGameRenderer.XByGameField + ScriptSpriteGameRenderer.ParentsXByGameField() : 0);
 				float yByGameField = YByGameField + (UseSpritePosition == true ? ScriptSpriteGameRenderer.YByGameField + ScriptSpriteGameRenderer.ParentsYByGameField() : 0);
 				float xByWidth = XByWidth + (UseSpritePosition == true ? ScriptSpriteGameRenderer.XByWidth + ScriptSpriteGameRenderer.ParentsXByWidth() : 0);
-				float xByHeigh = XByHeight + (UseSpritePosition == true ? ScriptSpriteGameRenderer.XByHeight + ScriptSpriteGameRenderer.ParentsXByHeight() : 0);
+				float xByHeight = XByHeight + (UseSpritePosition == true ? ScriptSpriteGameRenderer.XByHeight + ScriptSpriteGameRenderer.ParentsXByHeight() : 0);
 				float yByWidth = YByWidth + (UseSpritePosition == true ? ScriptSpriteGameRenderer.YByWidth + ScriptSpriteGameRenderer.ParentsYByWidth() : 0);
 				float yByHeight = YByHeight + (UseSpritePosition == true ? ScriptSpriteGameRenderer.YByHeight + ScriptSpriteGameRenderer.ParentsYByHeight() : 0);
 
 				float gameFieldSize = GameScreen.GameFieldSize();
 
 				//find sprite position and size
-				Vector2 position = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField * gameFieldSize + xByWidth * GameScreen.Width() + xByHeigh * GameScreen.Height() + (GameFieldShift || ScriptSpriteGameRenderer.GameFieldShift ? GameScreen.GameFieldCenter(ScriptSpriteGameRenderer.IgnoreXGameFieldShift, ScriptSpriteGameRenderer.IgnoreYGameFieldShift).x : 0) + GameScreen.ScreenShift().x, 
+				Vector2 position = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField * gameFieldSize + xByWidth * GameScreen.Width() + xByHeight * GameScreen.Height() + (GameFieldShift || ScriptSpriteGameRenderer.GameFieldShift ? GameScreen.GameFieldCenter(ScriptSpriteGameRenderer.IgnoreXGameFieldShift, ScriptSpriteGameRenderer.IgnoreYGameFieldShift).x : 0) + GameScreen.ScreenShift().x, 
 					yByGameField * gameFieldSize + yByWidth * GameScreen.Width() + yByHeight * GameScreen.Height() + (GameFieldShift || ScriptSpriteGameRenderer.GameFieldShift ? GameScreen.GameFieldCenter(ScriptSpriteGameRenderer.IgnoreXGameFieldShift, ScriptSpriteGameRenderer.IgnoreYGameFieldShift).y : 0) + GameScreen.ScreenShift().y));
 				Vector2 pos = new Vector3(position.x, position.y);
 				// Real-sized textures take their size from the sprite bounds; otherwise size comes
@@ -580,7 +580,7 @@ namespace Assets.Scripts
 					// Only children within a window around the view stay active. On landscape
 					// screens the right edge widens by the larger border relative to the field
 					// size; otherwise it is 0.22 + 1.
-					item.gameObject.SetActive(itemGameRenderer.XByGameField + CurrentScrollPosition.x >= -.44f && itemGameRenderer.XByGameField + CurrentScrollPosition.x <= .22f + (GameScreen.Width() >= GameScreen.Height() ? (float)GameScreen.GameFieldLargerBorder() / (float)GameScreen.GameFieldSize() : 1));
+					item.gameObject.SetActive(itemGameRenderer.XByGameField + CurrentScrollPosition.x >= -.44f && itemGameRenderer.XByGameField + CurrentScrollPosition.x <= .22f + (GameScreen.Width() >= GameScreen.Height() ? (float)GameScreen.GameFieldLargerBorder() / GameScreen.GameFieldSize() : 1));
 				}
 			}
 		}
