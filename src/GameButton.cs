@@ -908,7 +908,7 @@ public class GameButton : MonoBehaviour
 		if(!Locked && GuiLayer >= GameGui.CurrentGuiLayer && _gameObject.activeInHierarchy)
 		{
 			// allowed zone collision checking
-			bool tapColledAllowedZone = false;
+			bool tapCollidedAllowedZone = false;
 			bool tapCollidedForbiddenZone = false;
 			
 			float xByGameField = AllowedZoneXByGameField;
@@ -954,10 +954,10 @@ public class GameButton : MonoBehaviour
 			   tapWorldPosition.x <= right &&
 			   tapWorldPosition.y >= down &&
 			   tapWorldPosition.y <= up)
-				tapColledAllowedZone = true;
+				tapCollidedAllowedZone = true;
 			
 			// forbidden zones collision checking
-			if(tapColledAllowedZone)
+			if(tapCollidedAllowedZone)
 			{
 				// Inactive forbidden zones are skipped, so hiding an overlay automatically stops
 				// it from blocking the button.
@@ -1002,7 +1002,7 @@ public class GameButton : MonoBehaviour
 				}
 			}
 			// final button collision checking
-			if(tapColledAllowedZone && !tapCollidedForbiddenZone)
+			if(tapCollidedAllowedZone && !tapCollidedForbiddenZone)
 			{
 				// With UseSpritePosition the button's own offsets are added to the sprite's
 				// offsets and its parents' offsets, so the fields act as a shift relative to the
