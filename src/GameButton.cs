@@ -179,7 +179,7 @@ public class GameButton : MonoBehaviour
 	#endregion
 	
 	public const int ResetWindowButtonPressesMax = 30;
-	public static int ResetWindowButtonPressesLeft = 30;
+	public static int ResetWindowButtonPressesLeft = ResetWindowButtonPressesMax;
 	
 	private const float HintWindowInGameZShift = 4000f;
 	
@@ -1201,7 +1201,7 @@ public class GameButton : MonoBehaviour
 					
 					// Moves the hint buttons in front of the window along z while the hint is
 					// open. The hide action restores z to 0.
-					transform.parent.localPosition = new Vector3(0, 0, -4000f);
+					transform.parent.localPosition = new Vector3(0, 0, -HintWindowInGameZShift);
 					GameGui.CurrentGuiLayer = 1;
 					
 					Gameplay.GamePaused = true;
@@ -1550,8 +1550,8 @@ public class GameButton : MonoBehaviour
 				case ButtonActions.UpgradesShowHint:
 				{
 					// Moves the button in front of the hint window. The hide action moves it back
-					// by the same 4000 through HintWindowInGameZShift.
-					transform.position = transform.position + new Vector3(0, 0, -4000f);
+					// by the same HintWindowInGameZShift.
+					transform.position = transform.position + new Vector3(0, 0, -HintWindowInGameZShift);
 					transform.Find("Question").gameObject.SetActive(false);
 					HintWindow.ShowUpgradeHintWindow(transform.parent.parent.parent.Find("HintWindow"), (Upgrades.UpgradeType)Convert.ToInt32(transform.parent.name));
 					Upgrades.RemoveUpgradeFromNewAvailable((Upgrades.UpgradeType)Convert.ToInt32(transform.parent.name), true);
@@ -1568,7 +1568,7 @@ public class GameButton : MonoBehaviour
 				}
 				case ButtonActions.UpgradesShowLockHint:
 				{
-					transform.position = transform.position + new Vector3(0, 0, -4000f);
+					transform.position = transform.position + new Vector3(0, 0, -HintWindowInGameZShift);
 					transform.Find("Question").gameObject.SetActive(false);
 					HintWindow.ShowAchievementHintWindow(transform.parent.parent.parent.parent.Find("AchievementHintWindow"), Upgrades.LockAchievement((Upgrades.UpgradeType)Convert.ToInt32(transform.parent.parent.name)));
 					
