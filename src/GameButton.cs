@@ -372,11 +372,11 @@ public class GameButton : MonoBehaviour
 				float curFreeRevives = !Gameplay.SpecialOfferRevivePackHintIsBeingShown ? Main.PlayerState.FreeRevives : Gameplay.SpecialOfferRevivePackHintCustomFreeRevives;
 				if(Gameplay.SpecialOfferRevivePackHintIsBeingShown)
 				{
-					SpecialState = (SpecialStateTypes)( curFreeRevives > 0 ? (int)SpecialStateTypes.IapFreeRevive : (int)SpecialStateTypes.Default );
+					SpecialState = curFreeRevives > 0 ? SpecialStateTypes.IapFreeRevive : SpecialStateTypes.Default;
 				}
 				else if(GameGui.LockIapButtonAppearance[(int)IapPurchaser.IapPurchaseType.revive1a])
 				{
-					SpecialState = (SpecialStateTypes)( curFreeRevives > 0 ? (int)SpecialStateTypes.IapLockedWithFreeRevives : (int)SpecialStateTypes.IapLocked );
+					SpecialState = curFreeRevives > 0 ? SpecialStateTypes.IapLockedWithFreeRevives : SpecialStateTypes.IapLocked;
 				}
 				else if(GameGui.LoadingIapButtonAppearance[(int)IapPurchaser.IapPurchaseType.revive1a])
 				{
@@ -931,7 +931,7 @@ public class GameButton : MonoBehaviour
 			// size, plus width fraction times screen width, plus height fraction times screen
 			// height, plus the screen shift. The default allowed zone of 0.5 width and 0.5 height
 			// is the screen centre.
-			Vector2 center = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
+			Vector2 center = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
             																	 yByGameField*gameFieldSize + yByWidth*GameScreen.Width() + yByHeight*GameScreen.Height() + screenShift.y));
 			var position =(Vector2)new Vector3(center.x, center.y);
 			
@@ -939,9 +939,9 @@ public class GameButton : MonoBehaviour
 			// Size is measured as the world distance from screen origin to the screen-space size,
 			// which converts a pixel size into world units. The default 100 times width and 100
 			// times height makes the allowed zone cover far more than the screen.
-			Vector2 size = (Vector2)(Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize, scale.y*gameFieldSize) +
+			Vector2 size = Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize, scale.y*gameFieldSize) +
 															new Vector2(AllowedZoneXSizeByGameField*gameFieldSize + AllowedZoneXSizeByWidth*GameScreen.Width() + AllowedZoneXSizeByHeight*GameScreen.Height(),
-                                                                        AllowedZoneYSizeByGameField*gameFieldSize + AllowedZoneYSizeByWidth*GameScreen.Width() + AllowedZoneYSizeByHeight*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)));
+                                                                        AllowedZoneYSizeByGameField*gameFieldSize + AllowedZoneYSizeByWidth*GameScreen.Width() + AllowedZoneYSizeByHeight*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
 			var size2 = new Vector2(size.x, size.y);
 			
 			float left = position.x - size2.x * 0.5f;
@@ -979,14 +979,14 @@ public class GameButton : MonoBehaviour
 						if(forbiddenZone.GameFieldShift)
 							screenShift += GameScreen.GameFieldCenter(forbiddenZone.IgnoreXGameFieldShift, forbiddenZone.IgnoreYGameFieldShift);
 						
-						center = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
+						center = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
                                                                                      yByGameField*gameFieldSize + yByWidth*GameScreen.Width() + yByHeight*GameScreen.Height() + screenShift.y));
-						position =(Vector2)new Vector3(center.x, center.y);
+						position = new Vector3(center.x, center.y);
 						
 						scale = Vector3.zero;
-						size = (Vector2)(Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize, scale.y*gameFieldSize) +
+						size = Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize, scale.y*gameFieldSize) +
 																new Vector2(forbiddenZone.XSizeByGameField*gameFieldSize + forbiddenZone.XSizeByWidth*GameScreen.Width() + forbiddenZone.XSizeByHeight*GameScreen.Height(),
-                                                                            forbiddenZone.YSizeByGameField*gameFieldSize + forbiddenZone.YSizeByWidth*GameScreen.Width() + forbiddenZone.YSizeByHeight*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)));
+                                                                            forbiddenZone.YSizeByGameField*gameFieldSize + forbiddenZone.YSizeByWidth*GameScreen.Width() + forbiddenZone.YSizeByHeight*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
 						size2 = new Vector2(size.x, size.y);
 						
 						left = position.x - size2.x * 0.5f;
@@ -1021,16 +1021,16 @@ public class GameButton : MonoBehaviour
 				if(GameFieldShift || ScriptSpriteGameRenderer.GameFieldShift)
 					screenShift += GameScreen.GameFieldCenter(ScriptSpriteGameRenderer.IgnoreXGameFieldShift, ScriptSpriteGameRenderer.IgnoreYGameFieldShift);
 				
-				center = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
+				center = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
                                                                              yByGameField*gameFieldSize + yByWidth*GameScreen.Width() + yByHeight*GameScreen.Height() + screenShift.y));
-				position =(Vector2)new Vector3(center.x, center.y);
+				position = new Vector3(center.x, center.y);
 
 				// Real-sized textures take their size from the sprite bounds. Otherwise the
 				// renderer's own size fields are used. Both are scaled by SizeMultiplier.
 				scale = UseSpriteSize && ScriptSpriteGameRenderer.RealSizedTexture && ScriptSpriteGameRenderer._sprite != null ? ScriptSpriteGameRenderer._sprite.CurrentSprite.GetBounds().size : Vector3.zero;
-				size = (Vector2)(Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier, scale.y*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier) +
+				size = Camera.main.ScreenToWorldPoint(new Vector2(scale.x*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier, scale.y*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier) +
 														new Vector2((XSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (XSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (XSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height(),
-                                                                    (YSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (YSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (YSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)));
+                                                                    (YSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (YSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (YSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
 				size2 = new Vector2(size.x, size.y);
 				
 				left = position.x - size2.x * 0.5f;
@@ -2260,14 +2260,14 @@ public class GameButton : MonoBehaviour
 		if(GameFieldShift || ScriptSpriteGameRenderer.GameFieldShift)
 			screenShift += GameScreen.GameFieldCenter(ScriptSpriteGameRenderer.IgnoreXGameFieldShift, ScriptSpriteGameRenderer.IgnoreYGameFieldShift);
 		
-		Vector2 progressCenter = (Vector2)Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
+		Vector2 progressCenter = Camera.main.ScreenToWorldPoint(new Vector3(xByGameField*gameFieldSize + xByWidth*GameScreen.Width() + xByHeight*GameScreen.Height() + screenShift.x,
 																					 yByGameField*gameFieldSize + yByWidth*GameScreen.Width() + yByHeight*GameScreen.Height() + screenShift.y));
 		var progressPosition = (Vector2)new Vector3(progressCenter.x, progressCenter.y);
 		
 		var progressScale = UseSpriteSize && ScriptSpriteGameRenderer.RealSizedTexture && ScriptSpriteGameRenderer._sprite != null ? ScriptSpriteGameRenderer._sprite.CurrentSprite.GetBounds().size : Vector3.zero;
-		Vector2 progressSize = (Vector2)(Camera.main.ScreenToWorldPoint(new Vector2(progressScale.x*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier, progressScale.y*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier) +
+		Vector2 progressSize = Camera.main.ScreenToWorldPoint(new Vector2(progressScale.x*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier, progressScale.y*gameFieldSize*ScriptSpriteGameRenderer.SizeMultiplier) +
 																	   new Vector2((XSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (XSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (XSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.XSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height(),
-                                                                           	   (YSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (YSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (YSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0)));
+                                                                           	   (YSizeByGameField + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByGameField*ScriptSpriteGameRenderer.SizeMultiplier : 0))*gameFieldSize + (YSizeByWidth + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByWidth*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Width() + (YSizeByHeight + (UseSpriteSize && !ScriptSpriteGameRenderer.RealSizedTexture ? ScriptSpriteGameRenderer.YSizeByHeight*ScriptSpriteGameRenderer.SizeMultiplier : 0))*GameScreen.Height())) - Camera.main.ScreenToWorldPoint(new Vector3(0, 0, 0));
 		var progressSize2 = new Vector2(progressSize.x, progressSize.y);
 		
 		float left = progressPosition.x - progressSize2.x * 0.5f;
