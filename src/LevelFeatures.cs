@@ -39,7 +39,7 @@ namespace Assets.Scripts
 
     public LevelFeatures(int worldNumber, int levelNumber)
     {
-      bool dataInitFlag = false;
+      bool handSetLevel = false;
       // One reward value is computed from level and world and shared by all three objective slots.
       long reward = Balance.ObjectiveReward(levelNumber, worldNumber);
       // This default reward array holds three entries; hand-set cases may replace it.
@@ -65,7 +65,7 @@ namespace Assets.Scripts
               GameSpeed = 0.8f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
           }
           break;
@@ -86,7 +86,7 @@ namespace Assets.Scripts
               GameSpeed = 0.8f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level1
@@ -102,7 +102,7 @@ namespace Assets.Scripts
               GameSpeed = 0.8f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level2
@@ -118,7 +118,7 @@ namespace Assets.Scripts
               GameSpeed = 0.8f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level3
@@ -134,7 +134,7 @@ namespace Assets.Scripts
               GameSpeed = 0.95f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level4
@@ -150,7 +150,7 @@ namespace Assets.Scripts
               GameSpeed = 0.85f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level5
@@ -166,7 +166,7 @@ namespace Assets.Scripts
               GameSpeed = 0.85f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level6
@@ -182,7 +182,7 @@ namespace Assets.Scripts
               GameSpeed = 0.9f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level7
@@ -198,7 +198,7 @@ namespace Assets.Scripts
               GameSpeed = 0.9f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level8
@@ -216,7 +216,7 @@ namespace Assets.Scripts
               GameSpeed = 0.9f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level9
@@ -233,7 +233,7 @@ namespace Assets.Scripts
               GameSpeed = 0.9f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level10
@@ -249,7 +249,7 @@ namespace Assets.Scripts
               GameSpeed = 0.95f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
             #endregion
             #region Level11
@@ -265,7 +265,7 @@ namespace Assets.Scripts
               GameSpeed = 0.9f;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
-              dataInitFlag = true;
+              handSetLevel = true;
               break;
               #endregion
           }
@@ -273,8 +273,8 @@ namespace Assets.Scripts
       }
       // Any world and level pair without a hand-set entry, including worlds above 0, is derived
       // here. A level number above 11 matches no level switch, so it keeps the default objectives
-      // and a coef of 1.
-      if (dataInitFlag == false)
+      // and a levelFactor of 1.
+      if (handSetLevel == false)
       {
         Objective mainObjective = Objective.CompleteLevel;
         Objective secondObjective = Objective.NoLosingHearts;
@@ -298,8 +298,8 @@ namespace Assets.Scripts
         minMonsterNum = 4;
         maxMonsterNum = 5;
         //Config levels
-        Objective secondaryObjectiveType;
-        Objective thirdObjectiveType;
+        Objective plainObjective1;
+        Objective plainObjective2;
         Objective rotatingObjective1;
         Objective rotatingObjective2;
         Objective rotatingObjective3;
@@ -315,13 +315,13 @@ namespace Assets.Scripts
         // levels.
         if (worldNumber % 2 == 0)
         {
-          secondaryObjectiveType = Objective.NoWrongFood;
-          thirdObjectiveType = Objective.NoTrashCans;
+          plainObjective1 = Objective.NoWrongFood;
+          plainObjective2 = Objective.NoTrashCans;
         }
         else
         {
-          secondaryObjectiveType = Objective.NoTrashCans;
-          thirdObjectiveType = Objective.NoWrongFood;
+          plainObjective1 = Objective.NoTrashCans;
+          plainObjective2 = Objective.NoWrongFood;
         }
         // The five rotating third objectives are reordered by world modulo 5, so the same level
         // number asks for different rules in neighbouring worlds.
@@ -453,16 +453,16 @@ namespace Assets.Scripts
         switch(levelNumber)
         {
           case 0:
-            thirdObjective = secondaryObjectiveType;
+            thirdObjective = plainObjective1;
             break;
           case 1:
-            thirdObjective = thirdObjectiveType;
+            thirdObjective = plainObjective2;
             break;
           case 2:
             thirdObjective = rotatingObjective1;
             break;
           case 3:
-            thirdObjective = secondaryObjectiveType;
+            thirdObjective = plainObjective1;
             break;
           case 4:
             thirdObjective = rotatingObjective2;
@@ -471,7 +471,7 @@ namespace Assets.Scripts
             thirdObjective = rotatingObjective3;
             break;
           case 6:
-            thirdObjective = thirdObjectiveType;
+            thirdObjective = plainObjective2;
             break;
           case 7:
             thirdObjective = rotatingObjective4;
@@ -651,46 +651,46 @@ namespace Assets.Scripts
               break;
               #endregion
           }
-        // coef scales the main target per level and ends at 1 on level 11. Level 3 drops back to
-        // 0.30 after level 2's 0.45.
-        float coef = 1f;
+        // levelFactor scales the main target per level and ends at 1 on level 11. Level 3 drops
+        // back to 0.30 after level 2's 0.45.
+        float levelFactor = 1f;
         switch (levelNumber)
         {
           case 0:
-            coef = 0.2f;
+            levelFactor = 0.2f;
             break;
           case 1:
-            coef = 0.3f;
+            levelFactor = 0.3f;
             break;
           case 2:
-            coef = 0.45f;
+            levelFactor = 0.45f;
             break;
           case 3:
-            coef = 0.30f;
+            levelFactor = 0.30f;
             break;
           case 4:
-            coef = 0.45f;
+            levelFactor = 0.45f;
             break;
           case 5:
-            coef = 0.50f;
+            levelFactor = 0.50f;
             break;
           case 6:
-            coef = 0.7f;
+            levelFactor = 0.7f;
             break;
           case 7:
-            coef = 0.5f;
+            levelFactor = 0.5f;
             break;
           case 8:
-            coef = 0.8f;
+            levelFactor = 0.8f;
             break;
           case 9:
-            coef = 0.5f;
+            levelFactor = 0.5f;
             break;
           case 10:
-            coef = 0.8f;
+            levelFactor = 0.8f;
             break;
           case 11:
-            coef = 1f;
+            levelFactor = 1f;
             break;
         }
         // Levels 0 to 8 index a single running sequence, (world - 1) * 9 + level, so one world's
@@ -769,99 +769,102 @@ namespace Assets.Scripts
         // 14 to 74.
         int firstObjReqBegin = 10 + (worldNumber - 1) * 2;
         int firstObjReqEnd = 60 + (worldNumber - 1) * 7;
-        float coef0 = 0f;
+        float foodFactor = 0f;
         // Fewer food per monster means a larger share of the range. A count of 11 or more falls to
         // the default 0, which leaves the target at firstObjReqBegin.
         switch (foodNumberForSatisfaction)
         {
           case 2:
-            coef0 = 1f;
+            foodFactor = 1f;
             break;
           case 3:
-            coef0 = 0.7f;
+            foodFactor = 0.7f;
             break;
           case 4:
-            coef0 = 0.4f;
+            foodFactor = 0.4f;
             break;
           case 5:
-            coef0 = 0.3f;
+            foodFactor = 0.3f;
             break;
           case 6:
-            coef0 = 0.25f;
+            foodFactor = 0.25f;
             break;
           case 7:
-            coef0 = 0.2f;
+            foodFactor = 0.2f;
             break;
           case 8:
-            coef0 = 0.15f;
+            foodFactor = 0.15f;
             break;
           case 9:
-            coef0 = 0.1f;
+            foodFactor = 0.1f;
             break;
           case 10:
-            coef0 = 0.05f;
+            foodFactor = 0.05f;
             break;
           default:
-            coef0 = 0f;
+            foodFactor = 0f;
             break;
         }
         // The main target goes from the world's start value toward its end value, scaled by the
         // food factor and the level factor. Example: world 1, level 0 has index 0, so it needs 4
-        // food (coef0 0.4) and coef is 0.2. That gives 10 + RoundToInt(50 * 0.4 * 0.2) = 14.
-        firstObjReq = firstObjReqBegin + Mathf.RoundToInt((firstObjReqEnd - firstObjReqBegin) * coef0 * coef);
+        // food (foodFactor 0.4) and levelFactor is 0.2. That gives
+        // 10 + RoundToInt(50 * 0.4 * 0.2) = 14.
+        firstObjReq = firstObjReqBegin + Mathf.RoundToInt((firstObjReqEnd - firstObjReqBegin) * foodFactor * levelFactor);
         // Capped at 99, so deep worlds with a low food count stop growing here.
         if (firstObjReq > 99) firstObjReq = 99;
-        float coef1 = 1f;
+        float worldPatienceFactor = 1f;
         // From world 3 on, patience loses 0.075 per world. World 5 gives 1 - 0.225 = 0.775.
-        if (worldNumber > 2) coef1 = 1f - 0.075f * (worldNumber - 2);
-        float coef2 = 1f;
+        if (worldNumber > 2) worldPatienceFactor = 1f - 0.075f * (worldNumber - 2);
+        float levelPatienceFactor = 1f;
         if (levelNumber < 9)
           switch (((worldNumber - 1) * 9 + levelNumber) % 6)
           {
             case 0:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 1:
-              coef2 = 1.2f;
+              levelPatienceFactor = 1.2f;
               break;
             case 2:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 3:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 4:
-              coef2 = 1.1f;
+              levelPatienceFactor = 1.1f;
               break;
             case 5:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
           }
         else
           switch (((worldNumber - 1) * 3 + (levelNumber - 9)) % 6)
           {
             case 0:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 1:
-              coef2 = 1.2f;
+              levelPatienceFactor = 1.2f;
               break;
             case 2:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 3:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
             case 4:
-              coef2 = 1.1f;
+              levelPatienceFactor = 1.1f;
               break;
             case 5:
-              coef2 = 1f;
+              levelPatienceFactor = 1f;
               break;
           }
-        // coef2 lifts some levels by 10% or 20%. Example: world 5 with coef2 1.2 gives 0.93.
-        maxPatience = coef2 * coef1;
-        // The 0.25 floor is reached when coef1 hits 0.25, at world 12 for a coef2 of 1.
+        // levelPatienceFactor lifts some levels by 10% or 20%. Example: world 5 with
+        // levelPatienceFactor 1.2 gives 0.93.
+        maxPatience = levelPatienceFactor * worldPatienceFactor;
+        // The 0.25 floor is reached when worldPatienceFactor hits 0.25, at world 12 for a
+        // levelPatienceFactor of 1.
         if (maxPatience < 0.25f) maxPatience = 0.25f;
         // Satisfaction drains 0.25 faster per world from world 3 on. World 4 gives 1.5, and the
         // cap of 6 is reached at world 22.
@@ -931,34 +934,34 @@ namespace Assets.Scripts
         for (int k = 1; k < 3; k++)
         {
           Objective current = (k == 1) ? secondObjective : thirdObjective;
-          int x = 0;
+          int requirement = 0;
           if (current == Objective.TimeAttack)
           {
             // The product is truncated to int and then multiplied by 10, so targets are always
             // multiples of 10. Example: main target 30 and 4 food gives 0.125 * 30 * 3 = 11.25,
             // then 11, then 110. With 1 food the target is 0.
-            x = (int)(0.125f * firstObjReq * (foodNumberForSatisfaction - 1));
-            x = x * 10;
+            requirement = (int)(0.125f * firstObjReq * (foodNumberForSatisfaction - 1));
+            requirement = requirement * 10;
           }
           else if (current == Objective.ThrowInTrashCans)
           {
-            x = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
-            x = x * 10;
+            requirement = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
+            requirement = requirement * 10;
           }
           else if (current == Objective.FeedWrongFood)
           {
-            x = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
-            x = x * 10;
+            requirement = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
+            requirement = requirement * 10;
           }
           else if (current == Objective.Overfeed)
           {
-            x = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
-            x = x * 10;
+            requirement = (int)(0.2f * firstObjReq * (foodNumberForSatisfaction - 1));
+            requirement = requirement * 10;
           }
           if (k == 1)
-            secondObjReq = x;
+            secondObjReq = requirement;
           else
-            thirdObjReq = x;
+            thirdObjReq = requirement;
         }
 
         Objectives = new Objective[] { mainObjective, secondObjective, thirdObjective };
@@ -1013,12 +1016,12 @@ namespace Assets.Scripts
       // CeilToInt rounds toward zero for negatives and rounds up for positives. So 59.2 seconds
       // shows "1:00" and -5.5 shows "-0:05". The sign is taken from the unclamped input, so -0.5
       // becomes 0 but still prints "-0:00".
-      int intAbs = Mathf.Abs(Mathf.CeilToInt(seconds));
-      int minuets = intAbs / 60;
-      intAbs = intAbs % 60;
-      string minStr = minuets.ToString();
+      int wholeSeconds = Mathf.Abs(Mathf.CeilToInt(seconds));
+      int minutes = wholeSeconds / 60;
+      wholeSeconds = wholeSeconds % 60;
+      string minStr = minutes.ToString();
       // Seconds are zero-padded to two digits; minutes are not padded, e.g. 65 gives "1:05".
-      string secStr = intAbs >= 10 ? intAbs.ToString() : "0" + intAbs;
+      string secStr = wholeSeconds >= 10 ? wholeSeconds.ToString() : "0" + wholeSeconds;
       return (seconds < 0 ? "-" : String.Empty) + minStr + ":" + secStr;
     }
   }
