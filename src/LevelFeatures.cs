@@ -46,23 +46,23 @@ namespace Assets.Scripts
       ObjectiveRewards = new long[] { reward, reward, reward };
       switch (worldNumber)
       {
-        case -1:
+        case Level.SpecialLevelsHiddenWorldNumber:
           switch (levelNumber)
           {
-            case 0:
+            case Level.TutorialLevelNumber:
               // This case replaces the reward array with a single entry. Its requirement array
               // also has a single entry, while Objectives has three.
               ObjectiveRewards = new long[] { 2 };
               
               Objectives = new Objective[] { Objective.CompleteLevel, Objective.CompleteLevel, Objective.CompleteLevel };
-              ObjectiveRequirements = new int[] { 8 };
+              ObjectiveRequirements = new int[] { Tutorial.CoinsNeeded };
 
               AvailableMonsterColors = new MonsterColors.Colors[] { MonsterColors.Colors.Pink, MonsterColors.Colors.Orange };
               // Min and max monster numbers are both 0 for this case.
               MinMonstersNumber = 0;
               MaxMonstersNumber = 0;
               FoodNumberForSatisfaction = 4;
-              GameSpeed = 0.8f;
+              GameSpeed = Tutorial.GameSpeed;
               MaxPatience = 1f;
               SatisfactionDecreaseSpeed = 1f;
               handSetLevel = true;
