@@ -188,7 +188,7 @@ namespace Assets.Scripts {
 				case ConsoleButtonType.ActivateAllSpecialOffers:
 					// The integer-to-enum cast here assumes the enum values run contiguously from
 					// 0. The same holds for the other CountEnum loops in this class.
-					for (int i = 0; i<(int)EnumMethods.CountEnum<SpecialOffers.SpecialOfferType>(); i++) {
+					for (int i = 0; i<EnumMethods.CountEnum<SpecialOffers.SpecialOfferType>(); i++) {
 						SpecialOffers.ActivateSpecialOffer((SpecialOffers.SpecialOfferType)i, true);
 					}
 					GameGui.RefreshBank();
@@ -429,7 +429,7 @@ namespace Assets.Scripts {
 			Main.DebugConsoleLogText = Main.DebugConsole.transform.Find("Window/Log/Text").GetComponent<TextMesh>();
 			Transform buttonsList = Main.DebugConsole.transform.Find("Window/ButtonsList");
 
-			for (int i = 0; i<(int)EnumMethods.CountEnum<ConsoleButtonType>(); i++) {
+			for (int i = 0; i<EnumMethods.CountEnum<ConsoleButtonType>(); i++) {
 				string name = ((ConsoleButtonType)i).ToString();
 				GameObject button = Instantiate(Resources.Load("Debug/DebugConsoleButton")) as GameObject;
 				SpriteGameRenderer spriteGameRenderer = button.GetComponent<SpriteGameRenderer>();
@@ -716,9 +716,9 @@ namespace Assets.Scripts {
 					new int[] { 0, 0, 0 };
 			Main.PlayerState.Worlds[3].Levels[11].Gems =
 					new int[] { 0, 0, 0 };
-			for (int l = 4; l<11; l++) {
+			for (int w = 4; w<11; w++) {
 				for (int i = 0; i<12; i++) {
-					Main.PlayerState.Worlds[l].Levels[i].Gems =
+					Main.PlayerState.Worlds[w].Levels[i].Gems =
 						new int[] { 0, 0, 0 };
 				}
 			}
