@@ -211,7 +211,7 @@ namespace Assets.Scripts {
 					break;
 				case ConsoleButtonType.UnlockAllLevels:
 					// This writes 11 worlds × 9 levels, giving each level two of three gems.
-					for (int w = 0; w<11; w++) {
+					for (int w = 0; w<Balance.NumberOfWorlds; w++) {
 						for (int l = 0; l<9; l++) {
 							Main.PlayerState.Worlds[w].Levels[l].Gems =
 								new int[] { 1, 1, 0 };
@@ -436,7 +436,7 @@ namespace Assets.Scripts {
 				spriteGameRenderer.ChangeParent(buttonsList);
 				// Buttons are stacked 0.12 down per enum index, so the order of ConsoleButtonType
 				// is the on-screen order.
-				spriteGameRenderer.YByGameField = -0.12f*i;
+				spriteGameRenderer.YByGameField = -GameGui.DebugConsoleButtonsHeightInterval*i;
 				button.transform.Find("Text").GetComponent<TextMesh>().text = ToLowercaseNamingConvention(name);
 				button.name = name;
 			}
@@ -618,7 +618,7 @@ namespace Assets.Scripts {
 		public static void ResetLevels() {
 			Main.PlayerState.CurrentWorld = 0;
 			Main.PlayerState.Worlds = new List<WorldOfLevels>();
-			for (int i = 0; i<11; i++) {
+			for (int i = 0; i<Balance.NumberOfWorlds; i++) {
 				Main.PlayerState.Worlds.Add(new WorldOfLevels());
 			}
 			PlayerState.Save("reset levels", true);
@@ -672,7 +672,7 @@ namespace Assets.Scripts {
 
 		public static void StartTutorial() {
 			// The tutorial is started as level -1, with no animation.
-			Level.StartNewLevel(-1, 0, Gameplay.GuiAnimationType.None, null, null);
+			Level.StartNewLevel(Level.SpecialLevelsHiddenWorldNumber, Level.TutorialLevelNumber, Gameplay.GuiAnimationType.None, null, null);
 		}
 
 		public static void SkipTutorialStep() {
@@ -716,7 +716,7 @@ namespace Assets.Scripts {
 					new int[] { 0, 0, 0 };
 			Main.PlayerState.Worlds[3].Levels[11].Gems =
 					new int[] { 0, 0, 0 };
-			for (int w = 4; w<11; w++) {
+			for (int w = 4; w<Balance.NumberOfWorlds; w++) {
 				for (int i = 0; i<12; i++) {
 					Main.PlayerState.Worlds[w].Levels[i].Gems =
 						new int[] { 0, 0, 0 };
@@ -729,8 +729,8 @@ namespace Assets.Scripts {
 		public static void SetRandomProgress() {
 			// Random.Range with ints excludes its maximum, so the world is 0 to 10 and the level
 			// is 0 to 8. Worlds before it get 9 passed levels, and worlds after it get none.
-			int minimumPassedWorld = UnityEngine.Random.Range(0, 11);
-			for (int w = 0; w<11; w++) {
+			int minimumPassedWorld = UnityEngine.Random.Range(0, Balance.NumberOfWorlds);
+			for (int w = 0; w<Balance.NumberOfWorlds; w++) {
 				int minimumPassedLevel;
 				if (w<minimumPassedWorld) {
 					minimumPassedLevel = 9;
