@@ -354,9 +354,7 @@ namespace Assets.Scripts
             // window.
             if(EchoTapIsActive())
             {
-                bool result = FoodSnakeScript.TryToSendItemInFlight();
-
-                if(result)
+                if(FoodSnakeScript.TryToSendItemInFlight())
                 {
                     DisableEchoTap();
                 }
@@ -388,11 +386,11 @@ namespace Assets.Scripts
             LastTapInForbiddenZone = TapInForbiddenZone();
 
             //NOTE Реагирует, если нажатие произошло, TechnicalTapPressed:
-            bool tapCurrentState = TechnicalTapPressed;
+            bool technicalTapWasPressed = TechnicalTapPressed;
             // Only the transition matters: TechnicalTapStarted and TechnicalTapStopped run once
             // per press edge, not every frame the finger is held.
             TechnicalTapPressed = MouseLeftButtonPressed || MouseRightButtonPressed || MobileTapPressed;
-            if(tapCurrentState != TechnicalTapPressed)
+            if(technicalTapWasPressed != TechnicalTapPressed)
             {
                 if(TechnicalTapPressed)
                 {
@@ -413,7 +411,7 @@ namespace Assets.Scripts
             //NOTE нажатие не попало в кнопку или скроллер LastTechnicalTapInGuiButton
             //NOTE и активно состояние Gameplay.CurrentGameState == Gameplay.GameState.Game
             //NOTE и не включена пауза Gameplay.GamePaused
-            bool tapCurrentStateLgGui = GameplayTapPressed;
+            bool gameplayTapWasPressed = GameplayTapPressed;
             // Starts from the same raw OR as TechnicalTapPressed, then is cleared when the press
             // began on a GUI button or scroller, or outside active, unpaused gameplay. The
             // simulated flag is applied last so it overrides every one of those vetoes.
@@ -432,7 +430,7 @@ namespace Assets.Scripts
             }
 
             //NOTE Реагирует, если нажатие произошло, GameplayTapPressed Started / Stopped:
-            if(tapCurrentStateLgGui != GameplayTapPressed)
+            if(gameplayTapWasPressed != GameplayTapPressed)
             {
                 if(GameplayTapPressed)
                 {
@@ -482,10 +480,10 @@ namespace Assets.Scripts
             if(Level.CurrentLevelIsTutorial() && Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.FeedOnePink)
             {
                 // Assumes AllCharacters holds at least two entries during this tutorial step.
-                Character chFood = Character.AllCharacters[1].GetComponent<Character>();
-                int attachedNotUsedFood = chFood.NotUsedItemsAttachedNumber;
+                Character character = Character.AllCharacters[1].GetComponent<Character>();
+                int attachedNotUsedFood = character.NotUsedItemsAttachedNumber;
 
-                if((chFood.Satisfaction + attachedNotUsedFood) < chFood.MaxSatisfaction)
+                if((character.Satisfaction + attachedNotUsedFood) < character.MaxSatisfaction)
                 {
                     GameTime.SetTimeSpeed(0f, GameTime.LevelGameSpeed, 120f);
                 }
@@ -507,8 +505,8 @@ namespace Assets.Scripts
             {
                 // Uses Input.mousePosition on mobile too, which Unity fills from the first touch;
                 // multi-touch is turned off in SetControlsSettings.
-                Vector2 tapOriginScreen = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                GameButton pressedButton = GameButton.CheckForButtonCollisions(tapOriginScreen);
+                Vector2 tapWorldPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                GameButton pressedButton = GameButton.CheckForButtonCollisions(tapWorldPosition);
                 if(pressedButton != null)
                 {
                     pressedButton.PressThisButton(false);
@@ -520,7 +518,7 @@ namespace Assets.Scripts
                 if(pressedButton == null || (pressedButton != null && pressedButton.DontStopScrollOnPress))
                 {
                     //NOTE Если нужно, то проверяем на взаимодействия с WorldScrollers и исполняем его метод:
-                    pressedScroller = Scroller.CheckForScrollerCollisions(tapOriginScreen);
+                    pressedScroller = Scroller.CheckForScrollerCollisions(tapWorldPosition);
                     if(pressedScroller != null)
                     {
                         pressedScroller.PressThisScroller();
