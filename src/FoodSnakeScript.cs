@@ -99,7 +99,7 @@ namespace Assets.Scripts {
                     // The count includes the item about to be thrown, which is still at the front
                     // of the queue. A result of 1 or less means this throw removes the last pink
                     // item.
-                    if (Items.Count(items => items.GetComponent<Item>().SkinColor == MonsterColors.Colors.Pink) <= 1) {
+                    if (Items.Count(item => item.GetComponent<Item>().SkinColor == MonsterColors.Colors.Pink) <= 1) {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.FeedOneOrange);
                     }
                 }
@@ -109,35 +109,35 @@ namespace Assets.Scripts {
             if (VisualStripShift < 0f) {
                 // The small base offset keeps the moved-back head just inside the target zone
                 // rather than on its lower edge.
-                float itemFoodGoToCharacterOffset = .001f;
+                float targetPosition = .001f;
                 if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.LeftDown)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[1];
+                    targetPosition += GameStrip.CharactersStripCoordinates[1];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.LeftMiddle)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[3];
+                    targetPosition += GameStrip.CharactersStripCoordinates[3];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.LeftUp)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[5];
+                    targetPosition += GameStrip.CharactersStripCoordinates[5];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.Up)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[7];
+                    targetPosition += GameStrip.CharactersStripCoordinates[7];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.RightUp)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[9];
+                    targetPosition += GameStrip.CharactersStripCoordinates[9];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.RightMiddle)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[11];
+                    targetPosition += GameStrip.CharactersStripCoordinates[11];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.RightDown)) {
-                    itemFoodGoToCharacterOffset += GameStrip.CharactersStripCoordinates[13];
+                    targetPosition += GameStrip.CharactersStripCoordinates[13];
                 } else if (aimedCharacter == Character.CharacterByPlace(Character.CharacterPlaces.Down)) {
                     float down = GameStrip.CharactersStripCoordinates[15];
                     // The Down zone wraps across 0 on the strip. When the head is below coordinate
                     // 15 it is read as sitting past the wrap, and the target becomes down - 1 so
                     // that diff stays a short positive distance.
                     if (StripPosition % 1f >= down) {
-                        itemFoodGoToCharacterOffset += down;
+                        targetPosition += down;
                     } else {
-                        itemFoodGoToCharacterOffset += down - 1f;
+                        targetPosition += down - 1f;
                     }
                 }
 
                 float headPos = StripPosition % 1f;
-                float diff = headPos - itemFoodGoToCharacterOffset;
+                float diff = headPos - targetPosition;
                 if (diff >= ItemsStripInterval) {
                     StripPosition -= ItemsStripInterval;
                 } else {
@@ -225,17 +225,17 @@ namespace Assets.Scripts {
                                                                    Item.ItemSubclasses.Single,
                                                                    MonsterColors.Colors.Orange));
                 } else if (Tutorial.CurrentTutorialStep >= Tutorial.TutorialSteps.FeedDifferentColors) {
-                    MonsterColors.Colors lastColor = MonsterColors.Colors.Pink;
+                    MonsterColors.Colors batchColor = MonsterColors.Colors.Pink;
                     // The tutorial treasure stage alternates colours: a batch of four items all in
                     // the colour other than pink when the last item was pink, otherwise a pink
                     // batch.
-                    if (LastItem.SkinColor == lastColor) {
-                        lastColor = MonsterColors.Colors.Orange;
+                    if (LastItem.SkinColor == batchColor) {
+                        batchColor = MonsterColors.Colors.Orange;
                     }
                     for (int i = 0; i < 4; i++) {
                         PregeneratedItems.Enqueue(new PregeneratedItem(Item.ItemClasses.Food,
                                                                        Item.ItemSubclasses.Single,
-                                                                       lastColor));
+                                                                       batchColor));
                     }
                 } else {
                     PregeneratedItems.Enqueue(new PregeneratedItem(Item.ItemClasses.Food,
@@ -243,8 +243,8 @@ namespace Assets.Scripts {
                                                                    MonsterColors.Colors.Pink));
                 }
             } else {
-                double treasureChanceTemp = Random.Range(0f, 1f);
-                if (treasureChanceTemp <= Upgrades.UpgradedNumber(Upgrades.UpgradeType.TreasureChance)) {
+                double treasureRoll = Random.Range(0f, 1f);
+                if (treasureRoll <= Upgrades.UpgradedNumber(Upgrades.UpgradeType.TreasureChance)) {
                     double goldHeartChance = Upgrades.UpgradedNumber(Upgrades.UpgradeType.GoldHeartChance);
                     // The gold thresholds add up to a running total, so each subclass gets its own
                     // band within [0, 1] of one roll. A roll above the last threshold gives a
@@ -279,9 +279,9 @@ namespace Assets.Scripts {
                                                                        MonsterColors.Colors.Universal));
                     }
                 } else {
-                    double colorChance = Random.Range(0f, 1f);
-                    MonsterColors.Colors colorTemp = MonsterColors.Colors.Universal;
-                    int numberTemp = 1;
+                    double colorRoll = Random.Range(0f, 1f);
+                    MonsterColors.Colors groupColor = MonsterColors.Colors.Universal;
+                    int groupSize = 1;
                     int availableColorsNumber = MonsterColors.SkinColorsAvailableNumber();
                     // This is the count of level colours minus the ones that
                     // SkinColorsAvailableNumber reports.
@@ -291,81 +291,81 @@ namespace Assets.Scripts {
                         // About 15% of the time, or when the last item's colour is available and
                         // at most one colour is, the first loop runs. Otherwise the second loop
                         // runs.
-                        if (colorChance <= NotNeededColorSpawnChance || (int)LastItem.SkinColor >= 0 &&
+                        if (colorRoll <= NotNeededColorSpawnChance || (int)LastItem.SkinColor >= 0 &&
                                 MonsterColors.SkinColorsAvailability[(int) LastItem.SkinColor] && availableColorsNumber <= 1) {
                             // Both loops draw again until a colour passes. They depend on at least
                             // one level colour meeting the condition, or they never end.
                             while (true) {
-                                colorTemp = Level.Features.AvailableMonsterColors[Random.Range(0, 
+                                groupColor = Level.Features.AvailableMonsterColors[Random.Range(0, 
                                                                      Level.Features.AvailableMonsterColors.Length)];
                                 if (MonsterColors.SkinColorsAvailableNumber() == 0) {
-                                    if (colorTemp != LastItem.SkinColor) {
+                                    if (groupColor != LastItem.SkinColor) {
                                         break;
                                     }
                                 } else if (fullyAvailableColorsNumber <= 1) {
-                                    if (colorTemp != LastItem.SkinColor) {
+                                    if (groupColor != LastItem.SkinColor) {
                                         break;
                                     }
                                 } else {
-                                    if (!MonsterColors.SkinColorsAvailability[(int)colorTemp] &&
-                                        colorTemp != LastItem.SkinColor) {
+                                    if (!MonsterColors.SkinColorsAvailability[(int)groupColor] &&
+                                        groupColor != LastItem.SkinColor) {
                                         break;
                                     }
                                 }
                             }
                         } else {
                             while (true) {
-                                colorTemp = Level.Features.AvailableMonsterColors[Random.Range(0, 
+                                groupColor = Level.Features.AvailableMonsterColors[Random.Range(0, 
                                                                      Level.Features.AvailableMonsterColors.Length)];
                                 if (MonsterColors.SkinColorsAvailableNumber() == 0) {
-                                    if (colorTemp != LastItem.SkinColor) {
+                                    if (groupColor != LastItem.SkinColor) {
                                         break;
                                     }
                                 } else if (MonsterColors.SkinColorsAvailableNumber() > 1) {
-                                    if (MonsterColors.SkinColorsAvailability[(int)colorTemp] &&
-                                        colorTemp != LastItem.SkinColor) {
+                                    if (MonsterColors.SkinColorsAvailability[(int)groupColor] &&
+                                        groupColor != LastItem.SkinColor) {
                                         break;
                                     }
                                 } else {
                                     // With exactly one available colour, that colour may repeat
                                     // the last item's colour.
-                                    if (MonsterColors.SkinColorsAvailability[(int) colorTemp]) {
+                                    if (MonsterColors.SkinColorsAvailability[(int) groupColor]) {
                                         break;
                                     }
                                 }
                             }
                         }
 
-                        double groupTemp = Random.Range(0f, 1f);
+                        double groupSizeRoll = Random.Range(0f, 1f);
                         // Group size split: 25% one item, 40% two, 30% three, 5% four.
-                        if (groupTemp <= 0.25f) {
-                            numberTemp = 1;
-                        } else if (groupTemp <= 0.65f) {
-                            numberTemp = 2;
-                        } else if (groupTemp <= 0.95f) {
-                            numberTemp = 3;
+                        if (groupSizeRoll <= 0.25f) {
+                            groupSize = 1;
+                        } else if (groupSizeRoll <= 0.65f) {
+                            groupSize = 2;
+                        } else if (groupSizeRoll <= 0.95f) {
+                            groupSize = 3;
                         } else {
-                            numberTemp = 4;
+                            groupSize = 4;
                         }
                     } else if (Level.Features.AvailableMonsterColors.Length == 1) {
-                        colorTemp = Level.Features.AvailableMonsterColors[0];
-                        numberTemp = 1;
+                        groupColor = Level.Features.AvailableMonsterColors[0];
+                        groupSize = 1;
                     } else {
                         // A level with no colours listed falls back to single pink items.
-                        colorTemp = MonsterColors.Colors.Pink;
-                        numberTemp = 1;
+                        groupColor = MonsterColors.Colors.Pink;
+                        groupSize = 1;
                     }
 
-                    for (int i = 0; i < numberTemp; i++) {
+                    for (int i = 0; i < groupSize; i++) {
                         Item.ItemSubclasses subclass;
-                        double foodRandomTemp = Random.Range(0f, 1f);
-                        MonsterColors.Colors color = colorTemp;
+                        double foodRoll = Random.Range(0f, 1f);
+                        MonsterColors.Colors color = groupColor;
                         // Both checks use the same roll, so the group food band is GroupFoodChance
                         // minus RainbowSushiChance, not GroupFoodChance on its own.
-                        if (foodRandomTemp <= Upgrades.UpgradedNumber(Upgrades.UpgradeType.RainbowSushiChance)) {
+                        if (foodRoll <= Upgrades.UpgradedNumber(Upgrades.UpgradeType.RainbowSushiChance)) {
                             subclass = Item.ItemSubclasses.RainbowSushi;
                             color = MonsterColors.Colors.Universal;
-                        } else if (foodRandomTemp <=
+                        } else if (foodRoll <=
                                    Upgrades.UpgradedNumber(Upgrades.UpgradeType.GroupFoodChance)) {
                             subclass = Item.ItemSubclasses.Group;
                         } else {
@@ -378,12 +378,12 @@ namespace Assets.Scripts {
         }
 
         private static void ChangeSnakeItemsZ() {
-            int itemCount = 0;
+            int itemNumber = 0;
             foreach (GameObject item in Items) {
                 // Each item's Z rises by one from the front item at -230. A thrown item is moved
                 // to -235 so it draws apart from the strip.
-                item.GetComponent<Item>().SetPositionZ(-230 + itemCount);
-                itemCount++;
+                item.GetComponent<Item>().SetPositionZ(-230 + itemNumber);
+                itemNumber++;
             }
         }
 
@@ -423,10 +423,10 @@ namespace Assets.Scripts {
 
         private void ChangeAllPartsPosition() {
             ChangeHeadPosition();
-            int itemCount = 0;
+            int itemNumber = 0;
             foreach (GameObject item in Items) {
-                SetItemStripPosition(itemCount, item);
-                itemCount++;
+                SetItemStripPosition(itemNumber, item);
+                itemNumber++;
             }
 
             ChangeAimCharacterState();
