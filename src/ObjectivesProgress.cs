@@ -181,9 +181,9 @@ namespace Assets.Scripts {
                         UpdateObjectiveInGameIcon(i, ObjectiveState.ReadyToComplete);
                     }
                     else {
-                        // The float casts avoid integer division. For example, 3 of 4 gives 0.75
+                        // The float cast avoids integer division. For example, 3 of 4 gives 0.75
                         // and shows as 75%.
-                        UpdateObjectiveInGameIcon(i, ObjectiveState.Uncompleted, (float)progressValue / (float)Level.Features.ObjectiveRequirements[i]);
+                        UpdateObjectiveInGameIcon(i, ObjectiveState.Uncompleted, (float)progressValue / Level.Features.ObjectiveRequirements[i]);
                     }
                 }
             }
@@ -193,8 +193,8 @@ namespace Assets.Scripts {
         public static long CompleteObjectiveFinally(int objectiveNumber) {
             // Called at level end. Objectives of the "avoid something" kinds that are still
             // Uncompleted were never failed, so they pass here. Any other objective still
-            // Uncompleted fails. Counting objectives and None pass only if they already reached
-            // ReadyToComplete.
+            // Uncompleted fails. Counting objectives and CompleteLevel pass only if they already
+            // reached ReadyToComplete.
             bool completed = false;
 
             if (Level.ObjectiveStates[objectiveNumber] == ObjectiveState.Uncompleted) {
@@ -438,22 +438,22 @@ namespace Assets.Scripts {
 
                 // In reward-hint mode, ReadyToComplete still counts as not completed, so its coin
                 // reward shows along with the lock state below.
-                bool showNotComplered;
+                bool showNotCompleted;
                 if (isRewardHint) {
-                    showNotComplered = (Level.ObjectiveStates[i] == ObjectiveState.Uncompleted || Level.ObjectiveStates[i] == ObjectiveState.ReadyToComplete);
+                    showNotCompleted = (Level.ObjectiveStates[i] == ObjectiveState.Uncompleted || Level.ObjectiveStates[i] == ObjectiveState.ReadyToComplete);
                 }
                 else {
                     // Gems is indexed by world, which is -1 for the tutorial. The non-hint path
                     // with considerObjectiveStates false therefore needs a normal world.
-                    showNotComplered = ((!considerObjectiveStates && Main.PlayerState.Worlds[Level.CurrentWorldNumber].Levels[Level.CurrentLevelNumber].Gems[i] == 0) ||
+                    showNotCompleted = ((!considerObjectiveStates && Main.PlayerState.Worlds[Level.CurrentWorldNumber].Levels[Level.CurrentLevelNumber].Gems[i] == 0) ||
                     (considerObjectiveStates && Level.ObjectiveStates[i] == ObjectiveState.Uncompleted));
                 }
 
-                if (showNotComplered) {
+                if (showNotCompleted) {
                     string rewardNumberText = Level.Features.ObjectiveRewards[i].ToString();
                     if (isRewardHint) {
                         // The lock icon marks an objective that the player still has to earn. A
-                        // None objective is never shown as locked.
+                        // CompleteLevel objective is never shown as locked.
                         if (Level.ObjectiveStates[i] == ObjectiveState.Uncompleted && Level.Features.Objectives[i] != LevelFeatures.Objective.CompleteLevel) {
                             objective.Find("Reward/Uncompleted/Locked").gameObject.SetActive(true);
                         }
