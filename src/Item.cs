@@ -447,13 +447,12 @@ namespace Assets.Scripts
 
         private void ResizeAndMakeTransparent()
         {
-            var _fade = AppearedProgress;
             // Scale never reaches zero: progress 0 gives 0.1, and progress 0.5 gives 0.1 + 0.9 ×
             // 0.5 = 0.55.
-            var _scaleModifier = ItemMinSize + (1 - ItemMinSize) * AppearedProgress;
+            var scaleModifier = ItemMinSize + (1 - ItemMinSize) * AppearedProgress;
 
-            _transform.localScale = Vector3.one * _scaleModifier;
-            _sprite.color = RgbColor.AddTransparencyToColor(_sprite.color, _fade);
+            _transform.localScale = Vector3.one * scaleModifier;
+            _sprite.color = RgbColor.AddTransparencyToColor(_sprite.color, AppearedProgress);
         }
     }
 }
