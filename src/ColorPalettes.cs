@@ -353,11 +353,8 @@ namespace Assets.Scripts
             // then depends on how HsvColor.FromHsv handles that.
             Color.RGBToHSV(mainColor, out mainHue, out mainSaturation, out mainBrightness);
 
-            // Despite its name this is the unmodified main colour; the darkened 75% variant is
-            // mainColorDarker75_second.
-            Color mainColorDarker75 = mainColor;
             Color mainColorDarker80 = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.8f);
-            Color mainColorDarker75_second = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.75f);
+            Color mainColorDarker75 = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.75f);
             Color mainColorDarker60 = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.6f);
             Color orange = RgbColor.FromRgb(255, 180, 41);
             Color mainColorSlightlyBrighterSaturated =
@@ -365,7 +362,7 @@ namespace Assets.Scripts
             Color mainColorMuchBrighterLessSaturated = HsvColor.FromHsv(mainHue, mainSaturation * 0.5f, mainBrightness * 1.25f);
             // Mixes 35% of the way from black toward the main colour, giving a dark tint of the
             // palette hue.
-            Color warningSign = RgbColor.ColorProgressToColor(Color.black, mainColor, 0.35f);
+            Color heartsShadow = RgbColor.ColorProgressToColor(Color.black, mainColor, 0.35f);
             Color buttonShadow = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.5f);
             Color buttonIconShadow = HsvColor.FromHsv(mainHue, mainSaturation, mainBrightness * 0.6f);
             Color iconLighterSaturated = HsvColor.FromHsv(mainHue, mainSaturation * 0.4f, mainBrightness * 1.2f);
@@ -412,7 +409,7 @@ namespace Assets.Scripts
                     }
                 case ColorTypes.GameCharacterFoodBarBackground:
                     {
-                        return mainColorDarker75_second;
+                        return mainColorDarker75;
                     }
                 case ColorTypes.GameCharacterFoodBarBorder:
                     {
@@ -440,7 +437,7 @@ namespace Assets.Scripts
                     {
                         // Only a 10% tint of orange, so the bar keeps the palette colour but links
                         // visually to the orange fill.
-                        return RgbColor.ColorProgressToColor(mainColorDarker75_second, orange, 0.1f);
+                        return RgbColor.ColorProgressToColor(mainColorDarker75, orange, 0.1f);
                     }
                 case ColorTypes.GameCharacterStatusBarBorder:
                     {
@@ -472,7 +469,7 @@ namespace Assets.Scripts
                     }
                 case ColorTypes.GameResourceHeartsShadow:
                     {
-                        return warningSign;
+                        return heartsShadow;
                     }
                 case ColorTypes.White:
                     {
@@ -488,7 +485,7 @@ namespace Assets.Scripts
                     }
                 case ColorTypes.FloatingTextHeartsShadow:
                     {
-                        return warningSign;
+                        return heartsShadow;
                     }
                 case ColorTypes.BrightText:
                     {
