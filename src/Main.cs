@@ -158,7 +158,7 @@ namespace Assets.Scripts
           UpgradeBarTransform.Find("Icon/Picture").GetComponent<SpriteGameRenderer>().ColorTypes[0] = ColorPalettes.ColorTypes.White;
         }
 
-        int maxProgress = Upgrades.MaxProgress((Upgrades.UpgradeType)i);
+        int maxProgress = Upgrades.MaxProgress(upgradeType);
 
         foreach (Transform divider in progressTransform)
         {
@@ -227,10 +227,10 @@ namespace Assets.Scripts
       MainMenuBankList = MainMenuScene.transform.Find("MenuScreens/Bank/BankList");
       for (int i = 0; i < EnumMethods.CountEnum<Bank.BankItems>(); i++)
       {
-        var iterationType = (Bank.BankItems)i;
+        var bankItem = (Bank.BankItems)i;
         // Restore purchases and the two special offers use their own prefabs; every other bank
         // item uses the generic BankItem prefab.
-        if(iterationType== Bank.BankItems.RestorePurchases)
+        if(bankItem== Bank.BankItems.RestorePurchases)
         {
           GameObject BankRestorePurchases = Instantiate(Resources.Load("MainMenu/Bank/BankRestorePurchases")) as GameObject;
           Transform BankRestorePurchasesTransform = BankRestorePurchases.transform;
@@ -240,7 +240,7 @@ namespace Assets.Scripts
           //Modify bank item properties
           BankRestorePurchasesTransform.Find("Button").GetComponent<GameButton>().ForbiddenZones.Add(MainMenuListsForbiddenZone);          
         }
-        else if (iterationType == Bank.BankItems.SpecialOfferUpgradesPack2)
+        else if (bankItem == Bank.BankItems.SpecialOfferUpgradesPack2)
         {
           GameObject SpecialOfferUpgradesPack = Instantiate(Resources.Load("MainMenu/Bank/SpecialOfferUpgradesPack")) as GameObject;
           Transform SpecialOfferUpgradesPackTransform = SpecialOfferUpgradesPack.transform;
@@ -253,7 +253,7 @@ namespace Assets.Scripts
 
           SpecialOfferUpgradesPackTransform.Find("ButtonHint").GetComponent<GameButton>().ForbiddenZones.Add(MainMenuListsForbiddenZone);          
         }
-        else if(iterationType== Bank.BankItems.SpecialOfferRevivePack1A)
+        else if(bankItem== Bank.BankItems.SpecialOfferRevivePack1A)
         {
           GameObject SpecialOfferRevivePack = Instantiate(Resources.Load("MainMenu/Bank/SpecialOfferRevivePack")) as GameObject;
           Transform SpecialOfferRevivePackTransform = SpecialOfferRevivePack.transform;
@@ -278,24 +278,23 @@ namespace Assets.Scripts
           BankItemTransform.GetComponent<SpriteGameRenderer>().ChangeParent(MainMenuBankList);
 
           //Configure bank item icon
-          if (iterationType == Bank.BankItems.Gold100)
+          if (bankItem == Bank.BankItems.Gold100)
           {
             BankItemTransform.Find("Icon/Picture").GetComponent<SpriteGameRenderer>().SizeMultiplier = 0.9f;
           }
-          else if (iterationType == Bank.BankItems.Gold25)
+          else if (bankItem == Bank.BankItems.Gold25)
           {
             BankItemTransform.Find("Icon/Picture").GetComponent<SpriteGameRenderer>().SizeMultiplier = 0.95f;
           }
-          BankItemTransform.Find("Icon/Picture").GetComponent<tk2dSprite>().SetSprite("BankIcon" + iterationType);
+          BankItemTransform.Find("Icon/Picture").GetComponent<tk2dSprite>().SetSprite("BankIcon" + bankItem);
 
           //Configure bank item description and price
-          var iap = Bank.IapAttached(iterationType);
+          var iap = Bank.IapAttached(bankItem);
           long gold = Balance.GoldAmountFromIap(iap);
           // Items that grant no gold hide the gold number instead of showing 0.
           if (gold != 0)
           {
-            var goldText = BankItemTransform.Find("DescriptionBar/GoldDescription/GoldNumber").GetComponent<TextMesh>();
-            goldText.text= Localization.GetSeparatedNumberLong(gold);
+            BankItemTransform.Find("DescriptionBar/GoldDescription/GoldNumber").GetComponent<TextMesh>().text= Localization.GetSeparatedNumberLong(gold);
           }
           else
           {
@@ -315,27 +314,27 @@ namespace Assets.Scripts
       for (int i = 0; i < EnumMethods.CountEnum<ColorPalettes.PaletteTypes>(); i++)
       {
         var paletteType = (ColorPalettes.PaletteTypes)i;
-        int number = ColorPalettes.AllPaletteColors[i].Length;
+        int shownColorsCount = ColorPalettes.AllPaletteColors[i].Length;
         // A palette whose colours mirror around the middle is shown with only the distinct half
         // plus the centre, so 4 colours become 3, 6 become 4 and 8 become 5. The count picks the
-        // prefab "PaletteBar" + number, so a prefab must exist for every resulting count.
-        if (number == 4 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][3])
+        // prefab "PaletteBar" + shownColorsCount, so a prefab must exist for every resulting count.
+        if (shownColorsCount == 4 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][3])
         {
-          number = 3;
+          shownColorsCount = 3;
         }
-        else if (number == 6 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][5] &&
+        else if (shownColorsCount == 6 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][5] &&
           ColorPalettes.AllPaletteColors[i][2] == ColorPalettes.AllPaletteColors[i][4])
         {
-          number = 4;
+          shownColorsCount = 4;
         }
-        else if (number == 8 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][7] &&
+        else if (shownColorsCount == 8 && ColorPalettes.AllPaletteColors[i][1] == ColorPalettes.AllPaletteColors[i][7] &&
           ColorPalettes.AllPaletteColors[i][2] == ColorPalettes.AllPaletteColors[i][6] &&
           ColorPalettes.AllPaletteColors[i][3] == ColorPalettes.AllPaletteColors[i][5])
         {
-          number = 5;
+          shownColorsCount = 5;
         }
 
-        GameObject PaletteBar = Instantiate(Resources.Load("MainMenu/Skins/PaletteBar"+number)) as GameObject;
+        GameObject PaletteBar = Instantiate(Resources.Load("MainMenu/Skins/PaletteBar"+shownColorsCount)) as GameObject;
         Transform PaletteBarTransform = PaletteBar.transform;
         PaletteBar.name = i.ToString();
         SpriteGameRenderer paletteBarSpriteGameRenderer = PaletteBarTransform.GetComponent<SpriteGameRenderer>();
@@ -345,7 +344,7 @@ namespace Assets.Scripts
         PaletteBarTransform.Find("Brush").GetComponent<SpriteGameRenderer>().SpecialPalette = paletteType;
         PaletteBarTransform.Find("Brush/BurshShadow").GetComponent<SpriteGameRenderer>().SpecialPalette = paletteType;
         //Set colors
-        for (int k = 0; k < number; k++)
+        for (int k = 0; k < shownColorsCount; k++)
         {
           var color = ColorPalettes.AllPaletteColors[i][k];
 
@@ -396,16 +395,16 @@ namespace Assets.Scripts
     public static void CheckScreenResoluationForChanges()
     {
       // Aspect ratio width / height; 1.0 or more is treated as landscape, below 1.0 as portrait.
-      float newScreenResolution = (float)GameScreen.Width() / (float)GameScreen.Height();
+      float newScreenAspectRatio = (float)GameScreen.Width() / GameScreen.Height();
 
       // The first pass always runs so the layout is built once after loading, even if the ratio
       // never changes.
-      if (!ScreenResolutionDependedGuiChangedFirstTime || LastScreenResolution != newScreenResolution)
+      if (!ScreenResolutionDependedGuiChangedFirstTime || LastScreenResolution != newScreenAspectRatio)
       {        
         GameGui.ChangeGuiThatDependsOnScreenResolution();
         // Orientation layout is rebuilt only on the first pass or when the ratio crosses 1.0, for
         // example 1.78 to 0.56, not for changes within one orientation such as 1.78 to 1.33.
-        if (!ScreenResolutionDependedGuiChangedFirstTime || LastScreenResolution >= 1.0f && newScreenResolution < 1.0f || LastScreenResolution < 1.0f && newScreenResolution >= 1.0f)
+        if (!ScreenResolutionDependedGuiChangedFirstTime || LastScreenResolution >= 1.0f && newScreenAspectRatio < 1.0f || LastScreenResolution < 1.0f && newScreenAspectRatio >= 1.0f)
         {
           GameGui.ChangeGuiThatDependsOnScreenOrientation();          
         }        
@@ -420,7 +419,7 @@ namespace Assets.Scripts
       }
 
       // Stored every frame so the next comparison is against the latest ratio.
-      LastScreenResolution = newScreenResolution;
+      LastScreenResolution = newScreenAspectRatio;
 
     }
 
