@@ -48,8 +48,7 @@ namespace Assets.Scripts
 		//─────────────────────────────────────────────────────────────────────────
 		public static void LoadLocalizationKeys()
 		{
-			var text = (TextAsset)Resources.Load("LocalizationKeys", typeof(TextAsset));
-			string sValue = text.text;
+			string sValue = ((TextAsset)Resources.Load("LocalizationKeys", typeof(TextAsset))).text;
 
 			sValue = sValue.Replace("\"", string.Empty);
 			// Rows end with a tab, a caret and a line break. CRLF has to be folded first,
@@ -90,7 +89,7 @@ namespace Assets.Scripts
 				if (keyName.ToCharArray()[0] == '#') //starts with '#' symbol
 				{
 					int columnIndex = 0;
-					int rowIndex = 0;
+					int localeColumnIndex = 0;
 					bool found = false;
 
 					// Row 0 holds the column titles. The column titled "key" holds the key names.
@@ -108,12 +107,11 @@ namespace Assets.Scripts
 						DebugGame.Log("Localization error! Column with title \"key\" not found!");
 					found = false;
 
-					// Despite its name, rowIndex ends up holding the column of the current locale.
 					for (int i = 0; i < _keys.GetLength(1); i++) // column
 					{
 						if (_keys[0, i] == Main.PlayerState.Locale.ToString())
 						{
-							rowIndex = i;
+							localeColumnIndex = i;
 							found = true;
 							break;
 						}
@@ -129,7 +127,7 @@ namespace Assets.Scripts
 						// comparing. With no match, value stays the raw key name.
 						if (("#" + _keys[i, columnIndex]) == keyName)
 						{
-							value = _keys[i, rowIndex];
+							value = _keys[i, localeColumnIndex];
 							found = true;
 							break;
 						}
@@ -155,7 +153,7 @@ namespace Assets.Scripts
 
 		public static string AddLineBreaks(string text, int maxLength, params string[] ignoreWords)
 		{
-			string str = string.Empty;
+			string wrappedText = string.Empty;
 			string nonBreakingSpacesEdited = AddNonBreakingSpaces(text);
 
 			if (maxLength <= 0)
@@ -165,59 +163,58 @@ namespace Assets.Scripts
 
 			// Each hyphen counts as a break point, and the added space is removed again after
 			// wrapping.
-			string tempText = nonBreakingSpacesEdited.Replace("-", "- "); // Without it hyphened words can be longer than max length
-			string[] splUnders = tempText.Split('\n');
+			string[] lines = nonBreakingSpacesEdited.Replace("-", "- ").Split('\n'); // Without it hyphened words can be longer than max length
 
-			for (int u = 0; u < splUnders.Length; u++)
+			for (int u = 0; u < lines.Length; u++)
 			{
 				int count = 0;
 
-				string[] spl = splUnders[u].Split(' ');
+				string[] words = lines[u].Split(' ');
 
-				for (int n = 0; n < spl.Length; n++)
+				for (int n = 0; n < words.Length; n++)
 				{
-					string tempSpl = spl[n];
+					string countedWord = words[n];
 
 					for (int i = 0; i < ignoreWords.Length; i++)
 					{
-						tempSpl = tempSpl.Replace(ignoreWords[i], string.Empty);
+						countedWord = countedWord.Replace(ignoreWords[i], string.Empty);
 					}
 
-					char[] ch = tempSpl.ToCharArray();
+					char[] ch = countedWord.ToCharArray();
 					// Each word is counted with one trailing space, so the limit is maxLength + 1.
 					// With maxLength 10, "hello world" counts 6, then 12 > 11, so "world" moves to
 					// a new line.
 					count += (ch.Length + 1);
 					if (count > maxLength + 1)
 					{
-						str += ("\n" + spl[n]);
+						wrappedText += ("\n" + words[n]);
 						// Counting restarts at the moved word's length with its trailing space, as
 						// every word is counted.
 						count = ch.Length + 1;
 					}
 					else
 					{
-						str += spl[n];
+						wrappedText += words[n];
 					}
 
-					if (n < spl.Length - 1)
+					if (n < words.Length - 1)
 					{
-						str += " ";
+						wrappedText += " ";
 					}
 				}
 
-				if (u < splUnders.Length - 1)
+				if (u < lines.Length - 1)
 				{
-					str += "\n";
+					wrappedText += "\n";
 				}
 			}
 
-			str = str.Replace("- ", "-");
-			str = str.Replace(" \n", "\n");
+			wrappedText = wrappedText.Replace("- ", "-");
+			wrappedText = wrappedText.Replace(" \n", "\n");
 			// Non-breaking spaces kept glued words in one split piece, so the word counted as one.
 			// They turn back into plain spaces only after wrapping.
-			str = str.Replace(NonBreakingSpace.ToString(), " ");
-			return str;
+			wrappedText = wrappedText.Replace(NonBreakingSpace.ToString(), " ");
+			return wrappedText;
 		}
 
 		//─────────────────────────────────────────────────────────────────────────
