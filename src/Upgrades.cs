@@ -399,8 +399,7 @@ namespace Assets.Scripts
 
                 if (refreshUpgradeBarAndRestoreOldValues)
                 {
-                    var row = Main.MainMenuUpgradesList.Find(((int) upgradeType).ToString());
-                    GameGui.RefreshUpgradeBar(row);
+                    GameGui.RefreshUpgradeBar(Main.MainMenuUpgradesList.Find(((int) upgradeType).ToString()));
 
                     Main.PlayerState.UpgradesCurrentProgress[(int)upgradeType] = currentProgress;
                     Main.PlayerState.UpgradesMaxProgress[(int)upgradeType] = maxProgress;
