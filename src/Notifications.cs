@@ -96,7 +96,7 @@ namespace Assets.Scripts
                 // The gift pool is locked items priced from 1 to 250 gold. Purchase-only and
                 // achievement-only items cost 0 and are excluded. This filter must match the one
                 // in UnlockNotificationGift.
-                if (Main.PlayerState.TopSkinsUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0L)
+                if (Main.PlayerState.TopSkinsUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0L)
                 {
                     return true;
                 }
@@ -106,7 +106,7 @@ namespace Assets.Scripts
             for (var i = 0; i < EnumMethods.CountEnum<BottomSkinType>() - 1; i++)
             {
                 long goldCost = BottomUnlockGoldCost((BottomSkinType) i);
-                if (Main.PlayerState.BottomSkinsUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0)
+                if (Main.PlayerState.BottomSkinsUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0)
                 {
                     return true;
                 }
@@ -116,7 +116,7 @@ namespace Assets.Scripts
             for (var i = 1; i < EnumMethods.CountEnum<ColorPalettes.PaletteTypes>(); i++) // 0 = originals is ignored
             {
                 long goldCost = ColorPalettes.UnlockGoldCost((ColorPalettes.PaletteTypes) i);
-                if (Main.PlayerState.PalettesUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0L)
+                if (Main.PlayerState.PalettesUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0L)
                 {
                     return true;
                 }
@@ -157,7 +157,7 @@ namespace Assets.Scripts
                 for (var i = 0; i < EnumMethods.CountEnum<TopSkinType>() - 1; i++)
                 {
                     long goldCost = TopUnlockGoldCost((TopSkinType) i);
-                    if (Main.PlayerState.TopSkinsUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0L)
+                    if (Main.PlayerState.TopSkinsUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0L)
                     {
                         availableTopGiftIndices.Add(i);
                     }
@@ -168,7 +168,7 @@ namespace Assets.Scripts
                 for (var i = (int) BottomSkinType.None + 1; i < EnumMethods.CountEnum<BottomSkinType>() - 1; i++)
                 {
                     long goldCost = BottomUnlockGoldCost((BottomSkinType) i);
-                    if (Main.PlayerState.BottomSkinsUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0L)
+                    if (Main.PlayerState.BottomSkinsUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0L)
                     {
                         availableBottomGiftIndices.Add(i);
                     }
@@ -178,7 +178,7 @@ namespace Assets.Scripts
                 for (var i = 1; i < EnumMethods.CountEnum<ColorPalettes.PaletteTypes>(); i++) // 0 = originals is ignored
                 {
                     long goldCost = ColorPalettes.UnlockGoldCost((ColorPalettes.PaletteTypes) i);
-                    if (Main.PlayerState.PalettesUnlocked[i] == 0 && goldCost <= 250L && goldCost > 0L)
+                    if (Main.PlayerState.PalettesUnlocked[i] == 0 && goldCost <= Balance.MaxNotificationsGiftGoldCost && goldCost > 0L)
                     {
                         availableColorPalettesToGiftIndices.Add(i);
                     }
