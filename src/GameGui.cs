@@ -159,103 +159,103 @@ namespace Assets.Scripts
 			}
 		}
 
-		public static void AboutChangeScrollLimits(Scroller script)
+		public static void AboutChangeScrollLimits(Scroller scroller)
 		{
-            script.ScrollStepsY[0] = 0;
+            scroller.ScrollStepsY[0] = 0;
             // Last scroll stop is content height minus visible height, in game-field units. For
             // example, with a screen height of 1.5 field sizes, the stop is 2.25 - 1.5 = 0.75.
             // When the screen is taller than the content, the result goes negative and the next
             // line clamps it to 0.
-            script.ScrollStepsY[1] = 2.25f - (float)GameScreen.Height() / GameScreen.GameFieldSize();
+            scroller.ScrollStepsY[1] = 2.25f - (float)GameScreen.Height() / GameScreen.GameFieldSize();
             // The clamp keeps ScrollStepsY[1] >= ScrollStepsY[0], so short content never gets an
             // inverted scroll range.
-            if (script.ScrollStepsY[1] < script.ScrollStepsY[0]) script.ScrollStepsY[1] = script.ScrollStepsY[0];
+            if (scroller.ScrollStepsY[1] < scroller.ScrollStepsY[0]) scroller.ScrollStepsY[1] = scroller.ScrollStepsY[0];
             // The min and max positions extend 0.25 past the stops on each side, which lets the
             // list overscroll a little before FitLimits settles it.
-            script.MinScrollPosition[1] = script.ScrollStepsY[0] - 0.25f;
-            script.MaxScrollPosition[1] = script.ScrollStepsY[1] + 0.25f;
-            script.FitLimits();
+            scroller.MinScrollPosition[1] = scroller.ScrollStepsY[0] - 0.25f;
+            scroller.MaxScrollPosition[1] = scroller.ScrollStepsY[1] + 0.25f;
+            scroller.FitLimits();
 		}
 
 		public static void MainMenuAboutWindowChangeScrollLimits()
-		{	Scroller script = Main.MainMenuScene.transform.Find("MenuScreens/Settings/SettingsWindow/AboutWindow/CreditsList").GetComponent<Scroller>();
-			AboutChangeScrollLimits(script);
+		{	Scroller scroller = Main.MainMenuScene.transform.Find("MenuScreens/Settings/SettingsWindow/AboutWindow/CreditsList").GetComponent<Scroller>();
+			AboutChangeScrollLimits(scroller);
 		}
 
 		public static void GamePauseAboutWindowChangeScrollLimits()
-		{	Scroller script = Main.AnimatedGuiScene.transform.Find("PauseWindow/SettingsWindow/AboutWindow/CreditsList").GetComponent<Scroller>();
-			AboutChangeScrollLimits(script);
+		{	Scroller scroller = Main.AnimatedGuiScene.transform.Find("PauseWindow/SettingsWindow/AboutWindow/CreditsList").GetComponent<Scroller>();
+			AboutChangeScrollLimits(scroller);
 		}
 
         public static void MainMenuUpgradesChangeScrollLimits()
         {
-            Scroller script = Main.MainMenuScene.transform.Find("MenuScreens/Upgrades/UpgradesList").GetComponent<Scroller>();
-            script.ScrollStepsY[0] = 0;
+            Scroller scroller = Main.MainMenuScene.transform.Find("MenuScreens/Upgrades/UpgradesList").GetComponent<Scroller>();
+            scroller.ScrollStepsY[0] = 0;
             // The top padding depends on whether the screen is taller than one field size: 0.32 if
             // it is, 0.11 if not. Each upgrade bar adds UpgradesHeightInterval. For example, with
             // 5 upgrades on a screen of height 1.2 fields, the stop is 0.32 - 1.2 + 0.9 = 0.02.
-            script.ScrollStepsY[1] = (GameScreen.Height() > GameScreen.GameFieldSize() ? 0.32f : 0.11f) - (float)GameScreen.Height() / GameScreen.GameFieldSize()
+            scroller.ScrollStepsY[1] = (GameScreen.Height() > GameScreen.GameFieldSize() ? 0.32f : 0.11f) - (float)GameScreen.Height() / GameScreen.GameFieldSize()
                 + EnumMethods.CountEnum<Upgrades.UpgradeType>() * UpgradesHeightInterval;
-            if (script.ScrollStepsY[1] < script.ScrollStepsY[0]) script.ScrollStepsY[1] = script.ScrollStepsY[0];
-            script.MinScrollPosition[1] = script.ScrollStepsY[0] - UpgradesScrollerOverlap;
-            script.MaxScrollPosition[1] = script.ScrollStepsY[1] + UpgradesScrollerOverlap;
-            script.FitLimits();
+            if (scroller.ScrollStepsY[1] < scroller.ScrollStepsY[0]) scroller.ScrollStepsY[1] = scroller.ScrollStepsY[0];
+            scroller.MinScrollPosition[1] = scroller.ScrollStepsY[0] - UpgradesScrollerOverlap;
+            scroller.MaxScrollPosition[1] = scroller.ScrollStepsY[1] + UpgradesScrollerOverlap;
+            scroller.FitLimits();
         }
 
         public static void ChangeSkinsWindowChangeScrollLimits()
         {	for (int i = 0; i < 2; i++)
-            {	bool topForBottom = (i == 0);
-				int numberOfSkins = topForBottom ? EnumMethods.CountEnum<MonsterSkins.TopSkinType>() : EnumMethods.CountEnum<MonsterSkins.BottomSkinType>();
-				Scroller script = Main.MainMenuScene.transform.Find("MenuScreens/Skins/ChangeSkinsWindow/" + (topForBottom ? "Top" : "Bottom") + "SkinsList").GetComponent<Scroller>();
+            {	bool isTopList = (i == 0);
+				int numberOfSkins = isTopList ? EnumMethods.CountEnum<MonsterSkins.TopSkinType>() : EnumMethods.CountEnum<MonsterSkins.BottomSkinType>();
+				Scroller scroller = Main.MainMenuScene.transform.Find("MenuScreens/Skins/ChangeSkinsWindow/" + (isTopList ? "Top" : "Bottom") + "SkinsList").GetComponent<Scroller>();
 				// Horizontal lists scroll toward negative X, so the far stop is stop[0] and
 				// stop[1] stays at 0. For example, with 10 skins on a screen of width 1.0 field,
 				// the far stop is -0.07 - 2.2 + 1.0 = -1.27.
-				script.ScrollStepsX[0] = -0.07f - numberOfSkins * SkinsAndPalettesWidthInterval + (float)GameScreen.Width() / GameScreen.GameFieldSize();
-				script.ScrollStepsX[1] = 0;
+				scroller.ScrollStepsX[0] = -0.07f - numberOfSkins * SkinsAndPalettesWidthInterval + (float)GameScreen.Width() / GameScreen.GameFieldSize();
+				scroller.ScrollStepsX[1] = 0;
             	// When all entries fit on the screen, the far stop is clamped to 0, which disables
             	// horizontal scrolling.
-            	if (script.ScrollStepsX[0] > script.ScrollStepsX[1]) script.ScrollStepsX[0] = script.ScrollStepsX[1];
-                script.MinScrollPosition[0] = script.ScrollStepsX[0] - SkinsAndPalettesScrollerOverlap;
-                script.MaxScrollPosition[0] = script.ScrollStepsX[1] + SkinsAndPalettesScrollerOverlap;
-                script.FitLimits();
+            	if (scroller.ScrollStepsX[0] > scroller.ScrollStepsX[1]) scroller.ScrollStepsX[0] = scroller.ScrollStepsX[1];
+                scroller.MinScrollPosition[0] = scroller.ScrollStepsX[0] - SkinsAndPalettesScrollerOverlap;
+                scroller.MaxScrollPosition[0] = scroller.ScrollStepsX[1] + SkinsAndPalettesScrollerOverlap;
+                scroller.FitLimits();
 			}
         }
 
         public static void MainMenuBankChangeScrollLimits()
-        {	Scroller script = Main.MainMenuScene.transform.Find("MenuScreens/Bank/BankList").GetComponent<Scroller>();
-            script.ScrollStepsY[0] = 0;
+        {	Scroller scroller = Main.MainMenuScene.transform.Find("MenuScreens/Bank/BankList").GetComponent<Scroller>();
+            scroller.ScrollStepsY[0] = 0;
             // This uses the same formula as the upgrades list. It counts only available bank
             // items, so RefreshBank must set AvailableBankItemsNumber before this runs, or the
             // limits will use a stale count.
-            script.ScrollStepsY[1] = (GameScreen.Height() > GameScreen.GameFieldSize() ? 0.32f : 0.11f) - (float)GameScreen.Height() / GameScreen.GameFieldSize()
+            scroller.ScrollStepsY[1] = (GameScreen.Height() > GameScreen.GameFieldSize() ? 0.32f : 0.11f) - (float)GameScreen.Height() / GameScreen.GameFieldSize()
                 + Bank.AvailableBankItemsNumber * BankHeightInterval;
-            if (script.ScrollStepsY[1] < script.ScrollStepsY[0]) script.ScrollStepsY[1] = script.ScrollStepsY[0];
-            script.MinScrollPosition[1] = script.ScrollStepsY[0] - BankScrollerOverlap;
-            script.MaxScrollPosition[1] = script.ScrollStepsY[1] + BankScrollerOverlap;
-            script.FitLimits();
+            if (scroller.ScrollStepsY[1] < scroller.ScrollStepsY[0]) scroller.ScrollStepsY[1] = scroller.ScrollStepsY[0];
+            scroller.MinScrollPosition[1] = scroller.ScrollStepsY[0] - BankScrollerOverlap;
+            scroller.MaxScrollPosition[1] = scroller.ScrollStepsY[1] + BankScrollerOverlap;
+            scroller.FitLimits();
 		}
 
         public static void ChangePalettesWindowChangeScrollLimits()
         {	
             int numberOfPalettes = EnumMethods.CountEnum<ColorPalettes.PaletteTypes>();
-			Scroller script = Main.MainMenuScene.transform.Find("MenuScreens/Skins/ChangePalettesWindow/PalettesList").GetComponent<Scroller>();
-			script.ScrollStepsX[0] = -0.07f - numberOfPalettes * SkinsAndPalettesWidthInterval + (float)GameScreen.Width() / GameScreen.GameFieldSize();
-			script.ScrollStepsX[1] = 0;
-            if (script.ScrollStepsX[0] > script.ScrollStepsX[1]) script.ScrollStepsX[0] = script.ScrollStepsX[1];
-            script.MinScrollPosition[0] = script.ScrollStepsX[0] - SkinsAndPalettesScrollerOverlap;
-            script.MaxScrollPosition[0] = script.ScrollStepsX[1] + SkinsAndPalettesScrollerOverlap;
-            script.FitLimits();
+			Scroller scroller = Main.MainMenuScene.transform.Find("MenuScreens/Skins/ChangePalettesWindow/PalettesList").GetComponent<Scroller>();
+			scroller.ScrollStepsX[0] = -0.07f - numberOfPalettes * SkinsAndPalettesWidthInterval + (float)GameScreen.Width() / GameScreen.GameFieldSize();
+			scroller.ScrollStepsX[1] = 0;
+            if (scroller.ScrollStepsX[0] > scroller.ScrollStepsX[1]) scroller.ScrollStepsX[0] = scroller.ScrollStepsX[1];
+            scroller.MinScrollPosition[0] = scroller.ScrollStepsX[0] - SkinsAndPalettesScrollerOverlap;
+            scroller.MaxScrollPosition[0] = scroller.ScrollStepsX[1] + SkinsAndPalettesScrollerOverlap;
+            scroller.FitLimits();
 		}
 
         public static void DebugConsoleButtonsListChangeScrollLimits()
-        {	Scroller script = Main.DebugConsole.transform.Find("Window/ButtonsList").GetComponent<Scroller>();
-            script.ScrollStepsY[0] = 0;
-            script.ScrollStepsY[1] = DebugConsoleButtonsShift - (float)GameScreen.Height() / GameScreen.GameFieldSize()
+        {	Scroller scroller = Main.DebugConsole.transform.Find("Window/ButtonsList").GetComponent<Scroller>();
+            scroller.ScrollStepsY[0] = 0;
+            scroller.ScrollStepsY[1] = DebugConsoleButtonsShift - (float)GameScreen.Height() / GameScreen.GameFieldSize()
                 + EnumMethods.CountEnum<DebugGame.ConsoleButtonType>() * DebugConsoleButtonsHeightInterval;
-            if (script.ScrollStepsY[1] < script.ScrollStepsY[0]) script.ScrollStepsY[1] = script.ScrollStepsY[0];
-            script.MinScrollPosition[1] = script.ScrollStepsY[0] - DebugConsoleScrollerOverlap;
-            script.MaxScrollPosition[1] = script.ScrollStepsY[1] + DebugConsoleScrollerOverlap;
-            script.FitLimits();
+            if (scroller.ScrollStepsY[1] < scroller.ScrollStepsY[0]) scroller.ScrollStepsY[1] = scroller.ScrollStepsY[0];
+            scroller.MinScrollPosition[1] = scroller.ScrollStepsY[0] - DebugConsoleScrollerOverlap;
+            scroller.MaxScrollPosition[1] = scroller.ScrollStepsY[1] + DebugConsoleScrollerOverlap;
+            scroller.FitLimits();
         }
 
         //gui elements refresh
@@ -563,13 +563,13 @@ namespace Assets.Scripts
                 RefreshSkinBar(transformSkinBar, MonsterSkins.SkinPosition.Top);
 			//reorder them according to starts
             if (changeOrder)
-            {	List<MonsterSkins.TopSkinType> listOrder1 = Main.MainMenuChangeTopSkinsList.Cast<Transform>().Select(child => (MonsterSkins.TopSkinType) Convert.ToInt32(child.name)).Where(skinType => skinType != MonsterSkins.TopSkinType.None).ToList();
+            {	List<MonsterSkins.TopSkinType> orderWithoutNone = Main.MainMenuChangeTopSkinsList.Cast<Transform>().Select(child => (MonsterSkins.TopSkinType) Convert.ToInt32(child.name)).Where(skinType => skinType != MonsterSkins.TopSkinType.None).ToList();
 				//first unlocked skins - their order in list is important
-				listOrder1 = listOrder1.OrderByDescending(skn => Main.PlayerState.TopSkinsUnlocked[(int) skn]).ThenBy(MonsterSkins.TopListOrder).ToList();
+				orderWithoutNone = orderWithoutNone.OrderByDescending(skn => Main.PlayerState.TopSkinsUnlocked[(int) skn]).ThenBy(MonsterSkins.TopListOrder).ToList();
 				//none first all not
 				List<MonsterSkins.TopSkinType> listOrder = new List<MonsterSkins.TopSkinType>();
 				listOrder.Add(MonsterSkins.TopSkinType.None);
-				listOrder.AddRange(listOrder1);
+				listOrder.AddRange(orderWithoutNone);
             	for (int i = 0; i < listOrder.Count; i++)
                 	Main.MainMenuChangeTopSkinsList.Find(((int)listOrder[i]).ToString()).GetComponent<SpriteGameRenderer>().XByGameField = i * SkinsAndPalettesWidthInterval;
 			}
@@ -577,13 +577,13 @@ namespace Assets.Scripts
                 RefreshSkinBar(transformSkinBar, MonsterSkins.SkinPosition.Bottom);
 			//reorder them according to starts
             if (changeOrder)
-            {	List<MonsterSkins.BottomSkinType> listOrder1 = Main.MainMenuChangeBottomSkinsList.Cast<Transform>().Select(child => (MonsterSkins.BottomSkinType) Convert.ToInt32(child.name)).Where(skinType => skinType != MonsterSkins.BottomSkinType.None).ToList();
+            {	List<MonsterSkins.BottomSkinType> orderWithoutNone = Main.MainMenuChangeBottomSkinsList.Cast<Transform>().Select(child => (MonsterSkins.BottomSkinType) Convert.ToInt32(child.name)).Where(skinType => skinType != MonsterSkins.BottomSkinType.None).ToList();
 				//first unlocked skins - their order in list is important
-				listOrder1 = listOrder1.OrderByDescending(skn => Main.PlayerState.BottomSkinsUnlocked[(int) skn]).ThenBy(MonsterSkins.BottomListOrder).ToList();
+				orderWithoutNone = orderWithoutNone.OrderByDescending(skn => Main.PlayerState.BottomSkinsUnlocked[(int) skn]).ThenBy(MonsterSkins.BottomListOrder).ToList();
 				//none skins always first
 				List<MonsterSkins.BottomSkinType> listOrder = new List<MonsterSkins.BottomSkinType>();
 				listOrder.Add(MonsterSkins.BottomSkinType.None);
-				listOrder.AddRange(listOrder1);
+				listOrder.AddRange(orderWithoutNone);
             	for (int i = 0; i < listOrder.Count; i++)
                 	Main.MainMenuChangeBottomSkinsList.Find(((int)listOrder[i]).ToString()).GetComponent<SpriteGameRenderer>().XByGameField = i * SkinsAndPalettesWidthInterval;
 			}
@@ -767,12 +767,12 @@ namespace Assets.Scripts
                         reward += Level.Features.ObjectiveRewards[i];
             string rewardString = "+" + Localization.GetSeparatedNumberLong(customRewardNumber == -1 ? reward : customRewardNumber, 1000000);
             transformReward.Find("Gold/Number").GetComponent<TextMesh>().text = rewardString;
-            //set size of adjustable rewardTransform to match new text, depending on color of the text and coin icon
+            //set size of adjustable transformReward to match new text, depending on color of the text and coin icon
 			float oldRewardWidth = -0.14f - GetTextLength(transformReward.Find("Gold/Number").GetComponent<TextMesh>());
             //add new value depending on offers state, set offers visibility too
-            float offersPosition = 0;
+            float offerIconWidth = 0;
             if (!Gameplay.SpecialOfferRevivePackHintIsBeingShown && Level.SpecialOfferDropState == SpecialOffers.SpecialOfferDropStateInLevel.Collected)
-            {   offersPosition = 0.13f;
+            {   offerIconWidth = 0.13f;
                 transformReward.Find("SpecialOffer").GetComponent<SpriteGameRenderer>().XByGameField = -0.09f + oldRewardWidth;
                 transformReward.Find("SpecialOffer").gameObject.SetActive(true);
             }
@@ -780,7 +780,7 @@ namespace Assets.Scripts
             // The negative value is flipped back to a positive width, with padding added and room
             // for the offer icon when it is shown. For example, -0.44 gives 0.04 + 0.44 = 0.48,
             // plus 0.13 when the offer is visible.
-            float newRewardWidth = 0.04f - oldRewardWidth + offersPosition;
+            float newRewardWidth = 0.04f - oldRewardWidth + offerIconWidth;
             transformReward.GetComponent<SpriteGameRenderer>().XSizeByGameField = newRewardWidth;
             transformReward.GetComponent<GameButton>().XByGameField = - newRewardWidth / 2;
         }
@@ -810,14 +810,14 @@ namespace Assets.Scripts
 				transformWatchVideoToDoubleButton.gameObject.SetActive(true);
 			}
 			else transformWatchVideoToDoubleButton.gameObject.SetActive(false);
-			//add to the size of rewardTransform additional value depending on doubled reward or not
-			Transform transfrormMultiplicationSign = transformReward.Find("Gold/DoubleSign");
+			//add to the size of transformReward additional value depending on doubled reward or not
+			Transform transformMultiplicationSign = transformReward.Find("Gold/DoubleSign");
             if (rewardDoubled)
-			{	transfrormMultiplicationSign.GetComponent<SpriteGameRenderer>().XByGameField = 0.07f + GetTextLength(transformReward.Find("Gold/Number").GetComponent<TextMesh>());
-                transfrormMultiplicationSign.GetComponent<SpriteGameRenderer>().PlayAnimation();
-                transfrormMultiplicationSign.gameObject.SetActive(true);
+			{	transformMultiplicationSign.GetComponent<SpriteGameRenderer>().XByGameField = 0.07f + GetTextLength(transformReward.Find("Gold/Number").GetComponent<TextMesh>());
+                transformMultiplicationSign.GetComponent<SpriteGameRenderer>().PlayAnimation();
+                transformMultiplicationSign.gameObject.SetActive(true);
 			}
-			else transfrormMultiplicationSign.gameObject.SetActive(false);
+			else transformMultiplicationSign.gameObject.SetActive(false);
 			//set transformReward size and position
 			transformReward.GetComponent<SpriteGameRenderer>().XByGameField = ((buttonVisible ? -0.36f : -oldRewardWidth/2)) + (rewardDoubled ? -0.03f : 0);
             transformReward.GetComponent<SpriteGameRenderer>().XSizeByGameField = oldRewardWidth;
@@ -842,12 +842,12 @@ namespace Assets.Scripts
 			// Every character other than a thin space (U+2009) or a regular space counts as a full
 			// character. Regular spaces are added back with the full-width factor below. Thin
 			// spaces use a narrower factor, 0.011666 against 0.026389.
-			int placesSpace = originalString.Replace('\u2009'.ToString(), string.Empty).Replace(" ", string.Empty).Length;
+			int fullWidthCharacters = originalString.Replace('\u2009'.ToString(), string.Empty).Replace(" ", string.Empty).Length;
 			// Splitting on a separator yields one more part than there are separators, so
 			// subtracting 1 gives the count of thin spaces.
-			int placesPlaceSpace = originalString.Split('\u2009').Length - 1;
+			int thinSpaces = originalString.Split('\u2009').Length - 1;
 			int spaces = originalString.Split(' ').Length - 1;
-            return ((placesSpace + spaces) * 0.026389f + placesPlaceSpace * 0.011666f) * adjustCoef;
+            return ((fullWidthCharacters + spaces) * 0.026389f + thinSpaces * 0.011666f) * adjustCoef;
         }
 
         public static void UpdateAllNotEnoughGoldGui()
@@ -1101,9 +1101,9 @@ namespace Assets.Scripts
 				Main.VictoryWindow.transform.Find("Buttons/ButtonBank").gameObject.SetActive(true);
 			}
 			else
-			{	bool noSkinsNoUpgradesBankSkins = (Main.PlayerState.AvailableNewUpgrades.Count == 0 && Main.PlayerState.AvailableNewBottomSkins.Count + Main.PlayerState.AvailableNewTopSkins.Count + Main.PlayerState.AvailableNewPalettes.Count > 0);
-				Main.VictoryWindow.transform.Find("Buttons/ButtonUpgrades").gameObject.SetActive(!noSkinsNoUpgradesBankSkins);
-				Main.VictoryWindow.transform.Find("Buttons/ButtonSkins").gameObject.SetActive(noSkinsNoUpgradesBankSkins);
+			{	bool showSkinsButton = (Main.PlayerState.AvailableNewUpgrades.Count == 0 && Main.PlayerState.AvailableNewBottomSkins.Count + Main.PlayerState.AvailableNewTopSkins.Count + Main.PlayerState.AvailableNewPalettes.Count > 0);
+				Main.VictoryWindow.transform.Find("Buttons/ButtonUpgrades").gameObject.SetActive(!showSkinsButton);
+				Main.VictoryWindow.transform.Find("Buttons/ButtonSkins").gameObject.SetActive(showSkinsButton);
 				Main.VictoryWindow.transform.Find("Buttons/ButtonBank").gameObject.SetActive(false);
 			}
 		}
