@@ -298,9 +298,9 @@ namespace Assets.Scripts
 			if (updateMusicButton)
 				settingsControlsTransform.Find("SoundAndMusic/Music/Button/Disabled").gameObject.SetActive(!Main.PlayerState.MusicEnabled);
 			if (updateSoundVolume)
-				settingsControlsTransform.Find("SoundAndMusic/Sound/Volume/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, (float) Main.PlayerState.SoundsVolume, 1f);
+				settingsControlsTransform.Find("SoundAndMusic/Sound/Volume/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, Main.PlayerState.SoundsVolume, 1f);
 			if (updateMusicVolume)
-				settingsControlsTransform.Find("SoundAndMusic/Music/Volume/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, (float) Main.PlayerState.MusicVolume, 1f);
+				settingsControlsTransform.Find("SoundAndMusic/Music/Volume/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, Main.PlayerState.MusicVolume, 1f);
 		}
 
         public static void SetChangeLocaleWindowVisibility(Transform transformWindow, bool visible)
@@ -518,9 +518,9 @@ namespace Assets.Scripts
 			}
 			//new available upgrade icon
 			bool isSomethingNewAvailable = Main.PlayerState.AvailableNewUpgrades.Any(upg => upg == (Upgrades.UpgradeType) upgradeType);
-			barTransform.Find("Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
-			barTransform.Find("Decrease/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
-			barTransform.Find("Increase/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
+			barTransform.Find("Background").GetComponent<SpriteGameRenderer>().ColorTypes[0] = isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
+			barTransform.Find("Decrease/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
+			barTransform.Find("Increase/Locked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = isSomethingNewAvailable ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
 			barTransform.Find("Increase/NewItemAvailable").gameObject.SetActive(isSomethingNewAvailable);
 			// The tutorial highlight applies only before the first purchase, when this upgrade is
 			// buyable and has no max progress yet.
@@ -621,7 +621,7 @@ namespace Assets.Scripts
             bool unlockedOnIap = skinPosition == MonsterSkins.SkinPosition.Top ? MonsterSkins.TopUnlockingIap(topSkinType) != null : MonsterSkins.BottomUnlockingIap(bottomSkinType) != null;
             //refresh background
             bool skinSelected = (skinPosition == MonsterSkins.SkinPosition.Top ? MainMenu.SelectedTopSkin == topSkinType : MainMenu.SelectedBottomSkin == bottomSkinType);
-            barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate);
+            barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = skinSelected ? ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate : ColorPalettes.ColorTypes.MainMenuBarSubstrate;
             //refresh button behavior
             barTransform.GetComponent<GameButton>().Locked = skinSelected;
             barTransform.Find("Unlocked").GetComponent<GameButton>().Locked = skinSelected;
@@ -634,7 +634,7 @@ namespace Assets.Scripts
                 barTransform.Find("LockedOnGold").gameObject.SetActive(false);
                 barTransform.Find("ButtonBuyIap").gameObject.SetActive(false);
                 barTransform.Find("Unlocked").gameObject.SetActive(true);
-                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(skinSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate);
+                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = skinSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate;
             }
 			else
             {   barTransform.Find("Unlocked").gameObject.SetActive(false);
@@ -682,14 +682,13 @@ namespace Assets.Scripts
 			bool paletteSelected = CurrentPalette == palette;
 			// Palette bars use their own color pair, which differs from the colors used by skin
 			// bars.
-			barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.MainMenuBarSubstrate : ColorPalettes.ColorTypes.Background);
+			barTransform.GetComponent<SpriteGameRenderer>().ColorTypes[0] = paletteSelected ? ColorPalettes.ColorTypes.MainMenuBarSubstrate : ColorPalettes.ColorTypes.Background;
             //selected text
 			barTransform.GetComponent<GameButton>().Locked = paletteSelected;
 			barTransform.Find("Unlocked").GetComponent<GameButton>().Locked = paletteSelected;
 			barTransform.Find("Selected").gameObject.SetActive(paletteSelected);
 			//refresh New item icon
-			bool isSomethingNewAvailable = false;
-			isSomethingNewAvailable = Main.PlayerState.AvailableNewPalettes.Any(item => item == palette);
+			bool isSomethingNewAvailable = Main.PlayerState.AvailableNewPalettes.Any(item => item == palette);
 			barTransform.Find("NewItemAvailable").gameObject.SetActive(isSomethingNewAvailable);
             //refresh unlocked or buttons
 			if (palette == ColorPalettes.PaletteTypes.StandardPurple || Main.PlayerState.PalettesUnlocked[paletteTypeInt] != 0)
@@ -697,7 +696,7 @@ namespace Assets.Scripts
                 barTransform.Find("LockedOnGold").gameObject.SetActive(false);
                 barTransform.Find("ButtonBuyIap").gameObject.SetActive(false);
                 barTransform.Find("Unlocked").gameObject.SetActive(true);
-                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = (ColorPalettes.ColorTypes)(paletteSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate);
+                barTransform.Find("Unlocked").GetComponent<SpriteGameRenderer>().ColorTypes[0] = paletteSelected ? ColorPalettes.ColorTypes.TabPressed : ColorPalettes.ColorTypes.MainMenuHighlightedSubstrate;
             }
 			else
             {   barTransform.Find("Unlocked").gameObject.SetActive(false);
