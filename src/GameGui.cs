@@ -328,7 +328,7 @@ namespace Assets.Scripts
                 transformLink.GetComponent<TextMesh>().text = Localization.GetLocalizedText("#privacy_policy_link", 0);
                 float widthOfLink = GetTextLength(transformLink.GetComponent<TextMesh>());
                 if (Localization.CurrentLocaleUsesHieroglyphs())
-                    widthOfLink *= 2.1f;
+                    widthOfLink *= Localization.HieroglyphSizeMultiplier;
                 transformWindow.Find("CreditsList/PrivacyPolicy/Icon").GetComponent<SpriteGameRenderer>().XByGameField = 0.015f + 0.5f * widthOfLink;
                 transformLink.GetComponent<GameButton>().XSizeByGameField = widthOfLink + 0.1f;
                 //and start animations for game logo
@@ -841,10 +841,10 @@ namespace Assets.Scripts
 			// Every character other than a thin space (U+2009) or a regular space counts as a full
 			// character. Regular spaces are added back with the full-width factor below. Thin
 			// spaces use a narrower factor, 0.011666 against 0.026389.
-			int fullWidthCharacters = originalString.Replace('\u2009'.ToString(), string.Empty).Replace(" ", string.Empty).Length;
+			int fullWidthCharacters = originalString.Replace(Localization.NumberSeparationThinSpace.ToString(), string.Empty).Replace(" ", string.Empty).Length;
 			// Splitting on a separator yields one more part than there are separators, so
 			// subtracting 1 gives the count of thin spaces.
-			int thinSpaces = originalString.Split('\u2009').Length - 1;
+			int thinSpaces = originalString.Split(Localization.NumberSeparationThinSpace).Length - 1;
 			int spaces = originalString.Split(' ').Length - 1;
             return ((fullWidthCharacters + spaces) * 0.026389f + thinSpaces * 0.011666f) * adjustCoef;
         }
@@ -1022,7 +1022,7 @@ namespace Assets.Scripts
 			}
 			else if (Gameplay.CurrentGameState == Gameplay.GameState.Game)
 			{	if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowAppear)
-				{	if (Gameplay.ControlsTemporaryDisabled && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+				{	if (Gameplay.ControlsTemporaryDisabled && Gameplay.CurrentGuiAnimationProgress >= Gameplay.DefeatWindowAppearTimeThreshold)
 					{	Main.DefeatWindow.transform.Find("Buttons/ButtonWatchAd").GetComponent<GameButton>().SetHighlightedState(false, false, false);
 						Main.DefeatWindow.transform.Find("Buttons/ButtonBuyIap").GetComponent<GameButton>().SetHighlightedState(false, false, false);
 						Main.DefeatWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().SetHighlightedState(false, false, false);
