@@ -265,12 +265,12 @@ namespace Assets.Scripts
             Main.MainMenuGoldNumber.text = textString;
             // The width of the gold counter background is a fixed padding plus the measured text
             // width. The background is then shifted left by half its width so it stays anchored.
-            float goldContainerLength = DebugConsoleButtonsHeightInterval + GetTextLength(Main.MainMenuGoldNumber);
+            float goldContainerLength = 0.12f + GetTextLength(Main.MainMenuGoldNumber);
             Main.MainMenuGoldSubstrate.XSizeByGameField = goldContainerLength;
             Main.MainMenuGoldSubstrate.XByGameField = - goldContainerLength / 2;
 
             Main.AnimatedGuiSceneGoldNumber.text = textString;
-            float gameGoldContainerLength = DebugConsoleButtonsHeightInterval + GetTextLength(Main.AnimatedGuiSceneGoldNumber);
+            float gameGoldContainerLength = 0.12f + GetTextLength(Main.AnimatedGuiSceneGoldNumber);
             Main.AnimatedGuiSceneGoldSubstrate.XSizeByGameField = gameGoldContainerLength;
             Main.AnimatedGuiSceneGoldSubstrate.XByGameField = - gameGoldContainerLength / 2;
         }
