@@ -35,9 +35,9 @@ namespace Assets.Scripts
         private const float DebugConsoleScrollerOverlap = 0.25f;
         public const float DebugConsoleButtonsHeightInterval = 0.12f;
 
-        public const float GameButtonTapUnressedY = 0f;
+        public const float GameButtonTapUnpressedY = 0f;
         public const float GameButtonTapPressedY = -0.0025f;
-        public const float GameButtonTapUnressedHintY = 0.005f;
+        public const float GameButtonTapUnpressedHintY = 0.005f;
         //state
         public static bool ScreenResolutionChangedInLastUpdate = true;
         //states
@@ -95,14 +95,14 @@ namespace Assets.Scripts
 				Main.TapButtonRightRenderer.YByGameField = GameButtonTapPressedY;
 			}
 			else if (pressAnimation == ButtonTapAnimation.UnpressedHint)
-			{	Main.TapButtonMiddleRenderer.YByGameField = GameButtonTapUnressedHintY;
-				Main.TapButtonLeftRenderer.YByGameField = GameButtonTapUnressedHintY;
-				Main.TapButtonRightRenderer.YByGameField = GameButtonTapUnressedHintY;
+			{	Main.TapButtonMiddleRenderer.YByGameField = GameButtonTapUnpressedHintY;
+				Main.TapButtonLeftRenderer.YByGameField = GameButtonTapUnpressedHintY;
+				Main.TapButtonRightRenderer.YByGameField = GameButtonTapUnpressedHintY;
 			}
 			else
-			{	Main.TapButtonMiddleRenderer.YByGameField = GameButtonTapUnressedY;
-				Main.TapButtonLeftRenderer.YByGameField = GameButtonTapUnressedY;
-				Main.TapButtonRightRenderer.YByGameField = GameButtonTapUnressedY;
+			{	Main.TapButtonMiddleRenderer.YByGameField = GameButtonTapUnpressedY;
+				Main.TapButtonLeftRenderer.YByGameField = GameButtonTapUnpressedY;
+				Main.TapButtonRightRenderer.YByGameField = GameButtonTapUnpressedY;
 			}
 		}
 
