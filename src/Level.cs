@@ -134,8 +134,8 @@ namespace Assets.Scripts
             if (CurrentLevelIsTutorial())
             {
                 // Fixed tutorial values, independent of the player's upgrades.
-                SnakeLength = 5;
-                StartHearts = 30;
+                SnakeLength = Tutorial.SnakeLength;
+                StartHearts = Tutorial.StartHearts;
             }
             else
             {
@@ -143,7 +143,7 @@ namespace Assets.Scripts
                 StartHearts = (int) Upgrades.UpgradedNumber(Upgrades.UpgradeType.StartHearts, 0);
             }
 
-            GameTime.SetLevelTimeSpeed(Features.GameSpeed * 60f, 40);
+            GameTime.SetLevelTimeSpeed(Features.GameSpeed * GameTime.GameDefaultSpeedStart, GameTime.StandardGameSpeedChangingSpeed);
 
             // Must follow the StartHearts assignment above, because ResetVariables copies
             // StartHearts into GameResources.Hearts.
@@ -176,13 +176,13 @@ namespace Assets.Scripts
         {
             // Covers the first completion of the tutorial only; a replayed tutorial gets the
             // normal victory buttons.
-            bool isTutorial = CurrentLevelIsTutorial() && !Main.PlayerState.TutorialCompleted;
+            bool firstTutorialCompletion = CurrentLevelIsTutorial() && !Main.PlayerState.TutorialCompleted;
             Main.VictoryWindow.transform.Find("Buttons/ButtonLevels").GetComponent<GameButton>().ActionOnButtonRelease =
-                isTutorial
+                firstTutorialCompletion
                     ? GameButton.ButtonActions.VictoryWindowLevels
                     : GameButton.ButtonActions.VictoryWindowLevels;
-            Main.VictoryWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().Locked = isTutorial;
-            Main.VictoryWindow.transform.Find("Buttons/ButtonRestart/Locked").gameObject.SetActive(isTutorial);
+            Main.VictoryWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().Locked = firstTutorialCompletion;
+            Main.VictoryWindow.transform.Find("Buttons/ButtonRestart/Locked").gameObject.SetActive(firstTutorialCompletion);
 
             if (CurrentLevelIsTutorial())
             {
