@@ -324,15 +324,14 @@ namespace Assets.Scripts
         {
             if (!JustParent)
             {
-                float XButtonMargin = XByGameField + ParentsXByGameField() + (ScriptGameButton != null ? ScriptGameButton.CurrentPressShift.x : 0);
-                float YButtonMargin = YByGameField + ParentsYByGameField() + (ScriptGameButton != null ? ScriptGameButton.CurrentPressShift.y : 0);
-                // These locals shadow the XSizeBy fields, but they hold position offsets built
-                // from XByWidth and similar fields. Size code further down reads the fields
-                // through this.
-                float XSizeByWidth = this.XByWidth + ParentsXByWidth();
-                float XSizeByHeight = this.XByHeight + ParentsXByHeight();
-                float YSizeByWidth = this.YByWidth + ParentsYByWidth();
-                float YSizeByHeight = this.YByHeight + ParentsYByHeight();
+                float totalXByGameField = XByGameField + ParentsXByGameField() + (ScriptGameButton != null ? ScriptGameButton.CurrentPressShift.x : 0);
+                float totalYByGameField = YByGameField + ParentsYByGameField() + (ScriptGameButton != null ? ScriptGameButton.CurrentPressShift.y : 0);
+                // Position offsets in screen fractions, this object's plus its ancestors'. Size
+                // code further down reads the XSizeBy fields through this.
+                float totalXByWidth = this.XByWidth + ParentsXByWidth();
+                float totalXByHeight = this.XByHeight + ParentsXByHeight();
+                float totalYByWidth = this.YByWidth + ParentsYByWidth();
+                float totalYByHeight = this.YByHeight + ParentsYByHeight();
                 float units = GameScreen.GameFieldSize();
                 Vector2 newSize;
                 Vector2 shift = GameScreen.ScreenShift();
@@ -344,8 +343,8 @@ namespace Assets.Scripts
                 {
                     if (!DontChangePosition)
                     {
-                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(XButtonMargin * units + XSizeByWidth * GameScreen.Width() + XSizeByHeight * GameScreen.Height() + shift.x,
-                            YButtonMargin * units + YSizeByWidth * GameScreen.Width() + YSizeByHeight * GameScreen.Height() + shift.y));
+                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(totalXByGameField * units + totalXByWidth * GameScreen.Width() + totalXByHeight * GameScreen.Height() + shift.x,
+                            totalYByGameField * units + totalYByWidth * GameScreen.Width() + totalYByHeight * GameScreen.Height() + shift.y));
                         _transform.position = new Vector3(newSize.x, newSize.y, _transform.position.z);
                     }
                     if (RealSizedTexture)
@@ -369,8 +368,8 @@ namespace Assets.Scripts
                 {
                     if (!DontChangePosition)
                     {
-                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(XButtonMargin * units + XSizeByWidth * GameScreen.Width() + XSizeByHeight * GameScreen.Height() + shift.x,
-                            YButtonMargin * units + YSizeByWidth * GameScreen.Width() + YSizeByHeight * GameScreen.Height() + shift.y));
+                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(totalXByGameField * units + totalXByWidth * GameScreen.Width() + totalXByHeight * GameScreen.Height() + shift.x,
+                            totalYByGameField * units + totalYByWidth * GameScreen.Width() + totalYByHeight * GameScreen.Height() + shift.y));
                         _transform.position = new Vector3(newSize.x, newSize.y, _transform.position.z);
                     }
                     if (RealSizedTexture)
@@ -389,8 +388,8 @@ namespace Assets.Scripts
                 {
                     if (!DontChangePosition)
                     {
-                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(XButtonMargin * units + XSizeByWidth * GameScreen.Width() + XSizeByHeight * GameScreen.Height() + shift.x,
-                            YButtonMargin * units + YSizeByWidth * GameScreen.Width() + YSizeByHeight * GameScreen.Height() + shift.y));
+                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(totalXByGameField * units + totalXByWidth * GameScreen.Width() + totalXByHeight * GameScreen.Height() + shift.x,
+                            totalYByGameField * units + totalYByWidth * GameScreen.Width() + totalYByHeight * GameScreen.Height() + shift.y));
                         _transform.position = new Vector3(newSize.x, newSize.y, _transform.position.z);
                     }
                     // The sliced sprite scales by one game-field unit and sets its dimensions in
@@ -408,8 +407,8 @@ namespace Assets.Scripts
                 {
                     if (!DontChangePosition)
                     {
-                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(XButtonMargin * units + XSizeByWidth * GameScreen.Width() + XSizeByHeight * GameScreen.Height() + shift.x,
-                            YButtonMargin * units + YSizeByWidth * GameScreen.Width() + YSizeByHeight * GameScreen.Height() + shift.y));
+                        newSize = Camera.main.ScreenToWorldPoint(new Vector3(totalXByGameField * units + totalXByWidth * GameScreen.Width() + totalXByHeight * GameScreen.Height() + shift.x,
+                            totalYByGameField * units + totalYByWidth * GameScreen.Width() + totalYByHeight * GameScreen.Height() + shift.y));
                         _transform.position = new Vector3(newSize.x, newSize.y, _transform.position.z);
                     }
                     if (!IsTextShadow)
@@ -472,13 +471,13 @@ namespace Assets.Scripts
             TextShadowEnabled = turnOn;
             if (TextShadowEnabled)
             {
-                GameObject temp = Instantiate(UnityEngine.Resources.Load("Texts/TextShadow")) as GameObject;
-                temp.GetComponent<SpriteGameRenderer>().ChangeParent(this._transform);
+                GameObject shadow = Instantiate(UnityEngine.Resources.Load("Texts/TextShadow")) as GameObject;
+                shadow.GetComponent<SpriteGameRenderer>().ChangeParent(this._transform);
                 // Uses the shadow's world x/y as its local x/y. The layout pass positions it on
                 // the next update unless DontChangePosition is set.
-                temp.transform.localPosition = new Vector3(temp.transform.position.x, temp.transform.position.y, 0.25f);
-                temp.name = _transform.name + "Shadow";
-                _textShadowMesh = temp.GetComponent<TextMesh>();
+                shadow.transform.localPosition = new Vector3(shadow.transform.position.x, shadow.transform.position.y, 0.25f);
+                shadow.name = _transform.name + "Shadow";
+                _textShadowMesh = shadow.GetComponent<TextMesh>();
                 _textShadowMesh.offsetZ = _textMesh.offsetZ;
                 _textShadowMesh.characterSize = _textMesh.characterSize;
                 _textShadowMesh.lineSpacing = _textMesh.lineSpacing;
@@ -489,9 +488,9 @@ namespace Assets.Scripts
                 _textShadowMesh.fontStyle = _textMesh.fontStyle;
                 _textShadowMesh.richText = _textMesh.richText;
                 _textShadowMesh.font = _textMesh.font;
-                temp.GetComponent<SpriteGameRenderer>().GameFieldShift = this.GameFieldShift;
-                temp.GetComponent<SpriteGameRenderer>().IgnoreXGameFieldShift = this.IgnoreXGameFieldShift;
-                temp.GetComponent<SpriteGameRenderer>().IgnoreYGameFieldShift = this.IgnoreYGameFieldShift;
+                shadow.GetComponent<SpriteGameRenderer>().GameFieldShift = this.GameFieldShift;
+                shadow.GetComponent<SpriteGameRenderer>().IgnoreXGameFieldShift = this.IgnoreXGameFieldShift;
+                shadow.GetComponent<SpriteGameRenderer>().IgnoreYGameFieldShift = this.IgnoreYGameFieldShift;
                 UpdateTextShadow();
             }
             else
