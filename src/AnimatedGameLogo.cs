@@ -59,9 +59,9 @@ namespace Assets.Scripts
 
                         // Lowers both food lines from -0.2 to -0.225 as speed reaches its maximum.
                         // Once at full speed this block is skipped and the height stays fixed.
-                        float v = -0.2f - 0.025f * (_currentFoodSpeed / MaxFoodSpeed);
-                        _rightItems.GetComponent<SpriteGameRenderer>().YByGameField = v;
-                        _leftItems.GetComponent<SpriteGameRenderer>().YByGameField = v;
+                        float foodLinesY = -0.2f - 0.025f * (_currentFoodSpeed / MaxFoodSpeed);
+                        _rightItems.GetComponent<SpriteGameRenderer>().YByGameField = foodLinesY;
+                        _leftItems.GetComponent<SpriteGameRenderer>().YByGameField = foodLinesY;
                     }
 
                     float delta = _currentFoodSpeed * Time.deltaTime;
@@ -85,19 +85,19 @@ namespace Assets.Scripts
                             }
                         }
                     }
-                    foreach (Transform rightItem in _leftItems)
+                    foreach (Transform leftItem in _leftItems)
                     {
-                        var sgr = rightItem.GetComponent<SpriteGameRenderer>();
+                        var sgr = leftItem.GetComponent<SpriteGameRenderer>();
                         sgr.XByGameField += delta;
 
                         if (sgr.XByGameField > 0)
                         {
                             sgr.XByGameField -= FullFoodLineLength;
 
-                            if (!_hiddenLeftFoodShown && rightItem.name == "1")
+                            if (!_hiddenLeftFoodShown && leftItem.name == "1")
                             {
                                 _hiddenLeftFoodShown = true;
-                                rightItem.gameObject.SetActive(true);
+                                leftItem.gameObject.SetActive(true);
                             }
                         }
                     }
