@@ -66,38 +66,38 @@ namespace Assets.Scripts
             float x = 0, y = 0;
             // Only the fractional part counts, so a position of 2.25 maps the same as 0.25. A
             // negative position gives a negative remainder and lands in the first branch.
-            float parsedPosition = stripPosition % 1;
+            float lapPosition = stripPosition % 1;
             // These split one lap into five legs: bottom centre to left, up the left side, across
             // the top, down the right side, then back to bottom centre.
             float[] parts = new[] { 0.1f, 0.4f, 0.6f, 0.9f };
 
-            if (parsedPosition < parts[0])
+            if (lapPosition < parts[0])
             {
                 // On the bottom edge, x runs from 0 to -1 as the position goes from 0 to 0.1.
-                x = -parsedPosition / parts[0];
+                x = -lapPosition / parts[0];
                 y = -1.5f;
             }
-            else if (parsedPosition >= parts[3])
+            else if (lapPosition >= parts[3])
             {
-                x = 1 - (parsedPosition - parts[3]) / (1 - parts[3]);
+                x = 1 - (lapPosition - parts[3]) / (1 - parts[3]);
                 y = -1.5f;
             }
-            else if (parsedPosition >= parts[0] && parsedPosition < parts[1])
+            else if (lapPosition >= parts[0] && lapPosition < parts[1])
             {
                 x = -1f;
                 // On the left side, y runs from -1.5 to 1.5, e.g. 0.25 gives 0.
-                y = 1.5f * ((parsedPosition - parts[0]) / (parts[1] - parts[0]) * 2 - 1);
+                y = 1.5f * ((lapPosition - parts[0]) / (parts[1] - parts[0]) * 2 - 1);
             }
-            else if (parsedPosition >= parts[1] && parsedPosition < parts[2])
+            else if (lapPosition >= parts[1] && lapPosition < parts[2])
             {
-                x = 1f * ((parsedPosition - parts[1]) / (parts[2] - parts[1]) * 2 - 1);
+                x = 1f * ((lapPosition - parts[1]) / (parts[2] - parts[1]) * 2 - 1);
                 y = 1.5f;
             }
-            else if (parsedPosition >= parts[2] && parsedPosition < parts[3])
+            else if (lapPosition >= parts[2] && lapPosition < parts[3])
             {
                 x = 1;
                 // On the right side, y runs back from 1.5 to -1.5, so the path is a closed loop.
-                y = 1.5f * (((1 - (parsedPosition - parts[2]) / (parts[3] - parts[2])) * 2) - 1);
+                y = 1.5f * (((1 - (lapPosition - parts[2]) / (parts[3] - parts[2])) * 2) - 1);
             }
 
             // This scales the 2 by 3 rectangle to 0.35 by 0.525 field units.
