@@ -307,7 +307,7 @@ namespace Assets.Scripts
             {
                 if (Appeared())
                 {
-                    var extraOccupySatisfactionLoss = 0f;
+                    var frameFractionBeforePatienceOut = 0f;
 
                     if (WaitForNextFoodTimeLeft > 0)
                     {
@@ -338,12 +338,12 @@ namespace Assets.Scripts
 
                         if (Patience <= 0)
                         {
-                            // Fraction of this frame's patience step that fell below zero; it is
-                            // subtracted from the satisfaction loss below so the frame that runs
+                            // Fraction of this frame's patience step that was still above zero; it
+                            // is subtracted from the satisfaction loss below so the frame that runs
                             // out only loses satisfaction for the time spent past zero. Example:
                             // patience 2 with a step of 5 gives -3, and 1 + (-3 / 5) = 0.4, so the
                             // loss factor is 1 - 0.4 = 0.6.
-                            extraOccupySatisfactionLoss = (1f + Patience / (GameTime.CurrentGameSpeed * Time.deltaTime));
+                            frameFractionBeforePatienceOut = (1f + Patience / (GameTime.CurrentGameSpeed * Time.deltaTime));
                             Patience = 0f;
                             ChangeBarFillColor();
                         
@@ -361,7 +361,7 @@ namespace Assets.Scripts
                     {
                         if (Satisfaction > 0)
                         {
-                            Satisfaction -= (1 - extraOccupySatisfactionLoss) * Level.Features.SatisfactionDecreaseSpeed * SatisfactionDecreaseSpeedConst * (float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
+                            Satisfaction -= (1 - frameFractionBeforePatienceOut) * Level.Features.SatisfactionDecreaseSpeed * SatisfactionDecreaseSpeedConst * (float)Upgrades.UpgradedNumber(Upgrades.UpgradeType.MonsterLosingSatisfactionSpeed) * GameTime.CurrentGameSpeed * Time.deltaTime;
                         }
 
                         // A monster with items still flying to it, or one under the feeding aim,
@@ -1699,7 +1699,7 @@ namespace Assets.Scripts
         {
             if (Level.Features.AvailableMonsterColors.Length > 1 && NumberOfAliveCharacters >= Level.Features.MaxMonstersNumber)
             {
-                var maxSameColorMonstersNumber = 1;
+                var sameColorMonstersNumber = 1;
                 for (var characterId = 0; characterId < CommonCharactersLimit; characterId++)
                 {
                     if (AllCharacters[characterId] != _gameObject)
@@ -1709,8 +1709,8 @@ namespace Assets.Scripts
                         {
                             if (character.SkinColor == SkinColor)
                             {
-                                maxSameColorMonstersNumber++;
-                                if (maxSameColorMonstersNumber >= Level.Features.MaxMonstersNumber)
+                                sameColorMonstersNumber++;
+                                if (sameColorMonstersNumber >= Level.Features.MaxMonstersNumber)
                                 {
                                     TemporarilyForbiddenSkinColor = SkinColor;
                                     break;
