@@ -531,8 +531,7 @@ namespace Assets.Scripts
 
             var progress = treasuryShining / TreasuryShiningMax;
 
-            var progressSize = 1 + TreasuryShiningFontSizeChange * progress;
-            _treasuresNumber.characterSize = TreasureNumberCurrentFontSize() * progressSize;
+            _treasuresNumber.characterSize = TreasureNumberCurrentFontSize() * (1 + TreasuryShiningFontSizeChange * progress);
 
             _treasuresNumber.color = RgbColor.ColorProgressToColor(TreasureNumberColorStandard, TreasureNumberColorShining, progress);
         }
@@ -813,36 +812,28 @@ namespace Assets.Scripts
                 {
                     // The tutorial only moves on when this monster is the last non-trash character
                     // still on the field, since its own state is still Appeared at this point.
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.RefreshPatience);
                     }
                 }
                 else if (Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.RefreshPatience)
                 {
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.ThrowAway);
                     }
                 }
                 else if (Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.FeedOneOrange)
                 {
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.FeedDifferentColors);
                     }
                 }
                 else if (Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.FeedDifferentColors)
                 {
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.GetCoins);
                     }
@@ -889,18 +880,14 @@ namespace Assets.Scripts
             {
                 if (Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.RefreshPatience)
                 {
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.ThrowAway);
                     }
                 }
                 else if (Tutorial.CurrentTutorialStep == Tutorial.TutorialSteps.FeedDifferentColors)
                 {
-                    var currentNumberOfMonsters = AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash());
-
-                    if (currentNumberOfMonsters == 1)
+                    if (AllCharacters.Count(character => character.GetComponent<Character>().AppearedNotTrash()) == 1)
                     {
                         Tutorial.SetTutorialStep(Tutorial.TutorialSteps.GetCoins);
                     }
@@ -1248,11 +1235,9 @@ namespace Assets.Scripts
 
         private void ChangeStatusBarFill()
         {
-            // When never stunned, this is 0 / 0, which gives NaN. The status bar is only active
-            // while the stun is above zero.
-            var fullBarPercent = StunnedTime / MaxStunnedTime;
-
-            _spriteStatusBarFill.ClipRect = new Rect(0, 0, 1, fullBarPercent);
+            // When never stunned, the fill is 0 / 0, which gives NaN. The status bar is only
+            // active while the stun is above zero.
+            _spriteStatusBarFill.ClipRect = new Rect(0, 0, 1, StunnedTime / MaxStunnedTime);
         }
 
         public void SetState(State state)
@@ -1328,7 +1313,7 @@ namespace Assets.Scripts
                     }
 
                     _sushiHintGameRenderer.XByGameField = -Mathf.Abs(_statusBarsSpriteGameRenderer.XByGameField) * directionShift;
-                    _sushiHint.transform.localScale = new Vector3((int)((CharacterClass == CharacterClasses.Treasury && OnTheLeft()) ? -1 : 1) * -directionShift * 0.5f, 0.5f, 1f);
+                    _sushiHint.transform.localScale = new Vector3(((CharacterClass == CharacterClasses.Treasury && OnTheLeft()) ? -1 : 1) * -directionShift * 0.5f, 0.5f, 1f);
 
                     _warningSignGameRenderer.XByGameField = -Mathf.Abs(_statusBarsSpriteGameRenderer.XByGameField) * directionShift;
 
@@ -1783,8 +1768,7 @@ namespace Assets.Scripts
         {
             if (CharacterClass != CharacterClasses.Trash)
             {
-                var spriteGameRenderer = _sushiHint.GetComponent<SpriteGameRenderer>();
-                spriteGameRenderer.ChangeSizeAndPosition();
+                _sushiHint.GetComponent<SpriteGameRenderer>().ChangeSizeAndPosition();
                 _sushiHint.SetActive(visible);
             }
         }
