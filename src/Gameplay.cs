@@ -207,11 +207,11 @@ namespace Assets.Scripts
                 GameGui.CurrentGuiLayer = 1;
                 // During an unfinished tutorial, Quit and Restart are locked, and their lock
                 // overlays are shown, so the tutorial cannot be skipped from the pause menu.
-                bool flag = Level.CurrentLevelIsTutorial() && !Main.PlayerState.TutorialCompleted;
-                Main.PauseWindow.transform.Find("Buttons/ButtonQuit").GetComponent<GameButton>().Locked = flag;
-                Main.PauseWindow.transform.Find("Buttons/ButtonQuit/Locked").gameObject.SetActive(flag);
-                Main.PauseWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().Locked = flag;
-                Main.PauseWindow.transform.Find("Buttons/ButtonRestart/Locked").gameObject.SetActive(flag);
+                bool quitAndRestartLocked = Level.CurrentLevelIsTutorial() && !Main.PlayerState.TutorialCompleted;
+                Main.PauseWindow.transform.Find("Buttons/ButtonQuit").GetComponent<GameButton>().Locked = quitAndRestartLocked;
+                Main.PauseWindow.transform.Find("Buttons/ButtonQuit/Locked").gameObject.SetActive(quitAndRestartLocked);
+                Main.PauseWindow.transform.Find("Buttons/ButtonRestart").GetComponent<GameButton>().Locked = quitAndRestartLocked;
+                Main.PauseWindow.transform.Find("Buttons/ButtonRestart/Locked").gameObject.SetActive(quitAndRestartLocked);
                 // Always opens on the main pause page with the settings sub-window hidden. This
                 // also sets the GUI layer to 1.
                 Gameplay.SetPauseSettingsWindowVisibility(false);
@@ -269,95 +269,95 @@ namespace Assets.Scripts
         /// Advances the active transition by speed * deltaTime. Speed is in units of progress per
         /// second, so 7 finishes in about 0.14 s and 0.45 in about 2.2 s. Side effects at
         /// thresholds fire only on the frame the progress crosses them, because the value before
-        /// the step (num2) is compared with the value after it.
+        /// the step (previousProgress) is compared with the value after it.
         /// </summary>
         public static void UpdateGuiAnimation()
         {
             if (Gameplay.CurrentGuiAnimationProgress < 1f && Gameplay.CurrentGuiAnimationType != Gameplay.GuiAnimationType.None)
             {
                 // Transitions not listed in the switch advance at 1 progress per second.
-                float num = 1f;
+                float speed = 1f;
                 switch (Gameplay.CurrentGuiAnimationType)
                 {
                     case Gameplay.GuiAnimationType.StartGame:
-                        num = 1.75f;
+                        speed = 1.75f;
                         break;
                     case Gameplay.GuiAnimationType.StartLevelWindowStart:
-                        num = 1.2f;
+                        speed = 1.2f;
                         break;
                     case Gameplay.GuiAnimationType.StartLevelWindowAppear:
-                        num = 7f;
+                        speed = 7f;
                         break;
                     case Gameplay.GuiAnimationType.StartLevelWindowQuit:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                     case Gameplay.GuiAnimationType.DefeatWindowAppear:
-                        num = 0.45f;
+                        speed = 0.45f;
                         break;
                     case Gameplay.GuiAnimationType.DefeatWindowRevive:
-                        num = 0.65f;
+                        speed = 0.65f;
                         break;
                     case Gameplay.GuiAnimationType.DefeatWindowQuit:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                     case Gameplay.GuiAnimationType.DefeatWindowRestart:
-                        num = 1.2f;
+                        speed = 1.2f;
                         break;
                     case Gameplay.GuiAnimationType.PauseWindowAppear:
-                        num = 7f;
+                        speed = 7f;
                         break;
                     case Gameplay.GuiAnimationType.PauseWindowContinue:
-                        num = 7f;
+                        speed = 7f;
                         break;
                     case Gameplay.GuiAnimationType.PauseWindowQuit:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                     case Gameplay.GuiAnimationType.PauseWindowRestart:
-                        num = 1.2f;
+                        speed = 1.2f;
                         break;
                     case Gameplay.GuiAnimationType.VictoryWindowAppear:
-                        num = 0.45f;
+                        speed = 0.45f;
                         break;
                     case Gameplay.GuiAnimationType.VictoryWindowQuit:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                     case Gameplay.GuiAnimationType.VictoryWindowRestart:
-                        num = 1.2f;
+                        speed = 1.2f;
                         break;
                     case Gameplay.GuiAnimationType.RateInStoreWindowAppear:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                     case Gameplay.GuiAnimationType.RateInStoreWindowQuit:
-                        num = 3.5f;
+                        speed = 3.5f;
                         break;
                 }
                 // Progress before the step, kept so each threshold below fires only once.
-                float num2 = Gameplay.CurrentGuiAnimationProgress;
-                Gameplay.CurrentGuiAnimationProgress += num * Time.deltaTime;
+                float previousProgress = Gameplay.CurrentGuiAnimationProgress;
+                Gameplay.CurrentGuiAnimationProgress += speed * Time.deltaTime;
                 if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartGame)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartLevelWindowStart)
                 {
-                    if (num2 < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
+                    if (previousProgress < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartLevelWindowQuit)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.RateInStoreWindowQuit)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
@@ -366,7 +366,7 @@ namespace Assets.Scripts
                 {
                     // At 0.65 the defeat window counts as fully in: the game is frozen and input
                     // goes to layer 1. This matches DefeatWindowAppearTimeThreshold.
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         GameGui.CurrentGuiLayer = 1;
                         Gameplay.ControlsTemporaryDisabled = false;
@@ -376,42 +376,42 @@ namespace Assets.Scripts
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowRevive)
                 {
-                    if (num2 < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
+                    if (previousProgress < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowRestart)
                 {
-                    if (num2 < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
+                    if (previousProgress < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowQuit)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowRestart)
                 {
-                    if (num2 < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
+                    if (previousProgress < 0.3 && Gameplay.CurrentGuiAnimationProgress >= 0.3f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowQuit)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         Gameplay.ControlsTemporaryDisabled = false;
                     }
                 }
                 else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowContinue)
                 {
-                    if (num2 < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
                     {
                         GameGui.CurrentGuiLayer = 0;
                     }
@@ -420,7 +420,7 @@ namespace Assets.Scripts
                 {
                     // The victory window freezes the game later than defeat does, at 0.75
                     // progress.
-                    if (num2 < 0.75 && Gameplay.CurrentGuiAnimationProgress >= 0.75f)
+                    if (previousProgress < 0.75 && Gameplay.CurrentGuiAnimationProgress >= 0.75f)
                     {
                         GameGui.CurrentGuiLayer = 1;
                         Gameplay.ControlsTemporaryDisabled = false;
@@ -541,27 +541,26 @@ namespace Assets.Scripts
                 // With exponent 0.65 the loader fade clears quickly at first. At p = 0.5 the alpha
                 // is about 0.64.
                 Main.GameLoaderFadeIn.color = RgbColor.AddTransparencyToColor(Main.GameLoaderFadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.65f));
-                float num = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.LoadingScreenTopPart.YByGameField = -num;
+                float bottomPartY = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.LoadingScreenTopPart.YByGameField = -bottomPartY;
                 // The top and bottom loading halves move apart symmetrically, reaching ±5 at p =
                 // 1.
-                Main.LoadingScreenBottomPart.YByGameField = num;
+                Main.LoadingScreenBottomPart.YByGameField = bottomPartY;
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartLevelWindowStart)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 1f - Gameplay.CurrentGuiAnimationProgress);
-                float num2 = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.StartLevelWindow.YByGameField = num2;
+                float windowY = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.StartLevelWindow.YByGameField = windowY;
                 // The resource bar moves a quarter as far as the window, in the opposite
                 // direction, so the two separate as the window drops away.
-                Main.AnimatedGuiResources.YByGameField = -num2 * 0.25f;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartLevelWindowAppear)
             {
                 Main.GameLoaderFadeIn.color = RgbColor.AddTransparencyToColor(Main.GameLoaderFadeIn.color, 0f);
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num3 = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
-                Main.StartLevelWindow.YByGameField = num3;
+                Main.StartLevelWindow.YByGameField = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
                 if (justStarted)
                 {
                     Main.StartLevelWindow.gameObject.SetActive(true);
@@ -571,15 +570,13 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.StartLevelWindowQuit)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num4 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.StartLevelWindow.YByGameField = num4;
+                Main.StartLevelWindow.YByGameField = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.RateInStoreWindowAppear)
             {
                 Main.GameLoaderFadeIn.color = RgbColor.AddTransparencyToColor(Main.GameLoaderFadeIn.color, 0f);
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 0.88f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num5 = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
-                Main.RateInStoreWindow.YByGameField = num5;
+                Main.RateInStoreWindow.YByGameField = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
                 if (justStarted)
                 {
                     Main.RateInStoreWindow.gameObject.SetActive(true);
@@ -588,59 +585,56 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.RateInStoreWindowQuit)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 0.88f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num6 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.RateInStoreWindow.YByGameField = num6;
+                Main.RateInStoreWindow.YByGameField = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowAppear)
             {
                 // Square-root fade: the dimming is already at 0.71 alpha by p = 0.5.
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f));
-                float num7 = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.DefeatWindow.YByGameField = num7;
-                Main.AnimatedGuiResources.YByGameField = -num7 * 0.25f;
-                float num8 = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
+                float windowY = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.DefeatWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
+                float growth = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
                 // The heart counter text grows from 0.006 to 0.012 (AnimatedResourcesMaxSize), and
                 // the icon doubles in size while rising by 0.05.
-                float num9 = 0.006f + 0.006f * num8;
-                Main.AnimatedHeartsNumberText.characterSize = num9;
-                Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * num8;
-                Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * num8;
-                Main.AnimatedHeartsIcon.SizeMultiplier = 1f + num8;
+                Main.AnimatedHeartsNumberText.characterSize = 0.006f + 0.006f * growth;
+                Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * growth;
+                Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * growth;
+                Main.AnimatedHeartsIcon.SizeMultiplier = 1f + growth;
                 // The resource overlay stays clear until p = 0.75, then ramps linearly to full: p
                 // = 0.875 gives 0.5 alpha.
                 Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= 0.75f) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
                 // Bar fractions are relative to objective 0's requirement, which is used as the
-                // coin target. A requirement of 0 would divide by zero. num10 is the level at the
-                // last revive or defeat, and num11 is the current coin count.
-                float num10 = (float)Gameplay.LastDefeatAnimationCoins / (float)Level.Features.ObjectiveRequirements[0];
-                float num11 = (float)GameResources.Coins / (float)Level.Features.ObjectiveRequirements[0];
-                float num12 = num11 - num10;
+                // coin target. A requirement of 0 would divide by zero. previousFill is the fill at
+                // the last revive or defeat, and currentFill the fill for the current coin count.
+                float previousFill = (float)Gameplay.LastDefeatAnimationCoins / Level.Features.ObjectiveRequirements[0];
+                float currentFill = (float)GameResources.Coins / Level.Features.ObjectiveRequirements[0];
                 // The bar holds at the old fraction until p = 0.45, then fills to the current one
                 // over the remaining 0.55 with a square-root ease. For example, old 0.2, new 0.6
                 // and p = 0.725 gives 0.2 + 0.4*sqrt(0.5) ≈ 0.48.
-                float num13 = (Gameplay.CurrentGuiAnimationProgress >= 0.45f) ? (num10 + num12 * Mathf.Pow((Gameplay.CurrentGuiAnimationProgress - 0.45f) / 0.55f, 0.5f)) : num10;
-                Main.DefeatWindow.transform.Find("CoinsBar/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, num13, 1f);
+                float fill = (Gameplay.CurrentGuiAnimationProgress >= 0.45f) ? (previousFill + (currentFill - previousFill) * Mathf.Pow((Gameplay.CurrentGuiAnimationProgress - 0.45f) / 0.55f, 0.5f)) : previousFill;
+                Main.DefeatWindow.transform.Find("CoinsBar/Fill").GetComponent<tk2dClippedSprite>().ClipRect = new Rect(0f, 0f, fill, 1f);
                 // A fill of 0 to 1 maps to x from -0.31 to 0.31 along the bar. The broken-heart
                 // marker sits 0.005 further left.
-                Main.DefeatWindow.transform.Find("CoinsBar/FillEnd").GetComponent<SpriteGameRenderer>().XByGameField = -0.31f + 0.62f * num13;
-                Main.DefeatWindow.transform.Find("CoinsBar/BrokenHeart").GetComponent<SpriteGameRenderer>().XByGameField = -0.315f + 0.62f * num13;
+                Main.DefeatWindow.transform.Find("CoinsBar/FillEnd").GetComponent<SpriteGameRenderer>().XByGameField = -0.31f + 0.62f * fill;
+                Main.DefeatWindow.transform.Find("CoinsBar/BrokenHeart").GetComponent<SpriteGameRenderer>().XByGameField = -0.315f + 0.62f * fill;
                 // The shown count is kept between the old and current coin values, so rounding
                 // never shows a number outside that range.
-                int num14 = Mathf.RoundToInt(num13 * (float)Level.Features.ObjectiveRequirements[0]);
-                if (num14 < Gameplay.LastDefeatAnimationCoins)
+                int shownCoins = Mathf.RoundToInt(fill * Level.Features.ObjectiveRequirements[0]);
+                if (shownCoins < Gameplay.LastDefeatAnimationCoins)
                 {
-                    num14 = Gameplay.LastDefeatAnimationCoins;
+                    shownCoins = Gameplay.LastDefeatAnimationCoins;
                 }
-                else if (num14 > GameResources.Coins)
+                else if (shownCoins > GameResources.Coins)
                 {
-                    num14 = GameResources.Coins;
+                    shownCoins = GameResources.Coins;
                 }
-                else if (num14 == GameResources.Coins)
+                else if (shownCoins == GameResources.Coins)
                 {
-                    num14 = GameResources.Coins;
+                    shownCoins = GameResources.Coins;
                 }
                 // Writes to the defeat window's bar text only, not to the level counters.
-                Gameplay.RefreshCoins(true, num14, -1);
+                Gameplay.RefreshCoins(true, shownCoins, -1);
                 if (justStarted)
                 {
                     Sounds.PlaySound(Sounds.Library.EffectHeartsBreak, Sounds.SoundPriority.Critical);
@@ -649,14 +643,14 @@ namespace Assets.Scripts
                 }
                 if (justStarted)
                 {
-                    int num15 = (int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForWatchingAd, 0);
-                    Main.DefeatWindow.transform.Find("Buttons/ButtonWatchAd/Hearts/Number").GetComponent<TextMesh>().text = "+" + num15;
+                    int adHearts = (int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForWatchingAd, 0);
+                    Main.DefeatWindow.transform.Find("Buttons/ButtonWatchAd/Hearts/Number").GetComponent<TextMesh>().text = "+" + adHearts;
                     // Two-digit rewards push the heart icon right to make room for the wider
                     // number.
-                    Main.DefeatWindow.transform.Find("Buttons/ButtonWatchAd/Hearts/Icon").GetComponent<SpriteGameRenderer>().XByGameField = ((num15 >= 10) ? 0.07f : 0.05f);
-                    int num16 = (int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForBuyingIap, 0);
-                    Main.DefeatWindow.transform.Find("Buttons/ButtonBuyIap/Hearts/Number").GetComponent<TextMesh>().text = "+" + num16;
-                    Main.DefeatWindow.transform.Find("Buttons/ButtonBuyIap/Hearts/Icon").GetComponent<SpriteGameRenderer>().XByGameField = ((num16 >= 10) ? 0.07f : 0.05f);
+                    Main.DefeatWindow.transform.Find("Buttons/ButtonWatchAd/Hearts/Icon").GetComponent<SpriteGameRenderer>().XByGameField = ((adHearts >= 10) ? 0.07f : 0.05f);
+                    int iapHearts = (int)Upgrades.UpgradedNumber(Upgrades.UpgradeType.AddHeartsForBuyingIap, 0);
+                    Main.DefeatWindow.transform.Find("Buttons/ButtonBuyIap/Hearts/Number").GetComponent<TextMesh>().text = "+" + iapHearts;
+                    Main.DefeatWindow.transform.Find("Buttons/ButtonBuyIap/Hearts/Icon").GetComponent<SpriteGameRenderer>().XByGameField = ((iapHearts >= 10) ? 0.07f : 0.05f);
                     Main.DefeatWindow.transform.Find("CoinsBar/StartHearts/Number").GetComponent<TextMesh>().text = Upgrades.UpgradedNumber(Upgrades.UpgradeType.StartHearts, 0).ToString();
                     GameGui.RefreshDefeatWindowReward(-1);
                     HintWindow.HideHintWindow(Main.RewardHintWindow);
@@ -677,17 +671,16 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowRevive)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 1f - Gameplay.CurrentGuiAnimationProgress);
-                float num17 = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.DefeatWindow.YByGameField = num17;
-                Main.AnimatedGuiResources.YByGameField = -num17 * 0.25f;
+                float windowY = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.DefeatWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
                 // Mirrors the defeat growth: the counter shrinks back from 0.012 to 0.006 as p
                 // goes from 0 to 1.
-                float num18 = 1f - Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
-                float num19 = 0.006f + 0.006f * num18;
-                Main.AnimatedHeartsNumberText.characterSize = num19;
-                Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * num18;
-                Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * num18;
-                Main.AnimatedHeartsIcon.SizeMultiplier = 1f + num18;
+                float growth = 1f - Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
+                Main.AnimatedHeartsNumberText.characterSize = 0.006f + 0.006f * growth;
+                Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * growth;
+                Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * growth;
+                Main.AnimatedHeartsIcon.SizeMultiplier = 1f + growth;
                 // The overlay fades out quadratically and is clear by p = 0.75.
                 Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress <= 0.75f) ? Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress / 0.75f, 2f) : 0f);
                 if (justStarted)
@@ -702,9 +695,9 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowRestart)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 1f - Gameplay.CurrentGuiAnimationProgress);
-                float num20 = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.DefeatWindow.YByGameField = num20;
-                Main.AnimatedGuiResources.YByGameField = -num20 * 0.25f;
+                float windowY = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.DefeatWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
                 if (justStarted)
                 {
                     Main.LevelSceneHearts.SetActive(true);
@@ -715,8 +708,7 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.DefeatWindowQuit)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num21 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.DefeatWindow.YByGameField = num21;
+                Main.DefeatWindow.YByGameField = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
                 if (justStarted)
                 {
                     Main.LevelSceneHearts.SetActive(true);
@@ -729,9 +721,9 @@ namespace Assets.Scripts
             {
                 Main.GameLoaderFadeIn.color = RgbColor.AddTransparencyToColor(Main.GameLoaderFadeIn.color, 0f);
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num22 = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
-                Main.PauseWindow.YByGameField = num22;
-                Main.AnimatedGuiResources.YByGameField = -num22 * 0.25f;
+                float windowY = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 5f);
+                Main.PauseWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
                 if (justStarted)
                 {
                     Main.PauseWindow.transform.Find("Buttons/ButtonContinue").GetComponent<GameButton>().SetNoDelayForHighlightedAnimation();
@@ -743,22 +735,21 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowContinue)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num23 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.PauseWindow.YByGameField = num23;
-                Main.AnimatedGuiResources.YByGameField = -num23 * 0.25f;
+                float windowY = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.PauseWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowRestart)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 1f - Gameplay.CurrentGuiAnimationProgress);
-                float num24 = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.PauseWindow.YByGameField = num24;
-                Main.AnimatedGuiResources.YByGameField = -num24 * 0.25f;
+                float windowY = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.PauseWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
             }
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.PauseWindowQuit)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num25 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.PauseWindow.YByGameField = num25;
+                Main.PauseWindow.YByGameField = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
                 if (justStarted)
                 {
                     Main.MainMenuResources.SetActive(false);
@@ -767,16 +758,16 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.VictoryWindowAppear)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f));
-                float num26 = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.VictoryWindow.YByGameField = num26;
-                Main.AnimatedGuiResources.YByGameField = -num26 * 0.25f;
-                float num27 = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
-                float num28 = 0.006f + 0.006f * num27;
-                Main.AnimatedCoinsNumberText.characterSize = num28;
-                Main.AnimatedCoinsNumberMaxText.characterSize = num28;
-                Main.AnimatedCoinsNumbers.YByGameField = 0f * num27;
-                Main.AnimatedCoinsIcon.YByGameField = 0.035f + 0.05f * num27;
-                Main.AnimatedCoinsIcon.SizeMultiplier = 1f + num27;
+                float windowY = -5f * Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.VictoryWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
+                float growth = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
+                float coinsTextSize = 0.006f + 0.006f * growth;
+                Main.AnimatedCoinsNumberText.characterSize = coinsTextSize;
+                Main.AnimatedCoinsNumberMaxText.characterSize = coinsTextSize;
+                Main.AnimatedCoinsNumbers.YByGameField = 0f * growth;
+                Main.AnimatedCoinsIcon.YByGameField = 0.035f + 0.05f * growth;
+                Main.AnimatedCoinsIcon.SizeMultiplier = 1f + growth;
                 // Same delayed overlay ramp as defeat, from 0.75 to 1.
                 Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= 0.75f) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
                 if (justStarted)
@@ -801,9 +792,9 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.VictoryWindowRestart)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, 1f - Gameplay.CurrentGuiAnimationProgress);
-                float num29 = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.VictoryWindow.YByGameField = num29;
-                Main.AnimatedGuiResources.YByGameField = -num29 * 0.25f;
+                float windowY = -70f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
+                Main.VictoryWindow.YByGameField = windowY;
+                Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
                 if (justStarted)
                 {
                     Main.LevelSceneCoins.SetActive(true);
@@ -815,8 +806,7 @@ namespace Assets.Scripts
             else if (Gameplay.CurrentGuiAnimationType == Gameplay.GuiAnimationType.VictoryWindowQuit)
             {
                 Main.FadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, Mathf.Pow(1f - Gameplay.CurrentGuiAnimationProgress, 0.85f));
-                float num30 = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
-                Main.VictoryWindow.YByGameField = num30;
+                Main.VictoryWindow.YByGameField = -5f * Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 3f);
                 if (justStarted)
                 {
                     Main.MainMenuResources.SetActive(false);
