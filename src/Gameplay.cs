@@ -866,8 +866,8 @@ namespace Assets.Scripts
             // grow.
             if (Gameplay.DateOfPlayerLastSatisfactionForRatingGame != null)
             {
-                double totalSeconds = 120.0 - (DateTime.Now - Gameplay.DateOfPlayerLastSatisfactionForRatingGame.Value).TotalSeconds;
-                if (totalSeconds < 0.0)
+                double remainingSeconds = 120.0 - (DateTime.Now - Gameplay.DateOfPlayerLastSatisfactionForRatingGame.Value).TotalSeconds;
+                if (remainingSeconds < 0.0)
                 {
                     Gameplay.SetPlayerSatisfactionForRatingGame(false);
                 }
@@ -999,79 +999,76 @@ namespace Assets.Scripts
         /// </summary>
         private static void RefreshResourcesSize()
         {
-            float num = 1f - Gameplay.CoinsResizeAnimation / 0.25f;
-            float num2 = 0.006f + 0.0012499997f * num;
-            Main.LevelSceneCoinsNumberText.characterSize = num2;
-            Main.LevelSceneCoinsNumberMaxText.characterSize = num2;
-            float num3 = 1f - Gameplay.HeartsResizeAnimation / 0.25f;
-            float num4 = 0.006f + 0.0012499997f * num3;
-            Main.LevelSceneHeartsNumberText.characterSize = num4;
+            float coinsTextSize = 0.006f + 0.0012499997f * (1f - Gameplay.CoinsResizeAnimation / 0.25f);
+            Main.LevelSceneCoinsNumberText.characterSize = coinsTextSize;
+            Main.LevelSceneCoinsNumberMaxText.characterSize = coinsTextSize;
+            Main.LevelSceneHeartsNumberText.characterSize = 0.006f + 0.0012499997f * (1f - Gameplay.HeartsResizeAnimation / 0.25f);
         }
         
         /// <summary>
         /// Builds "coins / max" as two text meshes and pads the shorter number with spaces so the
-        /// slash stays in place. The whole group is shifted by num3 to re-centre it. -1 in either
+        /// slash stays in place. The whole group is shifted by shiftX to re-centre it. -1 in either
         /// custom argument means the live value: GameResources.Coins, or objective 0's requirement.
         /// </summary>
         public static void RefreshCoins(bool inDefeatWindow = false, int customCoinsNumber = -1, int customMaxCoinsNumber = -1)
         {
-            int num = (customCoinsNumber == -1) ? GameResources.Coins : customCoinsNumber;
-            int num2 = (customMaxCoinsNumber == -1) ? Level.Features.ObjectiveRequirements[0] : customMaxCoinsNumber;
-            int length = num.ToString().Length;
-            int length2 = num2.ToString().Length;
-            string text = string.Empty;
-            string text2 = " ";
-            string text3 = "/";
-            string text4 = string.Empty;
-            float num3 = 0f;
+            int coins = (customCoinsNumber == -1) ? GameResources.Coins : customCoinsNumber;
+            int maxCoins = (customMaxCoinsNumber == -1) ? Level.Features.ObjectiveRequirements[0] : customMaxCoinsNumber;
+            int coinsDigits = coins.ToString().Length;
+            int maxCoinsDigits = maxCoins.ToString().Length;
+            string coinsPadding = string.Empty;
+            string coinsSuffix = " ";
+            string maxCoinsPrefix = "/";
+            string maxCoinsPadding = string.Empty;
+            float shiftX = 0f;
             // For example, 5 coins with a max of 120: two leading spaces and a shift of -0.038.
             // Both strings get 3 extra spaces, so each text sits clear of the other's side.
-            if (length <= length2)
+            if (coinsDigits <= maxCoinsDigits)
             {
-                for (int i = 0; i < length2 - length; i++)
+                for (int i = 0; i < maxCoinsDigits - coinsDigits; i++)
                 {
-                    text += " ";
-                    num3 -= 0.019f;
+                    coinsPadding += " ";
+                    shiftX -= 0.019f;
                 }
-                for (int j = 0; j < length2; j++)
+                for (int j = 0; j < maxCoinsDigits; j++)
                 {
-                    text2 += " ";
-                    text3 = " " + text3;
+                    coinsSuffix += " ";
+                    maxCoinsPrefix = " " + maxCoinsPrefix;
                 }
             }
             else
             {
                 // When coins have more digits than the max, trailing spaces go after the max and
                 // the group moves right by 0.016 per extra digit.
-                for (int k = 0; k < length - length2; k++)
+                for (int k = 0; k < coinsDigits - maxCoinsDigits; k++)
                 {
-                    text4 += " ";
-                    num3 += 0.016f;
+                    maxCoinsPadding += " ";
+                    shiftX += 0.016f;
                 }
-                for (int l = 0; l < length; l++)
+                for (int l = 0; l < coinsDigits; l++)
                 {
-                    text2 += " ";
-                    text3 = " " + text3;
+                    coinsSuffix += " ";
+                    maxCoinsPrefix = " " + maxCoinsPrefix;
                 }
             }
-            string text5 = text + num + text2;
-            string text6 = text3 + num2 + text4;
+            string coinsText = coinsPadding + coins + coinsSuffix;
+            string maxCoinsText = maxCoinsPrefix + maxCoins + maxCoinsPadding;
             if (!inDefeatWindow)
             {
-                Main.LevelSceneCoinsNumberText.text = text5;
-                Main.LevelSceneCoinsNumberMaxText.text = text6;
-                Main.LevelSceneCoinsNumbers.XByGameField = num3;
+                Main.LevelSceneCoinsNumberText.text = coinsText;
+                Main.LevelSceneCoinsNumberMaxText.text = maxCoinsText;
+                Main.LevelSceneCoinsNumbers.XByGameField = shiftX;
                 // The level counter and the animated victory counter always get the same text, so
                 // swapping between them shows no jump.
-                Main.AnimatedCoinsNumberText.text = text5;
-                Main.AnimatedCoinsNumberMaxText.text = text6;
-                Main.AnimatedCoinsNumbers.XByGameField = num3;
+                Main.AnimatedCoinsNumberText.text = coinsText;
+                Main.AnimatedCoinsNumberMaxText.text = maxCoinsText;
+                Main.AnimatedCoinsNumbers.XByGameField = shiftX;
             }
             else
             {
-                Main.DefeatWindowCoinsBarNumberText.text = text5;
-                Main.DefeatWindowCoinsBarNumberMaxText.text = text6;
-                Main.DefeatWindowCoinsBarNumbers.XByGameField = num3;
+                Main.DefeatWindowCoinsBarNumberText.text = coinsText;
+                Main.DefeatWindowCoinsBarNumberMaxText.text = maxCoinsText;
+                Main.DefeatWindowCoinsBarNumbers.XByGameField = shiftX;
             }
         }
         
@@ -1122,25 +1119,25 @@ namespace Assets.Scripts
             }
             foreach (GameObject characterObject in Character.AllCharacters)
             {
-                Character component = characterObject.GetComponent<Character>();
-                // Only appeared DrunkChef characters are restored to full patience and at least
+                Character character = characterObject.GetComponent<Character>();
+                // Only appeared monsters are restored to full patience and at least
                 // full satisfaction. Other characters keep their state.
-                if (component.CharacterClass == Character.CharacterClasses.Monster && component.CurrentState == Character.State.Appeared)
+                if (character.CharacterClass == Character.CharacterClasses.Monster && character.CurrentState == Character.State.Appeared)
                 {
-                    component.SetMaxPatience();
-                    if (component.Satisfaction < 1f)
+                    character.SetMaxPatience();
+                    if (character.Satisfaction < 1f)
                     {
-                        component.SetSatisfaction(1f);
+                        character.SetSatisfaction(1f);
                     }
                     else
                     {
                         // Satisfaction is set again at its current value. SetSatisfaction runs for
                         // both branches here, even when the value does not change.
-                        component.SetSatisfaction(component.Satisfaction);
+                        character.SetSatisfaction(character.Satisfaction);
                     }
-                    if (component.LastAnimation == Character.Animation.Sad)
+                    if (character.LastAnimation == Character.Animation.Sad)
                     {
-                        component.SetAnimation(Character.Animation.Idle);
+                        character.SetAnimation(Character.Animation.Idle);
                     }
                 }
             }
