@@ -366,7 +366,7 @@ namespace Assets.Scripts
                 {
                     // At 0.65 the defeat window counts as fully in: the game is frozen and input
                     // goes to layer 1. This matches DefeatWindowAppearTimeThreshold.
-                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= 0.65f)
+                    if (previousProgress < 0.65 && Gameplay.CurrentGuiAnimationProgress >= Gameplay.DefeatWindowAppearTimeThreshold)
                     {
                         GameGui.CurrentGuiLayer = 1;
                         Gameplay.ControlsTemporaryDisabled = false;
@@ -597,13 +597,13 @@ namespace Assets.Scripts
                 float growth = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
                 // The heart counter text grows from 0.006 to 0.012 (AnimatedResourcesMaxSize), and
                 // the icon doubles in size while rising by 0.05.
-                Main.AnimatedHeartsNumberText.characterSize = 0.006f + 0.006f * growth;
+                Main.AnimatedHeartsNumberText.characterSize = Gameplay.ResourcesMinSize + 0.006f * growth;
                 Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * growth;
                 Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * growth;
                 Main.AnimatedHeartsIcon.SizeMultiplier = 1f + growth;
                 // The resource overlay stays clear until p = 0.75, then ramps linearly to full: p
                 // = 0.875 gives 0.5 alpha.
-                Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= 0.75f) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
+                Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= Gameplay.AnimatedResourcesFadeInAnimationStart) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
                 // Bar fractions are relative to objective 0's requirement, which is used as the
                 // coin target. A requirement of 0 would divide by zero. previousFill is the fill at
                 // the last revive or defeat, and currentFill the fill for the current coin count.
@@ -677,7 +677,7 @@ namespace Assets.Scripts
                 // Mirrors the defeat growth: the counter shrinks back from 0.012 to 0.006 as p
                 // goes from 0 to 1.
                 float growth = 1f - Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
-                Main.AnimatedHeartsNumberText.characterSize = 0.006f + 0.006f * growth;
+                Main.AnimatedHeartsNumberText.characterSize = Gameplay.ResourcesMinSize + 0.006f * growth;
                 Main.AnimatedHeartsNumber.YByGameField = -0.032f + 0f * growth;
                 Main.AnimatedHeartsIcon.YByGameField = 0.035f + 0.05f * growth;
                 Main.AnimatedHeartsIcon.SizeMultiplier = 1f + growth;
@@ -762,14 +762,14 @@ namespace Assets.Scripts
                 Main.VictoryWindow.YByGameField = windowY;
                 Main.AnimatedGuiResources.YByGameField = -windowY * 0.25f;
                 float growth = Mathf.Pow(Gameplay.CurrentGuiAnimationProgress, 0.5f);
-                float coinsTextSize = 0.006f + 0.006f * growth;
+                float coinsTextSize = Gameplay.ResourcesMinSize + 0.006f * growth;
                 Main.AnimatedCoinsNumberText.characterSize = coinsTextSize;
                 Main.AnimatedCoinsNumberMaxText.characterSize = coinsTextSize;
                 Main.AnimatedCoinsNumbers.YByGameField = 0f * growth;
                 Main.AnimatedCoinsIcon.YByGameField = 0.035f + 0.05f * growth;
                 Main.AnimatedCoinsIcon.SizeMultiplier = 1f + growth;
                 // Same delayed overlay ramp as defeat, from 0.75 to 1.
-                Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= 0.75f) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
+                Main.AnimatedResourcesFadeIn.color = RgbColor.AddTransparencyToColor(Main.FadeIn.color, (Gameplay.CurrentGuiAnimationProgress >= Gameplay.AnimatedResourcesFadeInAnimationStart) ? (1f - (1f - Gameplay.CurrentGuiAnimationProgress) / 0.25f) : 0f);
                 if (justStarted)
                 {
                     ObjectivesProgress.RefreshObjectivesInfo(Main.VictoryWindow.transform, true, false);
@@ -866,7 +866,7 @@ namespace Assets.Scripts
             // grow.
             if (Gameplay.DateOfPlayerLastSatisfactionForRatingGame != null)
             {
-                double remainingSeconds = 120.0 - (DateTime.Now - Gameplay.DateOfPlayerLastSatisfactionForRatingGame.Value).TotalSeconds;
+                double remainingSeconds = Gameplay.DurationOfPlayerSatisfactionForRatingGame - (DateTime.Now - Gameplay.DateOfPlayerLastSatisfactionForRatingGame.Value).TotalSeconds;
                 if (remainingSeconds < 0.0)
                 {
                     Gameplay.SetPlayerSatisfactionForRatingGame(false);
@@ -907,7 +907,7 @@ namespace Assets.Scripts
             {
                 // The hint animation repeats with a period of 1/1.5 ≈ 0.67 s. Subtracting 1
                 // instead of resetting to 0 keeps the extra time from the frame that crossed 1.
-                Gameplay.ShowButtonTapHintCurrentAnimation += 1.5f * Time.deltaTime;
+                Gameplay.ShowButtonTapHintCurrentAnimation += Gameplay.ShowButtonTapHintAnimationSpeed * Time.deltaTime;
                 if (Gameplay.ShowButtonTapHintCurrentAnimation >= 1f)
                 {
                     Gameplay.ShowButtonTapHintCurrentAnimation -= 1f;
@@ -943,7 +943,7 @@ namespace Assets.Scripts
         
         public static void SetSpawnCharacterSoundCooldown()
         {
-            Gameplay.SpawnCharacterSoundCooldown = 0.5f;
+            Gameplay.SpawnCharacterSoundCooldown = Gameplay.MaxSpawnCharacterSoundCooldown;
         }
         
         /// <summary>
@@ -951,8 +951,8 @@ namespace Assets.Scripts
         /// </summary>
         public static void ResetResourcesSize()
         {
-            Gameplay.CoinsResizeAnimation = 0.25f;
-            Gameplay.HeartsResizeAnimation = 0.25f;
+            Gameplay.CoinsResizeAnimation = Gameplay.CoinsResizeAnimationMax;
+            Gameplay.HeartsResizeAnimation = Gameplay.HeartsResizeAnimationMax;
             Gameplay.RefreshResourcesSize();
         }
         
@@ -973,20 +973,20 @@ namespace Assets.Scripts
         private static void ChangeResourcesSize()
         {
             // Clamped at 0.25 so the size settles exactly at the minimum.
-            if (Gameplay.CoinsResizeAnimation < 0.25f)
+            if (Gameplay.CoinsResizeAnimation < Gameplay.CoinsResizeAnimationMax)
             {
                 Gameplay.CoinsResizeAnimation += Time.deltaTime;
-                if (Gameplay.CoinsResizeAnimation >= 0.25f)
+                if (Gameplay.CoinsResizeAnimation >= Gameplay.CoinsResizeAnimationMax)
                 {
-                    Gameplay.CoinsResizeAnimation = 0.25f;
+                    Gameplay.CoinsResizeAnimation = Gameplay.CoinsResizeAnimationMax;
                 }
             }
-            if (Gameplay.HeartsResizeAnimation < 0.25f)
+            if (Gameplay.HeartsResizeAnimation < Gameplay.HeartsResizeAnimationMax)
             {
                 Gameplay.HeartsResizeAnimation += Time.deltaTime;
-                if (Gameplay.HeartsResizeAnimation >= 0.25f)
+                if (Gameplay.HeartsResizeAnimation >= Gameplay.HeartsResizeAnimationMax)
                 {
-                    Gameplay.HeartsResizeAnimation = 0.25f;
+                    Gameplay.HeartsResizeAnimation = Gameplay.HeartsResizeAnimationMax;
                 }
             }
             Gameplay.RefreshResourcesSize();
@@ -999,10 +999,10 @@ namespace Assets.Scripts
         /// </summary>
         private static void RefreshResourcesSize()
         {
-            float coinsTextSize = 0.006f + 0.0012499997f * (1f - Gameplay.CoinsResizeAnimation / 0.25f);
+            float coinsTextSize = Gameplay.ResourcesMinSize + 0.0012499997f * (1f - Gameplay.CoinsResizeAnimation / Gameplay.CoinsResizeAnimationMax);
             Main.LevelSceneCoinsNumberText.characterSize = coinsTextSize;
             Main.LevelSceneCoinsNumberMaxText.characterSize = coinsTextSize;
-            Main.LevelSceneHeartsNumberText.characterSize = 0.006f + 0.0012499997f * (1f - Gameplay.HeartsResizeAnimation / 0.25f);
+            Main.LevelSceneHeartsNumberText.characterSize = Gameplay.ResourcesMinSize + 0.0012499997f * (1f - Gameplay.HeartsResizeAnimation / Gameplay.HeartsResizeAnimationMax);
         }
         
         /// <summary>
