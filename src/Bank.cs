@@ -49,9 +49,9 @@ namespace Assets.Scripts
         /// Returns null for an offer type that has no bank entry, so callers must handle a missing
         /// entry.
         /// </summary>
-        public static BankItems? FromSpecialOfferToBankItem(SpecialOffers.SpecialOfferType bankItem)
+        public static BankItems? FromSpecialOfferToBankItem(SpecialOffers.SpecialOfferType specialOffer)
         {
-            switch (bankItem)
+            switch (specialOffer)
             {
                 case SpecialOffers.SpecialOfferType.UpgradesPack:   return BankItems.SpecialOfferUpgradesPack2;
                 case SpecialOffers.SpecialOfferType.RevivesPack:    return BankItems.SpecialOfferRevivePack1A;
