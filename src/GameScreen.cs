@@ -138,8 +138,7 @@ namespace Assets.Scripts
             {
                 // This reads the Android system setting for accelerometer rotation, where 1 means
                 // on.
-                int rotation_On = SystemSettings.CallStatic<int>("getInt", contentResolver, "accelerometer_rotation");
-                return rotation_On == 1 ? true : false;
+                return SystemSettings.CallStatic<int>("getInt", contentResolver, "accelerometer_rotation") == 1 ? true : false;
             }
         }
     }
