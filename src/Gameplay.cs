@@ -918,7 +918,7 @@ namespace Assets.Scripts
 
         /// <summary>
         /// true shows the tap hint now. false rearms its countdown: 2 s before the tutorial's
-        /// FirstAnomaly step, 8 s before Gameplay3, and 20 s otherwise.
+        /// RefreshPatience step, 8 s before FeedDifferentColors, and 20 s otherwise.
         /// </summary>
         public static void SetButtonTapHintState(bool enabled) 
         {
