@@ -54,7 +54,7 @@ namespace Assets.Scripts
       Gameplay.GamePaused = false;
       // A very high layer while a game is starting keeps every gui layer accepting input, while 0
       // keeps only the base layer.
-      GameGui.CurrentGuiLayer = startGame ? 10000 : 0; // equal to umber of gui layers
+      GameGui.CurrentGuiLayer = startGame ? GameGui.LoadingScreenGuiLayer : 0; // equal to umber of gui layers
       Gameplay.CurrentGameState = Gameplay.GameState.MainMenu;
 
       GameGui.UpdateGoldGui();
@@ -84,9 +84,9 @@ namespace Assets.Scripts
       // bounce by the same amount.
       worldsMapScroller.MinScrollPosition = new Vector2(-15.2f, 0);
       worldsMapScroller.MaxScrollPosition = new Vector2(LevelMapScrollerBumpLimit, 0);
-      worldsMapScroller.ScrollStepsX = new float[11];
+      worldsMapScroller.ScrollStepsX = new float[Balance.NumberOfWorlds];
 
-      for (int i = 0; i < 11; i++)
+      for (int i = 0; i < Balance.NumberOfWorlds; i++)
       {
         // Snap steps 0, -1.5, -3 ... -15, one per world. CurrentBestStep in UpdateLevelMap is an
         // index into this array.
@@ -354,7 +354,7 @@ namespace Assets.Scripts
     {
       Transform scroller = Main.MainMenuScene.transform.Find("MenuScreens/Levels/Scroller");
 
-      for (int i = 0; i < 11; i++)
+      for (int i = 0; i < Balance.NumberOfWorlds; i++)
       {
         // A world counts as reached when the ninth level of the previous world has a gem, which is
         // the same rule that unlocks its first level.
@@ -370,13 +370,13 @@ namespace Assets.Scripts
         // marks every other world.
         slider.GetComponent<tk2dSprite>().color = RgbColor.AddTransparencyToColor(
           slider.GetComponent<tk2dSprite>().color,
-          (sliderIsActive) ? 1 : i == Main.PlayerState.CurrentWorld ? 0.6f : 0.4f);
+          (sliderIsActive) ? 1 : i == Main.PlayerState.CurrentWorld ? GameGui.MainMenuLevelScrollerSelectedLockedTransparency : GameGui.MainMenuLevelScrollerUnselectedLockedTransparency);
       }
     }
 
     public static void ChangeWorldsVisibility()
     {
-      for (int i = 0; i < 11; i++)
+      for (int i = 0; i < Balance.NumberOfWorlds; i++)
       {
         // A world is shown while its centre is less than 1.45 from the view. At -1.5 only world 2
         // is shown. At -0.75 worlds 1 and 2 are both shown.
@@ -397,7 +397,7 @@ namespace Assets.Scripts
 
       worldsMapScroller.CurrentBestStep = Main.PlayerState.CurrentWorld;
 
-      for (int i = 0; i < 11; i++)
+      for (int i = 0; i < Balance.NumberOfWorlds; i++)
       {
         UpdateLevelMapWorld(i);
       }
@@ -443,7 +443,7 @@ namespace Assets.Scripts
               Main.PlayerState.Worlds[worldNumber].Levels[1].GemsSummary() +
               Main.PlayerState.Worlds[worldNumber].Levels[2].GemsSummary();
 
-            if (gemsOnTheseLevels >= 6)
+            if (gemsOnTheseLevels >= Balance.GemsForBonusLevelUnlock)
             {
               levelIsUnlocked = true;
             }
@@ -456,7 +456,7 @@ namespace Assets.Scripts
               Main.PlayerState.Worlds[worldNumber].Levels[4].GemsSummary() +
               Main.PlayerState.Worlds[worldNumber].Levels[5].GemsSummary();
 
-            if (gemsOnTheseLevels >= 6)
+            if (gemsOnTheseLevels >= Balance.GemsForBonusLevelUnlock)
             {
               levelIsUnlocked = true;
             }
@@ -469,7 +469,7 @@ namespace Assets.Scripts
               Main.PlayerState.Worlds[worldNumber].Levels[7].GemsSummary() +
               Main.PlayerState.Worlds[worldNumber].Levels[8].GemsSummary();
 
-            if (gemsOnTheseLevels >= 6)
+            if (gemsOnTheseLevels >= Balance.GemsForBonusLevelUnlock)
             {
               levelIsUnlocked = true;
             }
@@ -575,7 +575,7 @@ namespace Assets.Scripts
 
             levelButton.Find("Substrate/GemsRequired").gameObject.SetActive(true);
 
-            levelButton.Find("Substrate/GemsRequired").GetComponent<TextMesh>().text = gemsOnTheseLevels + "/" + 6;
+            levelButton.Find("Substrate/GemsRequired").GetComponent<TextMesh>().text = gemsOnTheseLevels + "/" + Balance.GemsForBonusLevelUnlock;
           }
         }
 
@@ -665,7 +665,7 @@ namespace Assets.Scripts
       // placed.
       if (Localization.CurrentLocaleUsesHieroglyphs())
       {
-        rateButtonTextLength *= 2.1f;
+        rateButtonTextLength *= Localization.HieroglyphSizeMultiplier;
       }
 
       // The icon sits just right of the centred label, 0.02 past half of its width.
