@@ -358,7 +358,7 @@ namespace Assets.Scripts
       {
         // A world counts as reached when the ninth level of the previous world has a gem, which is
         // the same rule that unlocks its first level.
-        bool sliderIsActive =
+        bool worldIsReached =
           i == 0 ||
           i > 0 && Main.PlayerState.Worlds[i - 1].Levels[8].GemsSummary() > 0;
 
@@ -370,7 +370,7 @@ namespace Assets.Scripts
         // marks every other world.
         slider.GetComponent<tk2dSprite>().color = RgbColor.AddTransparencyToColor(
           slider.GetComponent<tk2dSprite>().color,
-          (sliderIsActive) ? 1 : i == Main.PlayerState.CurrentWorld ? GameGui.MainMenuLevelScrollerSelectedLockedTransparency : GameGui.MainMenuLevelScrollerUnselectedLockedTransparency);
+          (worldIsReached) ? 1 : i == Main.PlayerState.CurrentWorld ? GameGui.MainMenuLevelScrollerSelectedLockedTransparency : GameGui.MainMenuLevelScrollerUnselectedLockedTransparency);
       }
     }
 
