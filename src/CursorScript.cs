@@ -36,7 +36,7 @@ namespace Assets.Scripts
             Vector3 cursorPosition = Camera.main.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y));
             // The fixed z of -9500 keeps the cursor in front of other sprites along the camera
             // axis.
-            _transform.position = new Vector3(cursorPosition.x, cursorPosition.y, -9500);
+            _transform.position = new Vector3(cursorPosition.x, cursorPosition.y, Layers.ZCursor);
         }
 
         public static void ChangeCursorIcon(bool pressed)
