@@ -150,10 +150,10 @@ namespace Scripts
                 // scene before may have left a menu animation running or the game paused.
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
-                // The first level is started with number -1, while every later level uses 0. Each
-                // level is started with the StartGame GUI animation and the custom features built
-                // above.
-                Level.StartNewLevel(-1, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
+                // The first level is started as the tutorial (hidden world -1, level 0), while every
+                // later level uses world 0. Each level is started with the StartGame GUI animation
+                // and the custom features built above.
+                Level.StartNewLevel(Level.SpecialLevelsHiddenWorldNumber, Level.TutorialLevelNumber, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
 
                 // Waits 1.5 s for the start animation before the first tap.
                 yield return new WaitForSeconds(1.5f);
@@ -224,7 +224,7 @@ namespace Scripts
                 // spawned below are on screen. This needs Character.AllCharacters to hold at least
                 // six entries. Slots 0 and 4 are left empty here, and slot 0 is filled partway
                 // through the level.
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Character.CommonCharactersLimit; i++)
                 {
                     Character.AllCharacters[i].GetComponent<Character>().SetState(Character.State.Disappeared);
                 }
@@ -701,7 +701,7 @@ namespace Scripts
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
                 Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Character.CommonCharactersLimit; i++)
                 {
                     Character.AllCharacters[i].GetComponent<Character>().SetState(Character.State.Disappeared);
                 }
@@ -877,7 +877,7 @@ namespace Scripts
                 Gameplay.GamePaused = false;
                 Gameplay.StartGuiAnimation(Gameplay.GuiAnimationType.None);
                 Level.StartNewLevel(0, 0, Gameplay.GuiAnimationType.StartGame, customLevelFeatures: customFeatures);
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < Character.CommonCharactersLimit; i++)
                 {
                     Character.AllCharacters[i].GetComponent<Character>().SetState(Character.State.Disappeared);
                 }
