@@ -52,9 +52,9 @@ namespace Assets.Scripts
       Level.CloseLevel();
 
       Gameplay.GamePaused = false;
-      // A very high layer while a game is starting keeps every gui layer accepting input, while 0
-      // keeps only the base layer.
-      GameGui.CurrentGuiLayer = startGame ? GameGui.LoadingScreenGuiLayer : 0; // equal to umber of gui layers
+      // A very high layer while a game is starting keeps buttons on every lower gui layer from
+      // taking input, while 0 lets every layer take it.
+      GameGui.CurrentGuiLayer = startGame ? GameGui.LoadingScreenGuiLayer : 0; // equal to number of gui layers
       Gameplay.CurrentGameState = Gameplay.GameState.MainMenu;
 
       GameGui.UpdateGoldGui();
